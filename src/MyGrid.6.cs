@@ -1,0 +1,611 @@
+using Inventor;
+using iMyLibrary;
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using TenTec.Windows.iGridLib;
+
+namespace MegaPart
+{
+  public static partial class MyGrid
+  {
+    
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static string GetFilePath(this iGRow row, string filePath)
+    {
+      // A path holding the pilcrow marks a row that points at another row; the text before the
+      // pilcrow is looked up among all rows and that row's destination is returned.
+      if (filePath.Contains(MC.Pilcrow))
+      {
+        filePath = filePath.Substring(0, filePath.IndexOf(MC.Pilcrow));
+        foreach (iGRow item in row.Grid.Rows )
+        {
+          string filePath_ = item.Cells[MC.F_FILE_PATH].Text;
+          if (MyUtil.Equals1(filePath, filePath_))
+          {
+            filePath_ = item.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash;
+            filePath_ += item.Cells[MC.F_DEST_FILE_NAME].Text;
+            filePath_ += item.Cells[MC.F_FILE_ENDING_NEW].Text;
+            return filePath_;
+          }
+        }
+        // An empty string is returned when no row holds the referenced path.
+        return "";
+      }
+      return row.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+    }
+
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static List<string> CopyFiles(this iGrid iGrid1)
+    {
+      List<string> result = new List<string>();
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        if (! IsSkip(row))
+        {
+          string filePath = row.Cells[MC.F_FILE_PATH].Text;
+
+          // Pilcrow rows are not copied themselves, since the row they point to carries the file.
+          if (filePath.Contains(MC.Pilcrow))
+          {
+            continue;
+          }
+
+          string directoryName = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+
+          if (!Directory.Exists(directoryName))
+          {
+            Directory.CreateDirectory(directoryName);
+          }
+
+          OnProcessFinished(new MyEventArgs("kopiere " + Path.GetFileName(filePath)));
+          
+          try
+          {
+            string destFile = GetFilePath1(row);
+
+            if (!File.Exists(filePath))
+            {
+              continue;
+            }
+            // An existing target is deleted first; if it survives the delete, the row is skipped
+            // rather than overwritten.
+            if (File.Exists(destFile))
+            {
+              MyUtil.DeleteFile(destFile);
+              if (File.Exists(destFile))
+              {
+                continue;
+              }
+            }
+
+            Document document = MyCad.GetDocument(filePath, false);
+            if (document == null)
+            {
+              continue;
+            }
+            // A document already saved under the target name is not saved onto itself.
+            if (MyUtil.Equals1(document.FullFileName, destFile))
+            {
+              continue;
+            }
+
+            document.SaveAs(destFile, true);
+            result.Add(destFile);
+          }
+          catch
+          {
+            row.CellStyle.BackColor = Color.Yellow;
+          }
+        }
+      }
+      return result;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void RenameVirtualParts(this iGrid iGrid1)
+    {
+      // Tracks renamed targets so two rows with the same target rename only once.
+      HashSet<string> hashSet = new HashSet<string>();
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        if (!row.Visible || (!(row.Cells[MC.F_TO_PROCESS].Value as bool?).GetValueOrDefault()))
+        {
+          continue;
+        }
+        
+        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        if (! filePath.Contains(MC.Bslash1))
+        {
+          continue;
+        }
+        
+        string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+        // This check tests the folder cell with File.Exists, so the row goes on only when that
+        // cell names an existing file, not a folder.
+        if (! File.Exists(destFile))
+        {
+          continue;
+        }
+        destFile = destFile + MC.Bslash1 + row.Cells[MC.F_DEST_FILE_NAME].Text;
+        if (MyUtil.Equals1(filePath, destFile) || hashSet.Contains(destFile))
+        {
+          continue;
+        }
+
+        string text = row.Cells[MC.F_DEST_FILE_NAME].Text;
+        OnProcessFinished(new MyEventArgs("rename " + text));
+        try
+        {
+          if (MyCad.RenameVirtualPart(filePath, destFile) != null)
+          {
+            hashSet.Add(destFile);
+          }
+        }
+        catch (Exception ex)
+        {
+          row.CellStyle.BackColor = Color.Yellow;
+        }
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static List<string> CheckFileExists(this iGrid iGrid1)
+    {
+      List<string> result = new List<string>();
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        // A hard cast; a null value in the process cell throws here, unlike the nullable check in
+        // GetExistingFiles.
+        if (! (bool)row.Cells[MC.F_TO_PROCESS].Value)
+        {
+          continue;
+        }
+
+        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        string destFile = GetFilePath1(row);
+
+        if (!MyUtil.Equals1(filePath, destFile) && File.Exists(destFile) && !result.Contains(destFile))
+        {
+          result.Add(destFile);
+        }
+      }
+      return result;
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static List<string> GetExistingFiles(this iGrid iGrid1)
+    {
+      // Case-insensitive set so the same target differing only in case is reported once.
+      HashSet<string> hashSet_ = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        if (! (row.Cells[MC.F_TO_PROCESS].Value as bool?).GetValueOrDefault())
+        {
+          continue;
+        }
+        string filePath = row.Cells[MC.F_FILE_PATH].Text ?? string.Empty;
+        string destFile = GetFilePath1(row);
+        if (MyUtil.Equals1(filePath, destFile))
+        {
+          continue;
+        }
+        if (File.Exists(destFile))
+        {
+          hashSet_.Add(destFile);
+        }
+      }
+      return hashSet_.ToList();
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void SetPartNumber(this iGrid iGrid1)
+    {
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        if (!row.Visible)
+        {
+          continue;
+        }
+        OnProcessFinished(new MyEventArgs("set partnumber " + row.Cells[MC.F_DEST_FILE_NAME].Text));
+        try
+        {
+          
+          string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+
+          // When the folder cell names an existing file, it is opened as an assembly and the
+          // virtual component whose display name matches the row gets the part number; otherwise
+          // the copied file itself is updated.
+          if (File.Exists(destFile)) 
+          {
+            AssemblyDocument assembly;
+            if ((assembly = (MyCad.OpenDocument(destFile, false) as AssemblyDocument)) != null)
+            {
+              string text4 = row.Cells[MC.F_DEST_FILE_NAME].Text;
+
+              foreach (object obj in assembly.ComponentDefinition.Occurrences)
+              {
+                VirtualComponentDefinition virtualComponentDefinition;
+                if ((virtualComponentDefinition = (((ComponentOccurrence)obj).Definition as VirtualComponentDefinition)) != null && MyUtil.Equals1(virtualComponentDefinition.DisplayName, text4))
+                {
+                  PropertySet propertySet = virtualComponentDefinition.PropertySets[MC.de_DE__0];
+                  // Property id 5 in the property set keyed by de_DE__0 receives the destination
+                  // file name as part number.
+                  int num = 5;
+                  if (propertySet.get_ItemByPropId(num) != null)
+                  {
+                    propertySet.get_ItemByPropId(num).Value = row.Cells[MC.F_DEST_FILE_NAME].Text;
+                  }
+                }
+              }
+            }
+          }
+          else
+          {
+            destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+            Document document;
+            if ((document = MyCad.GetDocument(destFile, false)) == null)
+            {
+              continue;
+            }
+            PropertySet propertySet = document.PropertySets[MC.de_DE__0];
+            int num = 5;
+            if (propertySet.get_ItemByPropId(num) != null)
+            {
+              propertySet.get_ItemByPropId(num).Value = row.Cells[MC.F_DEST_FILE_NAME].Text;
+            }
+          }
+                
+          
+
+        }
+        catch
+        {
+          
+        }
+
+      }
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void ReplaceParts(this iGrid iGrid1)
+    {
+      Dictionary<string, string> dictionary = new Dictionary<string, string>();
+
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        if (IsSkip(row))
+        {
+          continue;
+        }
+        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        if (filePath.Contains(MC.Pilcrow))
+        {
+          continue;
+        }
+        string path_ = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+        path_ = path_ + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+        dictionary[filePath] = path_;
+      }
+      string targetFile = GetTargetFile(iGrid1);
+      if (!File.Exists(targetFile))
+      {
+        return;
+      }
+      AssemblyDocument assemblyDocument;
+      if ((assemblyDocument = (MyCad.OpenDocument(targetFile, true) as AssemblyDocument)) == null)
+      {
+        return;
+      }
+      Queue<AssemblyDocument> queue = new Queue<AssemblyDocument>();
+      queue.Enqueue(assemblyDocument);
+      while (queue.Count > 0)
+      {
+        AssemblyDocument assemblyDocument2 = queue.Dequeue();
+        // Occurrences are copied into a list first because Replace changes the collection being
+        // enumerated.
+        List<ComponentOccurrence> list = new List<ComponentOccurrence>();
+        foreach (ComponentOccurrence componentOccurrence in assemblyDocument2.ComponentDefinition.Occurrences)
+        {
+          list.Add(componentOccurrence);
+        }
+        foreach (ComponentOccurrence componentOccurrence2 in list)
+        {
+          // Excluded, suppressed or unresolved occurrences are neither replaced nor searched for
+          // subassemblies.
+          if (!componentOccurrence2.Excluded && !componentOccurrence2.Suppressed && componentOccurrence2.ReferencedDocumentDescriptor != null && !componentOccurrence2.ReferencedDocumentDescriptor.ReferenceMissing)
+          {
+            string fullFileName = componentOccurrence2.ReferencedFileDescriptor.FullFileName;
+            // The dictionary key is the source path exactly as written in the grid, so a reference
+            // whose path differs only in case is not matched.
+            if (dictionary.TryGetValue(fullFileName, out var fileName))
+            {
+              if (MyUtil.Equals1(fullFileName, fileName) || !File.Exists(fileName))
+              {
+                continue;
+              }
+                
+              OnProcessFinished(new MyEventArgs("Ersetze Komponente " + componentOccurrence2.Name));
+            
+              try
+              {
+                PartDocument partDocument;
+                // Content Center members are replaced with false, so only this occurrence is
+                // swapped; every other part is replaced with true, which swaps all occurrences of
+                // the same file.
+                if ((partDocument = (componentOccurrence2.Definition.Document as PartDocument)) != null && partDocument.ComponentDefinition.IsContentMember)
+                {
+                  componentOccurrence2.Replace(fileName, false);
+                }
+                else
+                {
+                  componentOccurrence2.Replace(fileName, true);
+                }
+              }
+              catch (Exception e1)
+              {
+              }
+            }
+              
+            // Subassemblies are queued after the replace check, so a replaced assembly is searched
+            // through its new definition; the queue makes the walk breadth-first.
+            if (componentOccurrence2.DefinitionDocumentType == DocumentTypeEnum.kAssemblyDocumentObject)
+            {
+              AssemblyDocument assemblyDocument3;
+              if ((assemblyDocument3 = (componentOccurrence2.Definition.Document as AssemblyDocument)) != null)
+              {
+                queue.Enqueue(assemblyDocument3);
+              }
+            }
+          }
+        }
+      }
+      // Update and save run once after all levels are done; only the top target assembly is saved
+      // here.
+      assemblyDocument.Update2(true);
+      assemblyDocument.Save2(true, Type.Missing);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void ReplaceParts1(this iGrid iGrid1)
+    {
+      Dictionary<string, string> dictionary = new Dictionary<string, string>();
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        if (!IsSkip(row))
+        {
+          string text = row.Cells[MC.F_FILE_PATH].Text;
+          if (!text.Contains(MC.Pilcrow))
+          {
+            string str = row.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+            dictionary[text] = str;
+          }
+        }
+      }
+
+      string targetFile = GetTargetFile(iGrid1);
+      if (! File.Exists(targetFile))
+      {
+        return;
+      }
+
+      Document targetDocument = MyCad.OpenDocument(targetFile, true);
+      
+      // Each new copy is opened and its occurrences that still point at source files from the grid
+      // are redirected; the target assembly is saved once at the end.
+      foreach (KeyValuePair<string, string> kvp in dictionary)
+      {
+        Document sourceDocument = MyCad.OpenDocument(kvp.Value, false);
+
+        if (sourceDocument == null)
+        {
+          continue;
+        }
+
+        string sourceTitle = Path.GetFileName(sourceDocument.FullFileName);
+        if (sourceDocument is AssemblyDocument assemblyDocument)
+        {
+          foreach (ComponentOccurrence item in assemblyDocument.ComponentDefinition.Occurrences)
+          {
+            if (item.Excluded || item.Suppressed || (item.ReferencedFileDescriptor == null) )
+            {
+              continue;
+            }
+            string oldName = item.ReferencedFileDescriptor.FullFileName;
+            
+            if (!dictionary.ContainsKey(oldName))
+            {
+              continue;
+            }
+
+            OnProcessFinished(new MyEventArgs("Ersetze Komponente " + item.Name));
+
+            try
+            {
+
+              // Edit on the parent occurrence is called only when the occurrence sits inside a
+              // subassembly.
+              if (item.ParentOccurrence != null)
+              {
+                item.ParentOccurrence.Edit();
+              }
+
+              string name = item.Name;
+
+              string newName = dictionary[oldName];
+              if (!MyUtil.Equals1(oldName, newName))
+              {
+                PartDocument item2;
+                if ((item2 = (item.Definition.Document as PartDocument)) != null && item2.ComponentDefinition.IsContentMember)
+                {
+                  item.Replace(newName, false);
+                }
+                else
+                {
+                  item.Replace(newName, true);
+                }
+              }                
+              
+
+            }
+            catch ( Exception e1)
+            {
+              MessageBox.Show(e1.Message + MC.Cr + e1.StackTrace);
+            }
+          }
+        }
+
+      }
+
+      targetDocument.Save2(true, Type.Missing);
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void ReplaceOLE(ReferencedOLEFileDescriptor fd, string name, string name1)
+    {
+      if (fd.OLEDocumentType == OLEDocumentTypeEnum.kOLEDocumentLinkObject)
+      {
+        string fStr = fd.FullFileName;
+
+        string fullFileName = fStr;
+        string path = "";
+
+        string text2 = Path.GetDirectoryName(path);
+        string[] array = fStr.Split(new char[] { '\\' });
+        string[] array2 = path.Split(new char[] { '\\' });
+        int num = Math.Min(array.Length, array2.Length);
+        string value = "";
+        bool flag = true;
+
+        // Walks both paths segment by segment; once a segment differs, that segment (unless it is
+        // the first) and every later one form the relative suffix kept in value. No separator is
+        // added after the last shared segment.
+        for (int i = 1; i <= num; i++)
+        {
+          if (flag)
+          {
+            if (string.Compare(array[i - 1].ToLower(), array2[i - 1].ToLower()) != 0)
+            {
+              flag = false;
+              if (i != 1)
+              {
+                value = value + array[i - 1] + MC.Bslash;
+              }
+
+            }
+          }
+          else
+          {
+            value += ((i == num) ? array[i - 1] : (array[i - 1] + MC.Bslash));
+          }
+        }
+        if (File.Exists(fStr))
+        {
+
+          fullFileName = text2 + name1 + MC.Bslash + value;
+          string directoryName = Path.GetDirectoryName(fullFileName);
+          if (!Directory.Exists(directoryName))
+          {
+            Directory.CreateDirectory(directoryName);
+          }
+          File.Copy(fStr, fullFileName, true);
+          fd.FileDescriptor.ReplaceReference(fullFileName);
+        }
+      }
+    }
+      
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static void ReplaceDrawing(this iGrid iGrid1)
+    {
+      Dictionary<string, string> dictionary = new Dictionary<string, string>();
+
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        
+        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        if (filePath.Contains(MC.Pilcrow))
+        {
+          continue;
+        }
+        string path_ = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+        path_ = path_ + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+        dictionary[filePath] = path_;
+
+      }
+
+      foreach (iGRow row in iGrid1.Rows)
+      {
+        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        // The drawing is assumed to sit next to its model with the master ending in place of the
+        // model extension; the pilcrow test runs after this change.
+        filePath = Path.ChangeExtension(filePath, row.Cells[MC.F_MASTER_FILE_ENDING].Text);
+        if (filePath.Contains(MC.Pilcrow))
+        {
+          continue;
+        }
+
+        OnProcessFinished(new MyEventArgs("replace " + Path.GetFileName(filePath)));
+
+        Document document_ = MyCad.OpenDocument(filePath, false);
+        if (document_ == null)
+        {
+          continue;
+        }
+
+        // Indexing throws for a file path not added in the first loop; only pilcrow rows are left
+        // out there, and those are skipped before this point.
+        string destFile = dictionary[row.Cells[MC.F_FILE_PATH].Text];
+        destFile = Path.ChangeExtension(destFile, row.Cells[MC.F_MASTER_FILE_ENDING].Text);
+
+        try
+        {
+          // A failed SaveAs is ignored; the later open of destFile then returns whatever exists
+          // there, or skips the row on null.
+          document_.SaveAs(destFile, true);
+          document_.Close(false);
+        }
+        catch (Exception ex)
+        {
+          string message = ex.Message;
+        }
+        Document document__ = MyCad.OpenDocument(destFile, false);
+        if (document__ == null)
+        {
+          continue;
+        }
+        foreach (FileDescriptor fd in document__.File.ReferencedFileDescriptors)
+        {
+          string fullFileName = fd.FullFileName;
+          if (!dictionary.ContainsKey(fullFileName))
+          {
+            continue;
+          }
+          string newName = dictionary[fullFileName];
+
+          // A reference is repointed only when its new copy exists on disk, so drawings never
+          // point at missing files.
+          if (File.Exists(newName))
+          {
+            fd.ReplaceReference(newName);
+
+            continue;
+          }
+
+
+        }
+
+        document__.Update2(true);
+        document__.Save2(true, Type.Missing);
+        document__.Close(false);
+
+      }
+    }
+  }
+}

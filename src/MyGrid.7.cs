@@ -1,0 +1,410 @@
+using TenTec.Windows.iGridLib;
+using System.ComponentModel;
+using System;
+using System.Runtime.CompilerServices;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Collections.Generic;
+
+namespace MegaPart
+{
+    public static partial class MyGrid
+    {
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ShowSheets(this iGrid iGrid1, List<MySheet> pages)
+        {
+            // Every exit path reaches EndUpdate in the finally block, so painting always resumes.
+            iGrid1.BeginUpdate();
+            try
+            {
+                var tbl = MyUtil.GetDataTable1(pages);
+
+                // Saves the layout before FillWithData rebuilds the columns and restores it
+                // afterwards, so the user's layout survives a reload. The Visible and Order
+                // settings below are applied after the restore and so take precedence.
+                SaveLayout(iGrid1);
+                iGrid1.FillWithData(tbl);
+                ReadLayout(iGrid1);
+
+                // Hides and locks every column first, so any column the table adds stays hidden
+                // and read-only unless it is opened below.
+                foreach (iGCol col in iGrid1.Cols)
+                {
+                    col.Visible = false;
+                    col.CellStyle.ReadOnly = iGBool.True;
+                }
+
+
+                // The tree lines and expand buttons are drawn in the name column.
+                iGrid1.TreeCol = iGrid1.Cols["NameRus"];
+                iGrid1.Cols["CheckedShow"].Visible = true;
+                iGrid1.Cols["Nomer"].Visible = true;
+                iGrid1.Cols["NameRus"].Visible = true;
+                iGrid1.Cols["Type"].Visible = true;
+                iGrid1.Cols["B"].Visible = true;
+                iGrid1.Cols["Code31Num"].Visible = true;
+                iGrid1.Cols["Code32Num"].Visible = true;
+                iGrid1.Cols["C"].Visible = true;
+                iGrid1.Cols["D"].Visible = true;
+                iGrid1.Cols["Nomer2"].Visible = true;
+                iGrid1.Cols["Code31Num2"].Visible = true;
+                iGrid1.Cols["Code32Num2"].Visible = true;
+                iGrid1.Cols["Key"].Visible = true;
+
+                // Only the tick box and the two new-value columns accept edits. Per row,
+                // SetCellColor3 locks them again for unticked sheets.
+                iGrid1.Cols["CheckedShow"].CellStyle.ReadOnly = iGBool.False;
+                iGrid1.Cols["Code32Num2"].CellStyle.ReadOnly = iGBool.False;
+                iGrid1.Cols["Nomer2"].CellStyle.ReadOnly = iGBool.False;
+
+                iGrid1.Cols["Code32Num2"].CellStyle.ForeColor = Color.Blue;
+                iGrid1.Cols["Nomer2"].CellStyle.ForeColor = Color.Blue;
+                iGrid1.Cols["Code32Num2"].ColHdrStyle.ForeColor = Color.Blue;
+                iGrid1.Cols["Nomer2"].ColHdrStyle.ForeColor = Color.Blue;
+
+                // Order values must be unique and contiguous among the shown columns to give this
+                // left-to-right sequence.
+                iGrid1.Cols["CheckedShow"].Order = 0;
+                iGrid1.Cols["Nomer"].Order = 1;
+                iGrid1.Cols["NameRus"].Order = 2;
+                iGrid1.Cols["Type"].Order = 3;
+                iGrid1.Cols["B"].Order = 4;
+                iGrid1.Cols["Code31Num"].Order = 5;
+                iGrid1.Cols["Code32Num"].Order = 6;
+                iGrid1.Cols["C"].Order = 7;
+                iGrid1.Cols["D"].Order = 8;
+                iGrid1.Cols["Nomer2"].Order = 9;
+                iGrid1.Cols["Code31Num2"].Order = 10;
+                iGrid1.Cols["Code32Num2"].Order = 11;
+                iGrid1.Cols["Key"].Order = 12;
+
+                iGrid1.Cols["CheckedShow"].AllowMoving = false;
+                iGrid1.Cols["NameRus"].AllowMoving = false;
+                iGrid1.Cols["Type"].AllowMoving = false;
+
+                if (iGrid1.Cols.KeyExists("CheckedShow"))
+                {
+                    iGrid1.Cols["CheckedShow"].Width = 22;
+                    iGrid1.Cols["CheckedShow"].Text = "";
+                    iGrid1.Cols["CheckedShow"].AllowSizing = false;
+                    iGrid1.Cols["CheckedShow"].CellStyle.ReadOnly = iGBool.False;
+                    iGrid1.Cols["CheckedShow"].CellStyle.ImageAlign = iGContentAlignment.MiddleCenter;
+                    iGrid1.Cols["CheckedShow"].CellStyle.SingleClickEdit = iGBool.True;
+                    iGrid1.Cols["CheckedShow"].ColHdrStyle.ImageAlign = iGContentAlignment.MiddleRight;
+                    iGrid1.Cols["CheckedShow"].ColHdrStyle.Flags = iGColHdrFlags.TriState;
+                    // Header image indexes are positions in the grid's image list, not access
+                    // types.
+                    iGrid1.Cols["CheckedShow"].ImageIndex = 6;
+                }
+
+                if (iGrid1.Cols.KeyExists("Type"))
+                {
+                    iGrid1.Cols["Type"].Width = 22;
+                    iGrid1.Cols["Type"].Text = "";
+                    iGrid1.Cols["Type"].AllowSizing = false;
+                    iGrid1.Cols["Type"].ColHdrStyle.ImageAlign = iGContentAlignment.MiddleCenter;
+                    iGrid1.Cols["Type"].ColHdrStyle.Flags = iGColHdrFlags.TriState;
+                    iGrid1.Cols["Type"].ImageIndex = 0;
+                }
+
+                // Pads Nomer to the digit count of the row count. With 250 rows, "250".Length is
+                // 3, the format becomes "{0:D3}", and 7 shows as 007.
+                int Count9 = iGrid1.Rows.Count.ToString().Length;
+
+                foreach (iGRow row in iGrid1.Rows)
+                {
+                    row.Cells["Nomer"].FormatString = "{0:D" + Count9.ToString() + "}";
+
+                    // Maps the access section to the Type icon: 1 for require, 2 for prohibit, 0
+                    // for anything else, including an empty section.
+                    if (row.Cells["Section"].Text == "param_var_require_access")
+                    {
+                        row.Cells["Type"].ImageIndex = 1;
+                    }
+                    else if (row.Cells["Section"].Text == "param_var_prohibit_access")
+                    {
+                        row.Cells["Type"].ImageIndex = 2;
+                    }
+                    else
+                    {
+                        row.Cells["Type"].ImageIndex = 0;
+                    }
+                    // Each row gets its own cell style so that SetCellColor3 can change ForeColor
+                    // on one cell without touching the column style or other rows.
+                    row.Cells["Code32Num2"].Style = new iGCellStyle();
+                    row.Cells["Nomer2"].Style = new iGCellStyle();
+                }
+
+                // Called inside this method's BeginUpdate. Its own Begin/EndUpdate pair nests, so
+                // the grid repaints once, at the outer EndUpdate.
+                SetCellColor3(iGrid1);
+            }
+            catch (Exception ex)
+            {
+                // Any failure while building the view is reported to the user. The finally block
+                // still ends the update so the grid does not stay frozen.
+                MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                iGrid1.EndUpdate();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SetCellColor3(this iGrid iGrid1)
+        {
+            // An empty grid has no row 0 to seed the banding colour.
+            if (iGrid1.Rows.Count == 0) return;
+            iGrid1.BeginUpdate();
+            try
+            {
+                iGrid1.Rows[0].CellStyle.BackColor = SystemColors.Window;
+                // Banding rule: row 0 starts on Window. Each next row keeps the previous row's
+                // colour while Key is unchanged, and switches between Window and Moccasin when Key
+                // changes. Keys A, A, B, C give Window, Window, Moccasin, Window.
+                for (int i = 0; i < iGrid1.Rows.Count - 1; i++)
+                {
+                    string KEY2 = iGrid1.Rows[i].Cells["Key"].Text;
+                    string KEY1 = iGrid1.Rows[i + 1].Cells["Key"].Text;
+
+                    if (KEY1 == KEY2)
+                    {
+                        iGrid1.Rows[i + 1].CellStyle.BackColor = iGrid1.Rows[i].CellStyle.BackColor;
+                    }
+                    else
+                    {
+                        // This reads the colour just set on the previous row. That is why the grey
+                        // for unchecked rows is applied only after this loop: a Gainsboro row here
+                        // would never equal Window, so the alternation would lose its place.
+                        if (iGrid1.Rows[i].CellStyle.BackColor == SystemColors.Window)
+                        {
+                            iGrid1.Rows[i + 1].CellStyle.BackColor = Color.Moccasin;
+                        }
+                        else
+                        {
+                            iGrid1.Rows[i + 1].CellStyle.BackColor = SystemColors.Window;
+                        }
+                    }
+                }
+
+
+                // Runs after banding and overrides it. Unchecked rows turn Gainsboro, and their
+                // new-number cells are locked again. The column-level ReadOnly set by ShowSheets
+                // is therefore narrowed per row by the tick.
+                foreach (iGRow row in iGrid1.Rows)
+                {
+                    // The cast requires CheckedShow to hold a bool in every row. Any other value
+                    // throws here and ends the pass for the remaining rows.
+                    if ((bool)row.Cells["CheckedShow"].Value)
+                    {
+                        row.Cells["Code32Num2"].ReadOnly = iGBool.False;
+                        row.Cells["Nomer2"].ReadOnly = iGBool.False;
+                        row.Cells["Code32Num2"].Style.ForeColor = Color.Blue;
+                        row.Cells["Nomer2"].Style.ForeColor = Color.Blue;
+                    }
+                    else
+                    {
+                        row.Cells["Code32Num2"].ReadOnly = iGBool.True;
+                        row.Cells["Nomer2"].ReadOnly = iGBool.True;
+                        row.Cells["Code32Num2"].Style.ForeColor = SystemColors.ControlText;
+                        row.Cells["Nomer2"].Style.ForeColor = SystemColors.ControlText;
+                        row.CellStyle.BackColor = Color.Gainsboro;
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                // Failures are kept out of the caller here. Colours already applied remain as they
+                // are.
+                string msg = ex.Message;
+            }
+            finally
+            {
+                iGrid1.EndUpdate();
+            }
+        }
+
+        #region Версия 4
+
+        /// <summary>
+        /// Tree view of the same data. The editing columns stay hidden, and nesting comes from
+        /// NestedLevel.
+        /// </summary>
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void ShowSheets4(this iGrid iGrid1, List<MySheet> sheets)
+        {
+            iGrid1.BeginUpdate();
+            try
+            {
+                var tbl = MyUtil.GetDataTable1(sheets);
+
+                SaveLayout(iGrid1);
+                iGrid1.FillWithData(tbl);
+                ReadLayout(iGrid1);
+
+                foreach (iGCol col in iGrid1.Cols)
+                {
+                    col.Visible = false;
+                    col.CellStyle.ReadOnly = iGBool.True;
+                }
+
+                iGrid1.TreeCol = iGrid1.Cols["NameRus"];
+                // Order is set only for the shown columns below. The hidden ones keep whatever
+                // order they had.
+                iGrid1.Cols["CheckedShow"].Visible = false;
+                iGrid1.Cols["Nomer"].Visible = true;
+                iGrid1.Cols["NameRus"].Visible = true;
+                iGrid1.Cols["Type"].Visible = true;
+                iGrid1.Cols["A"].Visible = false;
+                iGrid1.Cols["B"].Visible = true;
+                iGrid1.Cols["Code31Num"].Visible = true;
+                iGrid1.Cols["Code32Num"].Visible = true;
+                iGrid1.Cols["C"].Visible = false;
+                iGrid1.Cols["D"].Visible = false;
+                iGrid1.Cols["Nomer2"].Visible = false;
+                iGrid1.Cols["Code31Num2"].Visible = false;
+                iGrid1.Cols["Code32Num2"].Visible = false;
+                iGrid1.Cols["Key"].Visible = true;
+
+                iGrid1.Cols["Nomer"].Order = 0;
+                iGrid1.Cols["NameRus"].Order = 1;
+                iGrid1.Cols["Type"].Order = 2;
+                iGrid1.Cols["B"].Order = 3;
+                iGrid1.Cols["Code31Num"].Order = 4;
+                iGrid1.Cols["Code32Num"].Order = 5;
+                iGrid1.Cols["Key"].Order = 6;
+
+                iGrid1.Cols["Nomer"].AllowMoving = false;
+                iGrid1.Cols["NameRus"].AllowMoving = false;
+                iGrid1.Cols["Type"].AllowMoving = false;
+
+                if (iGrid1.Cols.KeyExists("Type"))
+                {
+                    iGrid1.Cols["Type"].Width = 22;
+                    iGrid1.Cols["Type"].Text = "";
+                    iGrid1.Cols["Type"].AllowSizing = false;
+                    iGrid1.Cols["Type"].ColHdrStyle.ImageAlign = iGContentAlignment.MiddleCenter;
+                    iGrid1.Cols["Type"].ColHdrStyle.Flags = iGColHdrFlags.TriState;
+                    iGrid1.Cols["Type"].ImageIndex = 0;
+                }
+
+                int Count9 = iGrid1.Rows.Count.ToString().Length;
+
+                foreach (iGRow row in iGrid1.Rows)
+                {
+                    row.Cells["Nomer"].FormatString = "{0:D" + Count9.ToString() + "}";
+
+                    if (row.Cells["Section"].Text == "param_var_require_access")
+                    {
+                        row.Cells["Type"].ImageIndex = 1;
+                    }
+                    else if (row.Cells["Section"].Text == "param_var_prohibit_access")
+                    {
+                        row.Cells["Type"].ImageIndex = 2;
+                    }
+                    else
+                    {
+                        row.Cells["Type"].ImageIndex = 0;
+                    }
+                }
+
+
+                // Makes sorting keep children under their parents instead of sorting all rows
+                // flat.
+                iGrid1.SortByLevels = true;
+                for (int i = 0; i < iGrid1.Rows.Count; i++)
+                {
+                    // NestedLevel must be an int, or the unboxing cast throws. Level-0 rows are
+                    // hidden, so only their descendants appear.
+                    iGrid1.Rows[i].Level = (int)iGrid1.Rows[i].Cells["NestedLevel"].Value;
+                    if (iGrid1.Rows[i].Level == 0)
+                        iGrid1.Rows[i].Visible = false;
+                }
+
+                // Run after levels are assigned. The banding still walks rows by index, hidden
+                // rows included, so a hidden row can carry the colour across a Key change.
+                SetCellColor4(iGrid1);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message);
+            }
+            finally
+            {
+                iGrid1.EndUpdate();
+            }
+        }
+
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        public static void SetCellColor4(this iGrid iGrid1)
+        {
+            if (iGrid1.Rows.Count == 0) return;
+            iGrid1.BeginUpdate();
+            try
+            {
+                // Same banding and tick rules as SetCellColor3, applied to the tree view.
+                iGrid1.Rows[0].CellStyle.BackColor = SystemColors.Window;
+                for (int i = 0; i < iGrid1.Rows.Count - 1; i++)
+                {
+                    string KEY2 = iGrid1.Rows[i].Cells["Key"].Text;
+                    string KEY1 = iGrid1.Rows[i + 1].Cells["Key"].Text;
+
+                    if (KEY1 == KEY2)
+                    {
+                        iGrid1.Rows[i + 1].CellStyle.BackColor = iGrid1.Rows[i].CellStyle.BackColor;
+                    }
+                    else
+                    {
+                        if (iGrid1.Rows[i].CellStyle.BackColor == SystemColors.Window)
+                        {
+                            iGrid1.Rows[i + 1].CellStyle.BackColor = Color.Moccasin;
+                        }
+                        else
+                        {
+                            iGrid1.Rows[i + 1].CellStyle.BackColor = SystemColors.Window;
+                        }
+                    }
+                }
+
+
+                foreach (iGRow row in iGrid1.Rows)
+                {
+                    if ((bool)row.Cells["CheckedShow"].Value)
+                    {
+                        row.Cells["Code32Num2"].ReadOnly = iGBool.False;
+                        row.Cells["Nomer2"].ReadOnly = iGBool.False;
+                        row.Cells["Code32Num2"].Style.ForeColor = Color.Blue;
+                        row.Cells["Nomer2"].Style.ForeColor = Color.Blue;
+                    }
+                    else
+                    {
+                        row.Cells["Code32Num2"].ReadOnly = iGBool.True;
+                        row.Cells["Nomer2"].ReadOnly = iGBool.True;
+                        row.Cells["Code32Num2"].Style.ForeColor = SystemColors.ControlText;
+                        row.Cells["Nomer2"].Style.ForeColor = SystemColors.ControlText;
+                        row.CellStyle.BackColor = Color.Gainsboro;
+                    }
+                }
+
+            }
+            catch (Exception ex)
+            {
+                string msg = ex.Message;
+            }
+            finally
+            {
+                iGrid1.EndUpdate();
+            }
+        }
+
+
+
+        #endregion
+
+
+
+    }
+}
