@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Inventor;
+using PProperties = MegaPart.Form6;
 namespace MegaPart
 {
     [Guid("AB4831C7-880C-4D6F-B37E-98E0F75B7B6A")]
@@ -72,6 +73,24 @@ namespace MegaPart
             // Null hands the lookup back to the runtime; any failure while loading is also turned
             // into null.
             return null;
+        }
+        public void Activate(ApplicationAddInSite site, bool firstTime)
+        {
+            Application = site.Application;
+            AppDomain.CurrentDomain.AssemblyResolve += ResolveAssembly;
+            ControlDefinitions defs = Application.CommandManager.ControlDefinitions;
+            string id = "{AB4831C7-880C-4D6F-B37E-98E0F75B7B6A}";
+            button1 = defs.AddButtonDefinition("Licence", "YAK_License", id, "Licence status and activation", "Licence");
+            button2 = defs.AddButtonDefinition("Copy Design", "YAK_CopyDesign", id, "Copy the assembly under new names", "Copy Design");
+            button3 = defs.AddButtonDefinition("Title Blocks", "YAK_TitleBlocks", id, "Replace title blocks and borders in drawings", "Title Blocks and Borders");
+            button4 = defs.AddButtonDefinition("Export", "YAK_Export", id, "Export drawings", "Export");
+            button5 = defs.AddButtonDefinition("Attributes", "YAK_Attributes", id, "Edit the attribute list", "Attributes");
+            button1.OnExecute += ShowForm1;
+            button2.OnExecute += ShowForm2;
+            button3.OnExecute += ShowForm3;
+            button4.OnExecute += ShowForm4;
+            button5.OnExecute += ShowProperties;
+            AddRibbonPanel();
         }
         public void Deactivate()
         {

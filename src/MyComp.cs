@@ -161,6 +161,16 @@ namespace MegaPart
 
         public bool IsConst => this.Part != null && this.Part.IsConst;
 
+        public string PartNumber => this.PART_NO;
+
+        /// <summary>
+        /// Prototype and FileNameCache give the component's row index, which the grid joins into
+        /// the comma-separated list of rows that show the same part.
+        /// </summary>
+        public string Prototype => this.Index.ToString();
+
+        public string FileNameCache => this.Index.ToString();
+
         public string Clons
         {
             get => this.clons;

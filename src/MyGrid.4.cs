@@ -7,6 +7,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using TenTec.Windows.iGridLib;
+using MyEdit = MegaPart.Grid.DateCellEditor;
 using AssemblyDocument = Inventor.AssemblyDocument;
 using Color = System.Drawing.Color;
 using MegaPart.Properties;

@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Collections.Generic;
 using TenTec.Windows.iGridLib;
+using ExternalDateTimePicker = MegaPart.Grid.DateCellEditor;
 using System.Drawing;
 using Environment = System.Environment;
 

@@ -48,6 +48,19 @@ namespace MegaPart
 
       return string.Equals(a, b, StringComparison.OrdinalIgnoreCase);
     }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool Equals1(object a, object b)
+    {
+      return Equals1(a?.ToString(), b?.ToString());
+    }
+
+    [MethodImpl(MethodImplOptions.NoInlining)]
+    public static bool StartsWith1(this string a, string b)
+    {
+      // Same null handling as Equals1: null reads as "".
+      return (a ?? "").StartsWith(b ?? "", StringComparison.OrdinalIgnoreCase);
+    }
     // --------------------------   GetMacAddress
     [MethodImpl(MethodImplOptions.NoInlining)]
     public static string GetMacAddress()
