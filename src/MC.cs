@@ -36,7 +36,7 @@ namespace MegaPart
         public static readonly string Blank = Icon;
         public static readonly string RelativePath = Level;
 
-        public static readonly string Bslash = "\\";
+        public static readonly string Bslash = System.IO.Path.DirectorySeparatorChar.ToString();
         public static readonly string Bslash1 = Pilcrow;
         public static readonly string Cr = "\r\n";
         public static readonly string de_DE__0 = Names.PartNumberPropertySetName;

@@ -1658,7 +1658,9 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Inventor.Document RenameVirtualPart(string filePath, string filePath1)
         {
-            Inventor.AssemblyDocument rootDoc = MyAddin.Application.ActiveDocument as Inventor.AssemblyDocument;
+            // The assembly named before the bar of the new path is searched, so a copy that is not
+            // the active document is found too.
+            Inventor.AssemblyDocument rootDoc = MyCad.OpenDocument(filePath1.Split('|')[0]) as Inventor.AssemblyDocument;
 
             if (rootDoc == null)
             {

@@ -26,9 +26,9 @@ namespace MegaPart
 
             // Missing texts become empty strings so Path.Combine and the concatenation below never
             // get null.
-            string directory = row.Cells["Directory1"].Text ?? string.Empty;
-            string fileName = row.Cells["FileName1"].Text ?? string.Empty;
-            string extention = row.Cells["Extension1"].Text ?? string.Empty;
+            string directory = row.Cells[MC.F_DEST_FILE_FOLDER].Text ?? string.Empty;
+            string fileName = row.Cells[MC.F_DEST_FILE_NAME].Text ?? string.Empty;
+            string extention = row.Cells[MC.F_FILE_ENDING_NEW].Text ?? string.Empty;
 
             string filePath = Path.Combine(directory, fileName);
 
@@ -269,8 +269,8 @@ namespace MegaPart
                     .SelectedCells.Cast<iGCell>()
                     .ToList();
 
-                colIndexMin = iGCells.Min(c => c.ColIndex);
-                colIndexMax = iGCells.Max(c => c.ColIndex);
+                colIndexMin = iGCells.Min(c => c.Col.Order);
+                colIndexMax = iGCells.Max(c => c.Col.Order);
             }
 
             // rowIndexMin, rowIndexMax
@@ -310,11 +310,9 @@ namespace MegaPart
                         sb.AppendLine();
                     }
 
-                    bool hit = false;
 
-
-                    // Columns are walked by display order through FromOrder, while the range
-                    // limits come from ColIndex; both agree only while columns are not reordered.
+                    // Columns are walked by display order through FromOrder, within the range of
+                    // display orders the selection covers.
                     for (int colIndex = colIndexMin; colIndex <= colIndexMax; colIndex++)
                     {
                         iGCol col = iGrid1.Cols.FromOrder(colIndex);
@@ -355,7 +353,6 @@ namespace MegaPart
                                 }
 
                                 cellsCopiedCount++;
-                                hit = true;
                             }
 
                             // The tab is added for every visible column except the last in the
@@ -366,14 +363,6 @@ namespace MegaPart
                                 sb.Append('\t');
                             }
                         }
-                    }
-
-                    // A row with no selected cell gets no extra line break, but AppendLine at the
-                    // start of the next visible row still adds one, so empty lines can appear and
-                    // only trailing ones are trimmed.
-                    if (hit)
-                    {
-                        sb.Append("\r\n");
                     }
                 }
             }
@@ -602,8 +591,8 @@ namespace MegaPart
             else
             {
                 // Ctrl+C 記憶によるPaste
-                colIndexMin = iGrid1.SelectedCells.Cast<iGCell>().Min(cc => cc.ColIndex);
-                colIndexMax = iGrid1.SelectedCells.Cast<iGCell>().Max(cc => cc.ColIndex);
+                colIndexMin = iGrid1.SelectedCells.Cast<iGCell>().Min(cc => cc.Col.Order);
+                colIndexMax = iGrid1.SelectedCells.Cast<iGCell>().Max(cc => cc.Col.Order);
             }
 
             // Paste対象 Area の rowIndexMin, rowIndexMax

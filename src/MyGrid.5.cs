@@ -98,9 +98,9 @@ namespace MegaPart
                     iGrid1.Cols["Name"].Order = 1;
                     iGrid1.Cols["Part_Number"].Order = 2;
                     // Qty and Mass are both given Order 4, and no column gets 3.
-                    iGrid1.Cols["Qty"].Order = 4;
-                    iGrid1.Cols["Mass"].Order = 4;
-                    iGrid1.Cols["ItemNumber"].Order = 5;
+                    iGrid1.Cols[MG.QTY].Order = 4;
+                    iGrid1.Cols[MG.SUB_QTY].Order = 4;
+                    iGrid1.Cols[MG.SET_QTY].Order = 5;
                     iGrid1.Cols["BOMStructure"].Order = 6;
                     iGrid1.Cols["Description"].Order = 7;
                     iGrid1.Cols["Number"].Order = 8;
@@ -118,9 +118,9 @@ namespace MegaPart
                 iGrid1.Cols["IsMarked"].Visible = true;
                 iGrid1.Cols["Name"].Visible = true;
                 iGrid1.Cols["Part_Number"].Visible = true;
-                iGrid1.Cols["Qty"].Visible = true;
-                iGrid1.Cols["Mass"].Visible = true;
-                iGrid1.Cols["ItemNumber"].Visible = true;
+                iGrid1.Cols[MG.QTY].Visible = true;
+                iGrid1.Cols[MG.SUB_QTY].Visible = true;
+                iGrid1.Cols[MG.SET_QTY].Visible = true;
                 iGrid1.Cols["BOMStructure"].Visible = true;
                 iGrid1.Cols["Description"].Visible = true;
                 iGrid1.Cols["Number"].Visible = true;

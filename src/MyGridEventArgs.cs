@@ -611,13 +611,13 @@ namespace MegaPart
 
             // The row is skipped unless "Y" holds a boolean true. A null or non-boolean value
             // counts as unmarked.
-            if (!(row.Cells["Y"].Value is bool marked && marked)) return true;
+            if (!(row.Cells[MC.F_TO_PROCESS].Value is bool marked && marked)) return true;
 
-            string listFileFull = row.Cells["FILE_FULL"].Text;
+            string listFileFull = row.Cells[MC.F_FILE_PATH].Text;
 
-            string listFileFolder = row.Cells["FILE_PATH"].Text;
-            string listFileNameLast = row.Cells["FILE_BASE"].Text;
-            string listFileExt = row.Cells["FILE_EXT"].Text;
+            string listFileFolder = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+            string listFileNameLast = row.Cells[MC.F_DEST_FILE_NAME].Text;
+            string listFileExt = row.Cells[MC.F_FILE_ENDING_NEW].Text;
 
             string fileFullName = listFileNameLast + listFileExt;
             string actualFilePath = System.IO.Path.Combine(listFileFolder, fileFullName);
@@ -662,7 +662,7 @@ namespace MegaPart
             iGrid1.RowHeader.Width = (int)f + 20;
 
             //取得列數起始碼
-            string format1 = "0";
+            string format1 = "D";
             format1 = format1 + iGrid1.Rows.Count.ToString().Length.ToString();
 
             System.Drawing.StringFormat drawFormat = new System.Drawing.StringFormat();
@@ -670,9 +670,9 @@ namespace MegaPart
             drawFormat.LineAlignment = System.Drawing.StringAlignment.Center;
 
             System.Drawing.Rectangle rect = e.CustomAreaBounds;
-            // The number comes from the row's "NO" cell rather than its position. The cast throws
+            // The number comes from the row's index cell rather than its position. The cast throws
             // if that cell does not hold an int.
-            int nRowNo = (int)iGrid1.Rows[e.RowIndex].Cells["NO"].Value;
+            int nRowNo = (int)iGrid1.Rows[e.RowIndex].Cells[MC.Index].Value;
             e.Graphics.DrawString((nRowNo + 1).ToString(format1), iGrid1.Font, System.Drawing.Brushes.Blue, rect, drawFormat);
         }
 

@@ -25,36 +25,36 @@ namespace MegaPart
 						row.CellStyle.ReadOnly = iGBool.False;
 						row.CellStyle.BackColor = SystemColors.Window;
 						row.Cells[TOFIND].BackColor = SystemColors.Window;
-						row.Cells["TargetOut"].BackColor = SystemColors.Window;
-						row.Cells["TargetEach"].BackColor = SystemColors.Window;
-						row.Cells["TargetEachDivisibility"].BackColor = SystemColors.Window;
-						row.Cells["TargetOut"].Style.ForeColor = Color.Blue;
+						row.Cells[MG.Name_B].BackColor = SystemColors.Window;
+						row.Cells[MG.PART_NO].BackColor = SystemColors.Window;
+						row.Cells[MG.Path1].BackColor = SystemColors.Window;
+						row.Cells[MG.Name_B].Style.ForeColor = Color.Blue;
 
 						MyComp cmp = row.Cells[MC.Component].Value as MyComp;
 						if (cmp != null && cmp.IsConst)
 						{
 							// OR-ing with True always gives True.
-							row.Cells["TargetEach"].Style.ReadOnly |= iGBool.True;
-							row.Cells["TargetEach"].Style.ForeColor = SystemColors.WindowText;
+							row.Cells[MG.PART_NO].Style.ReadOnly |= iGBool.True;
+							row.Cells[MG.PART_NO].Style.ForeColor = SystemColors.WindowText;
 						}
 						else
 						{
-							row.Cells["TargetEach"].Style.ForeColor = Color.Blue;
+							row.Cells[MG.PART_NO].Style.ForeColor = Color.Blue;
 						}
 
-						if (row.Cells["RunToStatus"].Text.Length == 0)
+						if (row.Cells[MG.Type].Text.Length == 0)
 						{
-							row.Cells["TargetEachDivisibility"].Style.ForeColor = SystemColors.WindowText;
-							row.Cells["TargetEachDivisibility"].Style.ReadOnly = iGBool.True;
-							// The value is built from the parent row, e.g. divisibility "4",
-							// TargetOut "10" and RunToStatus "A" give "4_10A".
-							row.Cells["TargetEachDivisibility"].Value = row.Parent.Cells["TargetEachDivisibility"].Text + "_"
-										  + row.Parent.Cells["TargetOut"].Text + row.Parent.Cells["RunToStatus"].Text;
+							row.Cells[MG.Path1].Style.ForeColor = SystemColors.WindowText;
+							row.Cells[MG.Path1].Style.ReadOnly = iGBool.True;
+							// A virtual part lives in its parent assembly, so its target is the
+							// parent's target file: folder, backslash, new name and extension.
+							row.Cells[MG.Path1].Value = row.Parent.Cells[MG.Path1].Text + MC.Bslash
+										  + row.Parent.Cells[MG.Name_B].Text + row.Parent.Cells[MG.Type].Text;
 						}
 						else
 						{
-							row.Cells["TargetEachDivisibility"].Style.ForeColor = Color.Blue;
-							row.Cells["TargetEachDivisibility"].Style.ReadOnly = iGBool.False;
+							row.Cells[MG.Path1].Style.ForeColor = Color.Blue;
+							row.Cells[MG.Path1].Style.ReadOnly = iGBool.False;
 						}
 					}
 					else
@@ -62,20 +62,20 @@ namespace MegaPart
 						row.CellStyle.ReadOnly = iGBool.True;
 						// Inherit lets this cell take the row's read-only setting instead of the
 						// earlier per-cell setting.
-						row.Cells["TargetEachDivisibility"].Style.ReadOnly = iGBool.Inherit;
+						row.Cells[MG.Path1].Style.ReadOnly = iGBool.Inherit;
 						row.CellStyle.BackColor = Color.Gainsboro;
 						row.Cells[TOFIND].BackColor = Color.Gainsboro;
-						row.Cells["TargetOut"].BackColor = Color.Gainsboro;
-						row.Cells["TargetEach"].BackColor = Color.Gainsboro;
-						row.Cells["TargetEachDivisibility"].BackColor = Color.Gainsboro;
-						row.Cells["TargetOut"].Style.ForeColor = SystemColors.WindowText;
-						row.Cells["TargetEach"].Style.ForeColor = SystemColors.WindowText;
-						row.Cells["TargetEachDivisibility"].Style.ForeColor = SystemColors.WindowText;
+						row.Cells[MG.Name_B].BackColor = Color.Gainsboro;
+						row.Cells[MG.PART_NO].BackColor = Color.Gainsboro;
+						row.Cells[MG.Path1].BackColor = Color.Gainsboro;
+						row.Cells[MG.Name_B].Style.ForeColor = SystemColors.WindowText;
+						row.Cells[MG.PART_NO].Style.ForeColor = SystemColors.WindowText;
+						row.Cells[MG.Path1].Style.ForeColor = SystemColors.WindowText;
 						// AuxValue holds the original target, so existing rows get back any edited
 						// value.
-						row.Cells["TargetOut"].Value = row.Cells["TargetOut"].AuxValue;
-						row.Cells["TargetEach"].Value = row.Cells["TargetEach"].AuxValue;
-						row.Cells["TargetEachDivisibility"].Value = row.Cells["TargetEachDivisibility"].AuxValue;
+						row.Cells[MG.Name_B].Value = row.Cells[MG.Name_B].AuxValue;
+						row.Cells[MG.PART_NO].Value = row.Cells[MG.PART_NO].AuxValue;
+						row.Cells[MG.Path1].Value = row.Cells[MG.Path1].AuxValue;
 					}
 
 
@@ -85,7 +85,7 @@ namespace MegaPart
 						// Only new rows pass this check, because it reads the ReadOnly flag set
 						// just above. The restored values of existing rows therefore keep their
 						// grey background.
-						if (row.CellStyle.ReadOnly != iGBool.True && (cell.ColKey == "TargetOut" || cell.ColKey == "TargetEach" || cell.ColKey == "TargetEachDivisibility"))
+						if (row.CellStyle.ReadOnly != iGBool.True && (cell.ColKey == MG.Name_B || cell.ColKey == MG.PART_NO || cell.ColKey == MG.Path1))
 						{
 
 							// The DBNull test comes before Equals. Empty cells turn yellow, cells

@@ -15,26 +15,22 @@ namespace Host
         {
             Docs = new HostDocuments(this);
             UI = new HostUserInterface();
-            Commands = new HostCommandManager();
-            AddIns = new HostAddIns();
         }
 
         public HostDocuments Docs { get; }
         public HostUserInterface UI { get; }
-        public HostCommandManager Commands { get; }
-        public HostAddIns AddIns { get; }
         public HostDocument Active { get; set; }
         public Form MainWindow { get; set; }
 
         public int MainFrameHWND => MainWindow == null ? 0 : MainWindow.Handle.ToInt32();
-        public Document ActiveDocument => Active;
+        public Document ActiveDocument => Active == null ? null : Active.Facade;
         public Inventor.View ActiveView => new HostView();
         public Documents Documents => Docs;
         public TransientObjects TransientObjects => new HostTransientObjects();
-        public ApplicationAddIns ApplicationAddIns => AddIns;
+        public ApplicationAddIns ApplicationAddIns { get; } = new HostAddIns();
         public UserInterfaceManager UserInterfaceManager => UI;
-        public CommandManager CommandManager => Commands;
-        public SaveOptions SaveOptions { get; } = new HostSaveOptions();
+        public CommandManager CommandManager { get; } = new HostCommandManager();
+        public SaveOptionsBase SaveOptions { get; } = new HostSaveOptions();
         public DesignProjectManager DesignProjectManager { get; } = new HostDesignProject();
         public SoftwareVersion SoftwareVersion { get; } = new HostSoftwareVersion();
         public string InstallPath => AppDomain.CurrentDomain.BaseDirectory;
@@ -61,10 +57,10 @@ namespace Host
         }
     }
 
-    public class HostSaveOptions : SaveOptions
+    public class HostSaveOptions : SaveOptionsBase
     {
-        public ObjectTypeEnum Type => ObjectTypeEnum.kSaveOptionsObject;
-        public bool PromptSaveForMigration { get; set; } = true;
+        public override ObjectTypeEnum Type => ObjectTypeEnum.kSaveOptionsObject;
+        public override bool PromptSaveForMigration { get; set; } = true;
     }
 
     public class HostDesignProject : DesignProjectManager, DesignProject
@@ -156,30 +152,24 @@ namespace Host
 
     public class HostCommandManager : CommandManager, ControlDefinitions
     {
-        public List<HostButtonDefinition> Buttons { get; } = new List<HostButtonDefinition>();
-
         public ControlDefinitions ControlDefinitions => this;
 
         public ButtonDefinition AddButtonDefinition(string displayName, string internalName, string clientId, string descriptionText, string toolTipText)
         {
-            var button = new HostButtonDefinition(displayName, internalName, toolTipText);
-            Buttons.Add(button);
-            return button;
+            return new HostButtonDefinition(displayName, internalName);
         }
     }
 
     public class HostButtonDefinition : ButtonDefinition
     {
-        public HostButtonDefinition(string displayName, string internalName, string toolTipText)
+        public HostButtonDefinition(string displayName, string internalName)
         {
             DisplayName = displayName;
             InternalName = internalName;
-            ToolTipText = toolTipText;
         }
 
         public string DisplayName { get; }
         public string InternalName { get; }
-        public string ToolTipText { get; }
 
         public event ButtonDefinitionExecuteHandler OnExecute;
 
@@ -194,7 +184,7 @@ namespace Host
     {
         public HostRibbons AllRibbons { get; } = new HostRibbons();
 
-        public Ribbons Ribbons => AllRibbons;
+        public RibbonsBase Ribbons => AllRibbons;
         public bool UserInteractionDisabled { get; set; }
 
         // Every panel of every ribbon tab, in the order they were added.
@@ -213,11 +203,11 @@ namespace Host
     }
 
     // Ribbons and ribbon tabs are made on first use under the name the add-in asks for.
-    public class HostRibbons : Ribbons
+    public class HostRibbons : RibbonsBase
     {
         private readonly List<HostRibbon> items = new List<HostRibbon>();
 
-        public Ribbon this[object index]
+        public override RibbonBase this[object index]
         {
             get
             {
@@ -232,13 +222,13 @@ namespace Host
             }
         }
 
-        public IEnumerator GetEnumerator()
+        public override IEnumerator GetEnumerator()
         {
             return items.ToList().GetEnumerator();
         }
     }
 
-    public class HostRibbon : Ribbon
+    public class HostRibbon : RibbonBase
     {
         public HostRibbon(string name)
         {
@@ -247,14 +237,14 @@ namespace Host
 
         public string Name { get; }
         public HostRibbonTabs Tabs { get; } = new HostRibbonTabs();
-        public RibbonTabs RibbonTabs => Tabs;
+        public override RibbonTabsBase RibbonTabs => Tabs;
     }
 
-    public class HostRibbonTabs : RibbonTabs
+    public class HostRibbonTabs : RibbonTabsBase
     {
         private readonly List<HostRibbonTab> items = new List<HostRibbonTab>();
 
-        public RibbonTab this[object index]
+        public override RibbonTabBase this[object index]
         {
             get
             {
@@ -269,13 +259,13 @@ namespace Host
             }
         }
 
-        public IEnumerator GetEnumerator()
+        public override IEnumerator GetEnumerator()
         {
             return items.ToList().GetEnumerator();
         }
     }
 
-    public class HostRibbonTab : RibbonTab
+    public class HostRibbonTab : RibbonTabBase
     {
         public HostRibbonTab(string internalName)
         {
@@ -284,16 +274,16 @@ namespace Host
 
         public string InternalName { get; }
         public HostRibbonPanels Panels { get; } = new HostRibbonPanels();
-        public RibbonPanels RibbonPanels => Panels;
+        public override RibbonPanels RibbonPanels => Panels;
     }
 
     public class HostRibbonPanels : RibbonPanels
     {
         public List<HostRibbonPanel> Items { get; } = new List<HostRibbonPanel>();
 
-        public RibbonPanel Add(string displayName, string internalName, string clientId, string targetPanelInternalName, bool insertBeforeTargetPanel)
+        public RibbonPanelBase Add(string displayName, string internalName, string clientId, string targetPanelInternalName, bool insertBeforeTargetPanel)
         {
-            var panel = new HostRibbonPanel(displayName, internalName);
+            var panel = new HostRibbonPanel();
             Items.Add(panel);
             return panel;
         }
@@ -304,18 +294,10 @@ namespace Host
         }
     }
 
-    public class HostRibbonPanel : RibbonPanel
+    public class HostRibbonPanel : RibbonPanelBase
     {
-        public HostRibbonPanel(string displayName, string internalName)
-        {
-            DisplayName = displayName;
-            InternalName = internalName;
-        }
-
-        public string DisplayName { get; }
-        public string InternalName { get; }
         public HostCommandControls Controls { get; } = new HostCommandControls();
-        public CommandControls CommandControls => Controls;
+        public override CommandControls CommandControls => Controls;
     }
 
     public class HostCommandControls : CommandControls

@@ -20,8 +20,6 @@ namespace Host
             this.app = app;
         }
 
-        public List<HostDocument> All => open.ToList();
-
         public Document this[string fullDocumentName]
         {
             get
@@ -31,7 +29,7 @@ namespace Host
                 {
                     throw new ArgumentException("The document is not open: " + fullDocumentName);
                 }
-                return doc;
+                return doc.Facade;
             }
         }
 
@@ -59,7 +57,7 @@ namespace Host
             return doc;
         }
 
-        Document Documents.Open(string fullDocumentName, bool openVisible)
+        public Document Open(string fullDocumentName, bool openVisible)
         {
             var doc = Resolve(fullDocumentName);
             if (doc == null)
@@ -70,12 +68,12 @@ namespace Host
             {
                 doc.Activate();
             }
-            return doc;
+            return doc.Facade;
         }
 
         public Document OpenWithOptions(string fullDocumentName, NameValueMap options, bool openVisible)
         {
-            return ((Documents)this).Open(fullDocumentName, openVisible);
+            return Open(fullDocumentName, openVisible);
         }
 
         public void Remove(HostDocument doc)
@@ -100,6 +98,8 @@ namespace Host
         public HostApplication App { get; }
         public string FullFileName { get; set; }
         public bool Dirty { get; set; }
+        // The object the add-in is given for this document.
+        public virtual Document Facade => this;
         public bool Visible { get; set; }
         public HostPropertySets Sets { get; }
 
@@ -135,7 +135,7 @@ namespace Host
                         }
                     }
                 }
-                return list;
+                return list.Select(a => a.Facade).ToList();
             }
         }
 
@@ -159,11 +159,12 @@ namespace Host
         {
             if (saveDependents)
             {
-                foreach (HostDocument doc in AllReferencedDocuments)
+                foreach (Document doc in AllReferencedDocuments)
                 {
-                    if (doc.Dirty)
+                    var hostDoc = App.Docs.Find(doc.FullFileName);
+                    if (hostDoc.Dirty)
                     {
-                        doc.Save();
+                        hostDoc.Save();
                     }
                 }
             }
@@ -201,21 +202,24 @@ namespace Host
         }
     }
 
-    public class HostPart : HostDocument, PartDocument
+    public class HostPart : HostDocument
     {
+        // Typed Document: the compiler cannot convert a class that implements an embedded type
+        // to an interface, so the conversions below go through object.
+        private readonly Document facade;
+
         public HostPart(HostApplication app, string fullFileName) : base(app, fullFileName)
         {
             Mats = new HostMaterials(this);
             Def = new HostPartDefinition(this);
+            facade = (Document)(object)new HostPartDocument(this);
         }
 
         public HostMaterials Mats { get; }
         public HostPartDefinition Def { get; }
 
-        public ObjectTypeEnum Type => ObjectTypeEnum.kPartDocumentObject;
-        public PartComponentDefinition ComponentDefinition => Def;
-        public Materials Materials => Mats;
-        public override bool IsContentMember => Def.IsContentMember;
+        public override Document Facade => facade;
+        public override bool IsContentMember => Def.ContentMember;
 
         public override List<HostFileDescriptor> References()
         {
@@ -227,7 +231,76 @@ namespace Host
         }
     }
 
-    public class HostPartDefinition : PartComponentDefinition, ComponentDefinition
+    // A part as the add-in sees it: a part document (through PartDocumentBase) and a document.
+    public class HostPartDocument : PartDocumentBase, Document
+    {
+        private readonly HostPart part;
+
+        public HostPartDocument(HostPart part)
+        {
+            this.part = part;
+        }
+
+        public override ObjectTypeEnum Type => ObjectTypeEnum.kPartDocumentObject;
+        public override PropertySets PropertySets => part.PropertySets;
+        public override PartComponentDefinitionBase ComponentDefinition => part.Def;
+        public override Materials Materials => part.Mats;
+
+        public override string FullFileName
+        {
+            get
+            {
+                return part.FullFileName;
+            }
+            set
+            {
+                part.FullFileName = value;
+            }
+        }
+
+        public string DisplayName => part.DisplayName;
+        public AttributeSets AttributeSets => part.AttributeSets;
+        public IEnumerable AllReferencedDocuments => part.AllReferencedDocuments;
+        public DocumentFile File => part.File;
+        public ThumbnailPicture Thumbnail => part.Thumbnail;
+
+        public void Activate()
+        {
+            part.Activate();
+        }
+
+        public void Update2(bool acceptErrorsAndContinue)
+        {
+            part.Update2(acceptErrorsAndContinue);
+        }
+
+        public void Save()
+        {
+            part.Save();
+        }
+
+        public void Save2(bool saveDependents, object documentsToSave)
+        {
+            part.Save2(saveDependents, documentsToSave);
+        }
+
+        public void SaveAs(string fileName, bool saveCopyAs)
+        {
+            part.SaveAs(fileName, saveCopyAs);
+        }
+
+        public void Close(bool skipSave = false)
+        {
+            part.Close(skipSave);
+        }
+
+        public void ReleaseReference()
+        {
+            part.ReleaseReference();
+        }
+    }
+
+    public class HostPartDefinition : PartComponentDefinitionBase, ComponentDefinition
     {
         private readonly HostPart part;
         private BOMStructureEnum bom = BOMStructureEnum.kNormalBOMStructure;
@@ -238,8 +311,9 @@ namespace Host
             this.part = part;
         }
 
-        public Document Document => part;
-        public bool IsContentMember { get; set; }
+        public Document Document => part.Facade;
+        public bool ContentMember { get; set; }
+        public override bool IsContentMember => ContentMember;
 
         public string MaterialName
         {
@@ -254,7 +328,7 @@ namespace Host
             }
         }
 
-        public BOMStructureEnum BOMStructure
+        public override BOMStructureEnum BOMStructure
         {
             get
             {
@@ -267,7 +341,7 @@ namespace Host
             }
         }
 
-        public Material Material
+        public override Material Material
         {
             get
             {
@@ -454,7 +528,7 @@ namespace Host
                 var doc = RefDoc;
                 if (doc is HostPart part)
                 {
-                    return part.Def;
+                    return (ComponentDefinition)(object)part.Def;
                 }
                 if (doc is HostAssembly assembly)
                 {
@@ -466,7 +540,7 @@ namespace Host
 
         public DocumentTypeEnum DefinitionDocumentType => RefDoc is HostAssembly ? DocumentTypeEnum.kAssemblyDocumentObject : DocumentTypeEnum.kPartDocumentObject;
         public DocumentDescriptor ReferencedDocumentDescriptor => FilePath == null ? null : new HostDocumentDescriptor(this);
-        public ReferencedFileDescriptor ReferencedFileDescriptor => FilePath == null ? null : new HostFileDescriptor(Assembly, FilePath);
+        public ReferencedFileDescriptorBase ReferencedFileDescriptor => FilePath == null ? null : new HostFileDescriptor(Assembly, FilePath);
         public ComponentOccurrence ParentOccurrence => null;
 
         public ComponentOccurrencesEnumerator SubOccurrences
@@ -533,7 +607,7 @@ namespace Host
         }
 
         public bool ReferenceMissing => occurrence.ReferenceMissing;
-        public object ReferencedDocument => occurrence.RefDoc;
+        public object ReferencedDocument => occurrence.RefDoc == null ? null : occurrence.RefDoc.Facade;
     }
 
     public class HostVirtualDefinition : VirtualComponentDefinition
@@ -666,10 +740,12 @@ namespace Host
     // Every document and virtual component has the four property sets the add-in reads.
     public class HostPropertySets : PropertySets
     {
+        private readonly object parent;
+
         public HostPropertySets(HostDocument owner, object parent)
         {
             Owner = owner;
-            Parent = parent;
+            this.parent = parent;
             foreach (string name in HostFormat.StandardSetNames())
             {
                 GetOrAdd(name);
@@ -677,11 +753,11 @@ namespace Host
         }
 
         public HostDocument Owner { get; }
-        public object Parent { get; }
+        public object Parent => parent is HostDocument doc ? doc.Facade : parent;
         public List<HostPropertySet> Items { get; } = new List<HostPropertySet>();
 
         // By 1-based position or by name; null when there is no such set.
-        public PropertySet this[object index]
+        public PropertySetBase this[object index]
         {
             get
             {
@@ -711,19 +787,21 @@ namespace Host
         }
     }
 
-    public class HostPropertySet : PropertySet
+    public class HostPropertySet : PropertySetBase
     {
+        private readonly string name;
+
         public HostPropertySet(HostDocument owner, string name)
         {
             Owner = owner;
-            Name = name;
+            this.name = name;
         }
 
         public HostDocument Owner { get; }
-        public string Name { get; }
+        public override string Name => name;
         public List<HostProperty> Items { get; } = new List<HostProperty>();
 
-        public Property Add(object propValue, object propName, object propId)
+        public override PropertyBase Add(object propValue, object propName, object propId)
         {
             string name = propName as string;
             if (string.IsNullOrEmpty(name))
@@ -741,7 +819,7 @@ namespace Host
         }
 
         // By 1-based position or by name; null when there is no such property.
-        public Property this[object index]
+        public override PropertyBase this[object index]
         {
             get
             {
@@ -755,18 +833,18 @@ namespace Host
         }
 
         // The stand-in keeps no property ids.
-        public Property get_ItemByPropId(int propId)
+        public override PropertyBase ItemByPropId(int propId)
         {
             return null;
         }
 
-        public IEnumerator GetEnumerator()
+        public override IEnumerator GetEnumerator()
         {
             return Items.ToList().GetEnumerator();
         }
     }
 
-    public class HostProperty : Property
+    public class HostProperty : PropertyBase
     {
         private readonly HostPropertySet set;
         private object value;
@@ -780,9 +858,9 @@ namespace Host
             this.value = value;
         }
 
-        public string Name { get; }
+        public override string Name { get; }
 
-        public object Value
+        public override object Value
         {
             get
             {
@@ -795,7 +873,7 @@ namespace Host
             }
         }
 
-        public string DisplayName
+        public override string DisplayName
         {
             get
             {
@@ -808,7 +886,7 @@ namespace Host
             }
         }
 
-        public void Delete()
+        public override void Delete()
         {
             set.Items.Remove(this);
             set.Owner.Dirty = true;
@@ -842,23 +920,24 @@ namespace Host
     }
 
     // A file referenced by a document (an assembly's component file or a drawing's model).
-    public class HostFileDescriptor : FileDescriptor, ReferencedFileDescriptor
+    public class HostFileDescriptor : ReferencedFileDescriptorBase, FileDescriptor
     {
         private readonly HostDocument owner;
+        private string path;
 
         public HostFileDescriptor(HostDocument owner, string fullFileName)
         {
             this.owner = owner;
-            FullFileName = fullFileName;
+            path = fullFileName;
         }
 
-        public string FullFileName { get; private set; }
+        public override string FullFileName => path;
 
         public void ReplaceReference(string fullFileName)
         {
             string full = HostPath.Full(fullFileName);
-            owner.ReplaceReference(FullFileName, full);
-            FullFileName = full;
+            owner.ReplaceReference(path, full);
+            path = full;
             owner.Dirty = true;
         }
     }

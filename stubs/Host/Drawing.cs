@@ -75,25 +75,29 @@ namespace Host
         }
     }
 
-    public class HostSheet : Sheet
+    // The orientation is the number of a PageOrientationTypeEnum value (see HostFormat).
+    public class HostSheet : SheetBase
     {
+        private readonly string name;
+        private readonly DrawingSheetSizeEnum size;
+        private readonly int orientation;
         private string titleBlockName;
         private string borderName;
 
-        public HostSheet(HostDrawing drawing, string name, DrawingSheetSizeEnum size, PageOrientationTypeEnum orientation, string titleBlockName, string borderName)
+        public HostSheet(HostDrawing drawing, string name, DrawingSheetSizeEnum size, int orientation, string titleBlockName, string borderName)
         {
             Drawing = drawing;
-            Name = name;
-            Size = size;
-            Orientation = orientation;
+            this.name = name;
+            this.size = size;
+            this.orientation = orientation;
             this.titleBlockName = titleBlockName;
             this.borderName = borderName;
         }
 
         public HostDrawing Drawing { get; }
-        public string Name { get; }
-        public DrawingSheetSizeEnum Size { get; }
-        public PageOrientationTypeEnum Orientation { get; }
+        public override string Name => name;
+        public override DrawingSheetSizeEnum Size => size;
+        public override int OrientationNumber => orientation;
 
         // The name of the sheet's title block definition, or null when the sheet has none.
         public string TitleBlockName
@@ -122,15 +126,15 @@ namespace Host
             }
         }
 
-        public TitleBlock TitleBlock => titleBlockName == null ? null : new HostTitleBlock(this);
-        public Border Border => borderName == null ? null : new HostBorder(this);
+        public override TitleBlock TitleBlock => titleBlockName == null ? null : new HostTitleBlock(this);
+        public override Border Border => borderName == null ? null : new HostBorder(this);
 
-        public void Activate()
+        public override void Activate()
         {
             Drawing.Active = this;
         }
 
-        public void AddTitleBlock(TitleBlockDefinition titleBlockDefinition)
+        public override void AddTitleBlock(TitleBlockDefinition titleBlockDefinition)
         {
             if (titleBlockName != null)
             {
@@ -139,7 +143,7 @@ namespace Host
             TitleBlockName = titleBlockDefinition.Name;
         }
 
-        public void AddBorder(BorderDefinition borderDefinition)
+        public override void AddBorder(BorderDefinition borderDefinition)
         {
             if (borderName != null)
             {
@@ -148,7 +152,7 @@ namespace Host
             BorderName = borderDefinition.Name;
         }
 
-        public void Update()
+        public override void Update()
         {
         }
     }

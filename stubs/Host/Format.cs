@@ -41,6 +41,13 @@ namespace Host
         // The short keys the files use for the four property sets the add-in reads.
         private static readonly string[] SetKeys = { "view", "visman", "part-number", "project" };
 
+        // The numbers of PageOrientationTypeEnum (fixed in src/Inventor/Inventor.cs) and of PrintRangeEnum.
+        public const int DefaultOrientation = 10241;
+        public const int Landscape = 10242;
+        public const int Portrait = 10243;
+        public const int PrintCurrentSheet = 14081;
+        public const int PrintAllSheets = 14082;
+
         private static readonly string[] BomWords = { "default", "normal", "phantom", "reference", "purchased", "inseparable", "varies" };
 
         private static readonly BOMStructureEnum[] BomValues =
@@ -116,28 +123,28 @@ namespace Host
             return size == DrawingSheetSizeEnum.kCustomFormat ? "custom" : size.ToString().Substring(1);
         }
 
-        private static PageOrientationTypeEnum ParseOrientation(string word, Func<string, Exception> error)
+        private static int ParseOrientation(string word, Func<string, Exception> error)
         {
             switch (word.ToLowerInvariant())
             {
                 case "landscape":
-                    return PageOrientationTypeEnum.kLandscapePageOrientation;
+                    return Landscape;
                 case "portrait":
-                    return PageOrientationTypeEnum.kPortraitPageOrientation;
+                    return Portrait;
                 case "default":
-                    return PageOrientationTypeEnum.kDefaultPageOrientation;
+                    return DefaultOrientation;
                 default:
                     throw error("unknown orientation '" + word + "'");
             }
         }
 
-        public static string OrientationWord(PageOrientationTypeEnum orientation)
+        public static string OrientationWord(int orientation)
         {
-            if (orientation == PageOrientationTypeEnum.kLandscapePageOrientation)
+            if (orientation == Landscape)
             {
                 return "landscape";
             }
-            return orientation == PageOrientationTypeEnum.kPortraitPageOrientation ? "portrait" : "default";
+            return orientation == Portrait ? "portrait" : "default";
         }
 
         private static object ParseValue(string type, string text, Func<string, Exception> error)
@@ -328,7 +335,7 @@ namespace Host
                         {
                             throw error("content-center belongs to a part");
                         }
-                        part.Def.IsContentMember = rest == "yes";
+                        part.Def.ContentMember = rest == "yes";
                         break;
 
                     case "name":
@@ -474,7 +481,7 @@ namespace Host
                 lines.Add("part");
                 lines.Add("material " + part.Def.MaterialName);
                 lines.Add("bom " + BomWord(part.Def.BOMStructure));
-                lines.Add("content-center " + (part.Def.IsContentMember ? "yes" : "no"));
+                lines.Add("content-center " + (part.Def.ContentMember ? "yes" : "no"));
                 WriteMaterials(lines, part.Mats);
                 WriteSets(lines, part.Sets);
             }
@@ -549,7 +556,7 @@ namespace Host
         // "sheet <name> | <size> | <orientation> | <title block or -> | <border or ->"
         public static string SheetLine(HostSheet sheet)
         {
-            return "sheet " + sheet.Name + " | " + SizeWord(sheet.Size) + " | " + OrientationWord(sheet.Orientation) + " | "
+            return "sheet " + sheet.Name + " | " + SizeWord(sheet.Size) + " | " + OrientationWord(sheet.OrientationNumber) + " | "
                 + (sheet.TitleBlockName ?? "-") + " | " + (sheet.BorderName ?? "-");
         }
 

@@ -15,6 +15,9 @@ namespace Host
         public static void Main(string[] args)
         {
             System.Windows.Forms.Application.EnableVisualStyles();
+            // As the framework does on Windows, an add-in's unhandled exception in a window event is
+            // shown in the exception dialog and the host goes on; Mono would end the program instead.
+            System.Windows.Forms.Application.ThreadException += (s, e) => new ThreadExceptionDialog(e.Exception).ShowDialog();
             var app = new HostApplication();
             for (int i = 0; i < args.Length; i++)
             {

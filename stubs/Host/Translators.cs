@@ -87,12 +87,12 @@ namespace Host
                     .ToList();
                 return all.Where(a => names.Contains(a.Name)).ToList();
             }
-            object range = options["RangeType"];
-            if (range is PrintRangeEnum && (PrintRangeEnum)range == PrintRangeEnum.kPrintAllSheets)
+            int range = options.Contains("RangeType") ? Convert.ToInt32(options["RangeType"]) : 0;
+            if (range == HostFormat.PrintAllSheets)
             {
                 return all.ToList();
             }
-            if (range is PrintRangeEnum && (PrintRangeEnum)range == PrintRangeEnum.kPrintCurrentSheet)
+            if (range == HostFormat.PrintCurrentSheet)
             {
                 return new List<HostSheet> { (HostSheet)drawing.ActiveSheet };
             }
@@ -111,6 +111,9 @@ namespace Host
             }
             using (var pdf = new PdfDocument())
             {
+                // Streams PDFsharp compresses under Mono fail their zlib check in PDF readers.
+                pdf.Options.NoCompression = true;
+                pdf.Options.CompressContentStreams = false;
                 foreach (var sheet in sheets)
                 {
                     double width;
@@ -135,7 +138,7 @@ namespace Host
                         {
                             Path.GetFileName(drawing.FullFileName),
                             "Sheet: " + sheet.Name,
-                            "Size: " + HostFormat.SizeWord(sheet.Size) + ", " + HostFormat.OrientationWord(sheet.Orientation),
+                            "Size: " + HostFormat.SizeWord(sheet.Size) + ", " + HostFormat.OrientationWord(sheet.OrientationNumber),
                             "Title block: " + (sheet.TitleBlockName ?? "none"),
                             "Border: " + (sheet.BorderName ?? "none")
                         };
@@ -155,8 +158,8 @@ namespace Host
             double[] shortSide = { 841, 594, 420, 297, 210 };
             double[] longSide = { 1189, 841, 594, 420, 297 };
             int i = sheet.Size == DrawingSheetSizeEnum.kCustomFormat ? 3 : (int)sheet.Size - (int)DrawingSheetSizeEnum.kA0;
-            bool portrait = sheet.Orientation == PageOrientationTypeEnum.kPortraitPageOrientation
-                || (sheet.Orientation == PageOrientationTypeEnum.kDefaultPageOrientation && sheet.Size == DrawingSheetSizeEnum.kA4);
+            bool portrait = sheet.OrientationNumber == HostFormat.Portrait
+                || (sheet.OrientationNumber == HostFormat.DefaultOrientation && sheet.Size == DrawingSheetSizeEnum.kA4);
             width = portrait ? shortSide[i] : longSide[i];
             height = portrait ? longSide[i] : shortSide[i];
         }

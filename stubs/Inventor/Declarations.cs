@@ -1,6 +1,7 @@
 // Stand-in for the CAD host's API declarations: the host types and members the add-in calls that
 // src/Inventor/Inventor.cs does not declare. Plain interfaces and enums; the stand-in host in
-// stubs/Host/ implements them.
+// stubs/Host/ implements them. Where a member returns one of Inventor.cs's embedded types, it is
+// declared with the matching class of Bridges.cs, which implements that type.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -29,7 +30,7 @@ namespace Inventor
         ApplicationAddIns ApplicationAddIns { get; }
         UserInterfaceManager UserInterfaceManager { get; }
         CommandManager CommandManager { get; }
-        SaveOptions SaveOptions { get; }
+        SaveOptionsBase SaveOptions { get; }
         DesignProjectManager DesignProjectManager { get; }
         SoftwareVersion SoftwareVersion { get; }
         string InstallPath { get; }
@@ -123,7 +124,7 @@ namespace Inventor
 
     public interface PropertySets : IEnumerable
     {
-        PropertySet this[object index] { get; }
+        PropertySetBase this[object index] { get; }
         object Parent { get; }
     }
 
@@ -191,7 +192,7 @@ namespace Inventor
         ComponentDefinition Definition { get; }
         DocumentTypeEnum DefinitionDocumentType { get; }
         DocumentDescriptor ReferencedDocumentDescriptor { get; }
-        ReferencedFileDescriptor ReferencedFileDescriptor { get; }
+        ReferencedFileDescriptorBase ReferencedFileDescriptor { get; }
         ComponentOccurrence ParentOccurrence { get; }
         ComponentOccurrencesEnumerator SubOccurrences { get; }
         void Edit();
@@ -315,13 +316,13 @@ namespace Inventor
 
     public interface UserInterfaceManager
     {
-        Ribbons Ribbons { get; }
+        RibbonsBase Ribbons { get; }
         bool UserInteractionDisabled { get; set; }
     }
 
     public interface RibbonPanels : IEnumerable
     {
-        RibbonPanel Add(string displayName, string internalName, string clientId, string targetPanelInternalName, bool insertBeforeTargetPanel);
+        RibbonPanelBase Add(string displayName, string internalName, string clientId, string targetPanelInternalName, bool insertBeforeTargetPanel);
     }
 
     public interface CommandControls : IEnumerable

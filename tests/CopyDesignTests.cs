@@ -1,0 +1,153 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Host;
+using MegaPart;
+using TenTec.Windows.iGridLib;
+using Xunit;
+
+namespace Tests
+{
+    /// <summary>
+    /// The copy design window (Form2) on a two-level assembly with a virtual part and a drawing.
+    /// </summary>
+    public class CopyDesignTests
+    {
+        private readonly string dir = TestHost.CopyData("copydesign");
+        private readonly HostApplication app;
+        private readonly Form2 form = new Form2();
+        private readonly iGrid grid;
+
+        public CopyDesignTests()
+        {
+            app = TestHost.Start(Path.Combine(dir, "Top.iam"));
+            grid = TestHost.Field<iGrid>(form, "iGrid1");
+            TestHost.Call(form, "statusJp_Load", null, EventArgs.Empty);
+            // The Load button.
+            TestHost.Call(form, "TSLabel1_Click", null, EventArgs.Empty);
+        }
+
+        private iGRow Row(string name)
+        {
+            return grid.Rows.Cast<iGRow>().First(a => a.Cells[MC.Component].Text == name);
+        }
+
+        private string Read(string file)
+        {
+            return File.ReadAllText(Path.Combine(dir, file));
+        }
+
+        [Fact]
+        public void LoadShowsTheComponentTree()
+        {
+            Assert.Equal(new[] { "Top", "Plate", "Sub", "Bolt", "Pin" }, grid.Rows.Cast<iGRow>().Select(a => a.Cells[MC.Component].Text));
+            Assert.Equal(new[] { 0, 1, 1, 2, 1 }, grid.Rows.Cast<iGRow>().Select(a => a.Level));
+            // Both bolts of the sub-assembly share one row.
+            Assert.Equal(2, Row("Bolt").Cells[MG.QTY].Value);
+            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin", Row("Pin").Cells[MC.Path].Text);
+            // A virtual part is saved into its parent assembly's target file.
+            Assert.Equal(Path.Combine(dir, "Top.iam"), Row("Pin").Cells[MC.F_DEST_FILE_FOLDER].Text);
+            Assert.Equal("5件", TestHost.Field<ToolStripStatusLabel>(form, "countLabel").Text);
+        }
+
+        [Fact]
+        public void FiltersHideAssembliesAndVirtualParts()
+        {
+            TestHost.Field<CheckBox>(form, "chkExternal").Checked = false;
+            Assert.Equal(new[] { "Plate", "Bolt", "Pin" }, grid.Rows.Cast<iGRow>().Where(a => a.Visible).Select(a => a.Cells[MC.Component].Text));
+
+            TestHost.Field<CheckBox>(form, "chkExternal").Checked = true;
+            TestHost.Field<CheckBox>(form, "chkVirtual").Checked = false;
+            Assert.Equal(new[] { "Top", "Sub" }, grid.Rows.Cast<iGRow>().Where(a => a.Visible).Select(a => a.Cells[MC.Component].Text));
+        }
+
+        [Fact]
+        public void ExecuteCopiesTheDesignUnderNewNames()
+        {
+            string target = Path.Combine(dir, "out");
+            Directory.CreateDirectory(target);
+            Row("Top").Cells[MC.F_DEST_FILE_NAME].Value = "Top2";
+            Row("Plate").Cells[MC.F_DEST_FILE_NAME].Value = "Plate2";
+            Row("Pin").Cells[MC.F_DEST_FILE_NAME].Value = "Pin2";
+            // The save folder button, once its folder dialog has answered.
+            TestHost.Call(form, "RenameMainFolder", target);
+
+            // The steps of the Execute button, in its order.
+            Assert.Empty(MyGrid.CheckFileExists(grid));
+            MyGrid.CopyFiles(grid);
+            MyGrid.RenameVirtualParts(grid);
+            MyGrid.ReplaceParts(grid);
+            MyGrid.ReplaceDrawing(grid);
+            MyCad.Activate(MyGrid.GetTargetFile(grid));
+
+            string top = Read("out/Top2.iam");
+            Assert.Contains(":1 | Plate2.ipt", top);
+            Assert.Contains("occurrence Sub:1 | Sub.iam", top);
+            Assert.Contains("prop PartNumber | Part Number | string | Pin2", top);
+            Assert.Contains("occurrence Bolt:1 | Bolt.ipt", Read("out/Sub.iam"));
+            Assert.True(File.Exists(Path.Combine(target, "Bolt.ipt")));
+            Assert.Contains("reference Plate2.ipt", Read("out/Plate2.idw"));
+            Assert.Equal(Path.Combine(target, "Top2.iam"), app.ActiveDocument.FullFileName);
+            // The originals are left as they were.
+            Assert.Contains("occurrence Plate:1 | Plate.ipt", Read("Top.iam"));
+        }
+
+        [Fact]
+        public void ExecuteSkipsUncheckedAndUnchangedRows()
+        {
+            Row("Plate").Cells[MC.F_DEST_FILE_NAME].Value = "Plate2";
+            Row("Bolt").Cells[MC.F_DEST_FILE_NAME].Value = "Bolt2";
+            Row("Bolt").Cells[MC.Check].Value = false;
+
+            MyGrid.CopyFiles(grid);
+
+            Assert.Equal(new[] { "Bolt.ipt", "Plate.idw", "Plate.ipt", "Plate2.ipt", "Sub.iam", "Top.iam" },
+                Directory.GetFiles(dir).Select(Path.GetFileName).OrderBy(a => a));
+        }
+
+        [Fact]
+        public void RenameComponentRenamesThePartAndItsDrawing()
+        {
+            MyCad.RenameComponent(Path.Combine(dir, "Plate.ipt"), Path.Combine(dir, "Plate3.ipt"));
+
+            var top = (Inventor.AssemblyDocument)app.ActiveDocument;
+            Assert.Equal(Path.Combine(dir, "Plate3.ipt"), top.ComponentDefinition.Occurrences[1].ReferencedFileDescriptor.FullFileName);
+            Assert.Contains("reference Plate3.ipt", Read("Plate3.idw"));
+        }
+
+        [Fact]
+        public void ReplaceAllIsUndone()
+        {
+            var cells = grid.Rows.Cast<iGRow>().Select(a => a.Cells[MC.F_DEST_FILE_NAME]).ToList();
+            cells.ForEach(a => a.Selected = true);
+            grid.CurCell = cells[0];
+            var find = TestHost.Field<ToolStripTextBox>(form, "tsTxtFind");
+            TestHost.Call(form, "ClearTextBoxHandler", find, EventArgs.Empty);
+            find.Text = "o";
+            TestHost.Field<ToolStripTextBox>(form, "tsTxtReplace").Text = "0";
+
+            TestHost.Call(form, "btnReplaceAll_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "T0p", "Plate", "Sub", "B0lt", "Pin" }, cells.Select(a => a.Text));
+
+            TestHost.Call(form, "tsBtnUndo_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "Top", "Plate", "Sub", "Bolt", "Pin" }, cells.Select(a => a.Text));
+        }
+
+        [Fact]
+        public void PasteFillsTheColumnTheCellsWereCopiedFrom()
+        {
+            Row("Top").Cells[MC.F_DEST_FILE_NAME].Selected = true;
+            Row("Plate").Cells[MC.F_DEST_FILE_NAME].Selected = true;
+            TestHost.Call(form, "tsBtnCopy_Click", null, EventArgs.Empty);
+
+            grid.PerformAction(iGActions.DeselectAllCells);
+            grid.CurCell = Row("Bolt").Cells[MC.F_DEST_FILE_NAME];
+            grid.CurCell.Selected = true;
+            TestHost.Call(form, "tsBtnPaste_Click", null, EventArgs.Empty);
+
+            Assert.Equal("Top", Row("Bolt").Cells[MC.F_DEST_FILE_NAME].Text);
+            Assert.Equal("Plate", Row("Pin").Cells[MC.F_DEST_FILE_NAME].Text);
+        }
+    }
+}
