@@ -33,7 +33,10 @@ namespace Tests
             {
                 app.Documents.Open(documents[i], i == 0);
             }
+            var window = new MainWindow(app);
+            app.MainWindow = window;
             new MyAddin().Activate(new HostAddInSite(app), true);
+            window.AddButtons();
             return app;
         }
 
