@@ -149,5 +149,33 @@ namespace Tests
             Assert.Equal("Top", Row("Bolt").Cells[MC.F_DEST_FILE_NAME].Text);
             Assert.Equal("Plate", Row("Pin").Cells[MC.F_DEST_FILE_NAME].Text);
         }
+
+        [Fact]
+        public void FindNextSelectsTheMatchesAndPrefixAllAddsToThem()
+        {
+            grid.CurCell = Row("Top").Cells[MC.F_DEST_FILE_NAME];
+            grid.CurCell.Selected = true;
+            var find = TestHost.Field<ToolStripTextBox>(form, "tsTxtFind");
+            TestHost.Call(form, "ClearTextBoxHandler", find, EventArgs.Empty);
+            find.Text = "*t";
+            TestHost.Call(form, "tsBtnFindNext_Click", null, EventArgs.Empty);
+            TestHost.Field<ToolStripTextBox>(form, "tsTxtAffix").Text = "New";
+            TestHost.Call(form, "btnPrefixAll_Click", null, EventArgs.Empty);
+
+            Assert.Equal(new[] { "Top", "Plate", "Sub", "NewBolt", "Pin" }, grid.Rows.Cast<iGRow>().Select(a => a.Cells[MC.F_DEST_FILE_NAME].Text));
+        }
+
+        [Fact]
+        public void RowMenuOpensAndClosesTheDrawing()
+        {
+            grid.CurCell = Row("Plate").Cells[MC.Component];
+            string drawing = Path.Combine(dir, "Plate.idw");
+
+            TestHost.Call(form, "Singularization_Click", null, EventArgs.Empty);
+            Assert.Equal(drawing, app.Documents[drawing].FullFileName);
+
+            TestHost.Call(form, "Chandelierize_Click", null, EventArgs.Empty);
+            Assert.Null(MyCad.GetDocument(drawing));
+        }
     }
 }

@@ -564,6 +564,8 @@ namespace Host
             {
                 throw new FileNotFoundException("No such document file", fileName);
             }
+            // The replacing document is loaded, so it is open like every referenced document.
+            Assembly.App.Docs.Resolve(full);
             if (replaceAll && FilePath != null)
             {
                 Assembly.ReplaceReference(FilePath, full);
