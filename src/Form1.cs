@@ -422,7 +422,7 @@ namespace MegaPart
 						MessageBox.Show("Đã bắt đầu dùng thử. Hạn dùng: " + myData.ExpiryTime.ToString("dd/MM/yyyy"), "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 					}
 				}
-				myData.UpdateCount(richTextBox1);
+				myData?.UpdateCount(richTextBox1);
 				if (myData != null && myData.IsValid)
 				{
 					MessageBox.Show("Trạng thái: " + myData.Status, "Thông báo", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);

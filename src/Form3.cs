@@ -234,9 +234,9 @@ namespace MegaPart
                     r.Cells["Path1"].Value = f;
                     // Every row receives the same source file and title block. The user can then
                     // change the block per row through the drop-down.
-                    r.Cells["TitleBlock"].Value = ff.Title;
+                    r.Cells["Title1"].Value = ff.Title;
 
-                    var cell = r.Cells["TitleBlock"];
+                    var cell = r.Cells["Title1"];
                     cell.Style.TypeFlags = iGCellTypeFlags.NoTextEdit; // можно неизменяемое значение из списка выбора, без ручного ввода
                     cell.DropDownControl = dropdown; // привязка к списку выбора
                 }
@@ -293,7 +293,7 @@ namespace MegaPart
                     var s = ff.Border;
 
                     // Только буква
-                    var len = r.Cells["Format"].Text.Trim().ToUpper();
+                    var len = r.Cells["Size"].Text.Trim().ToUpper();
                     if (len.Length == 1)
                     {
                         // For the format "4", the patterns are tried in this order: the whole word
@@ -329,9 +329,9 @@ namespace MegaPart
                             s = x;
                     }
 
-                    r.Cells["Border"].Value = s;
+                    r.Cells["Border1"].Value = s;
 
-                    var cell = r.Cells["Border"];
+                    var cell = r.Cells["Border1"];
                     cell.Style.TypeFlags = iGCellTypeFlags.NoTextEdit; // можно неизменяемое значение из списка выбора, без ручного ввода
                     cell.DropDownControl = dropdown; // привязка к списку выбора
                 }
@@ -349,10 +349,10 @@ namespace MegaPart
             if (!await MyLicense.IsValid())
                 return;
 
-            // Only rows marked in FlagFill are taken, and they are grouped by drawing path. Each
+            // Only rows marked in Checked are taken, and they are grouped by drawing path. Each
             // target drawing is then opened once, and all of its sheets are handled in one pass.
             var files = Grid1.Rows.Cast<iGRow>()
-                .Where(x0 => (bool)x0.Cells["FlagFill"].Value)
+                .Where(x0 => (bool)x0.Cells["Checked"].Value)
                 .GroupBy(x0 => x0.Cells["Path"].Text)
                 .ToList();
 
@@ -392,7 +392,7 @@ namespace MegaPart
                     // Удаляем штампы
                     foreach (var r in g)
                     {
-                        var text = r.Cells["TitleBlock"].Text;
+                        var text = r.Cells["Title1"].Text;
                         if (text?.Length == 0)
                             continue;
 
@@ -400,7 +400,7 @@ namespace MegaPart
                         // source does not open as a drawing leave their sheet untouched.
                         if (MyCad.OpenDrawing(r.Cells["Path1"].Text, false) is Inventor.DrawingDocument)
                         {
-                            var sheet = doc.Sheets[r.Cells["Sheet"].Text];
+                            var sheet = doc.Sheets[r.Cells["Name"].Text];
                             if (sheet != null && sheet.TitleBlock != null)
                                 sheet.TitleBlock.Delete();
                         }
@@ -410,7 +410,7 @@ namespace MegaPart
                     var style = new List<string>();
                     foreach (var r in g)
                     {
-                        var text = r.Cells["TitleBlock"].Text;
+                        var text = r.Cells["Title1"].Text;
                         if (text == null || text.Length == 0)
                             continue;
 
@@ -445,7 +445,7 @@ namespace MegaPart
                     // Копируем новые штампы на листы
                     foreach (var r in g)
                     {
-                        var text = r.Cells["TitleBlock"].Text;
+                        var text = r.Cells["Title1"].Text;
                         if (text?.Length == 0)
                             continue;
 
@@ -463,7 +463,7 @@ namespace MegaPart
                                     var titleBlockDefinition = titleBlock.CopyTo(target, true);
 
                                     // Новый штамп в редактируемый лист
-                                    var ltmp = doc.Sheets[r.Cells["Sheet"].Text];
+                                    var ltmp = doc.Sheets[r.Cells["Name"].Text];
                                     if (ltmp != null)
                                     {
                                         // The sheet is activated before the block is added so that
@@ -480,13 +480,13 @@ namespace MegaPart
                     // Удаляем рамки листов
                     foreach (var r in g)
                     {
-                        var text = r.Cells["Border"].Text;
+                        var text = r.Cells["Border1"].Text;
                         if (text == null || text.Length == 0)
                             continue;
 
                         if (MyCad.OpenDrawing(r.Cells["Path2"].Text, false) is Inventor.DrawingDocument)
                         {
-                            var sheet = doc.Sheets[r.Cells["Sheet"].Text];
+                            var sheet = doc.Sheets[r.Cells["Name"].Text];
                             if (sheet != null && sheet.Border != null)
                             {
                                 try
@@ -504,7 +504,7 @@ namespace MegaPart
                     var style2 = new List<string>();
                     foreach (var r in g)
                     {
-                        var text = r.Cells["Border"].Text;
+                        var text = r.Cells["Border1"].Text;
                         if (text == null || text.Length == 0)
                             continue;
 
@@ -534,7 +534,7 @@ namespace MegaPart
                     // Копируем новые рамки на листы
                     foreach (var r in g)
                     {
-                        var text = r.Cells["Border"].Text;
+                        var text = r.Cells["Border1"].Text;
                         if (text == null || text.Length == 0)
                             continue;
 
@@ -552,7 +552,7 @@ namespace MegaPart
                                     var borderDefinition = border.CopyTo(target, true);
 
                                     // Новая рамка в редактируемый лист
-                                    var ltmp = doc.Sheets[r.Cells["Sheet"].Text];
+                                    var ltmp = doc.Sheets[r.Cells["Name"].Text];
                                     if (ltmp != null)
                                     {
                                         ltmp.Activate();
@@ -827,7 +827,7 @@ namespace MegaPart
             try
             {
                 foreach (var r in rows)
-                    r.Cells["FlagFill"].Value = true;
+                    r.Cells["Checked"].Value = true;
             }
             finally
             {
@@ -849,7 +849,7 @@ namespace MegaPart
             try
             {
                 foreach (var r in rows)
-                    r.Cells["FlagFill"].Value = false;
+                    r.Cells["Checked"].Value = false;
             }
             finally
             {

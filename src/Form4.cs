@@ -102,8 +102,8 @@ namespace MegaPart
         {
             this.buttonExport.Enabled = await MyLicense.IsValid();
 
-            this.comboFormat.DisplayMember = "Value";
-            this.comboFormat.ValueMember = "Key";
+            this.comboFormat.DisplayMember = "Text";
+            this.comboFormat.ValueMember = "Type";
             this.comboFormat.DataSource = MyType.GetTypes();
 
             // The format, colour and DPI settings are read from the registry as combo indexes. The
@@ -124,9 +124,9 @@ namespace MegaPart
 
         private void Form4_FormClosing(object sender, FormClosingEventArgs e)
         {
-            MyRegistry.SetValue(Constant.REGISTRY_AUTOCAD, this.comboFormat.Text);
-            MyRegistry.SetValue(Constant.REGISTRY_COLOR, this.comboColor.Text);
-            MyRegistry.SetValue(Constant.REGISTRY_DPI, this.comboDpi.Text);
+            MyRegistry.SetValue(Constant.REGISTRY_AUTOCAD, this.comboFormat.SelectedIndex);
+            MyRegistry.SetValue(Constant.REGISTRY_COLOR, this.comboColor.SelectedIndex);
+            MyRegistry.SetValue(Constant.REGISTRY_DPI, this.comboDpi.SelectedIndex);
 
             MyGrid.SaveLayout(this.iGrid1);
         }

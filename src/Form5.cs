@@ -137,8 +137,7 @@ namespace MegaPart
 
                 // Hide columns
                 dgv_data.Columns["LicenseKey"].Visible = false;
-                dgv_data.Columns["IsTrialLicense"].Visible = false;
-                dgv_data.Columns["TrialExpiryDate"].Visible = false;
+                dgv_data.Columns["ExpiryTime"].Visible = false;
                 dgv_data.Columns["IsValid"].Visible = false;
 
                 // The saved layout is applied only after DataSource is set, because the columns do

@@ -2375,7 +2375,7 @@ namespace MegaPart
                 if (addIn.HasSaveCopyAsOptions[doc, context, options])
                 {
 
-                    if (MyUtil.Equals1(o.Color, "ч/б"))
+                    if (MyUtil.Equals1(o.Color, "흑백"))
                     {
                         options["RasterFormat"] = 1;
                     }
@@ -2463,7 +2463,7 @@ namespace MegaPart
 
                 // Black-and-white output uses monochrome instead of the sRGB colour space.
                 arg = $" -density {dpi} -background transparent -colorspace sRGB -quality 100 {type1}:\"{path2}\"";
-                if (MyUtil.Equals1(o.Color, "ч/б"))
+                if (MyUtil.Equals1(o.Color, "흑백"))
                 {
                     arg = $" -density {dpi} -background transparent -quality 100 -monochrome {type1}:\"{path2}\"";
                 }

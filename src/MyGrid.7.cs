@@ -37,65 +37,65 @@ namespace MegaPart
 
 
                 // The tree lines and expand buttons are drawn in the name column.
-                iGrid1.TreeCol = iGrid1.Cols["NameRus"];
-                iGrid1.Cols["CheckedShow"].Visible = true;
-                iGrid1.Cols["Nomer"].Visible = true;
-                iGrid1.Cols["NameRus"].Visible = true;
+                iGrid1.TreeCol = iGrid1.Cols["FileName"];
+                iGrid1.Cols["Checked"].Visible = true;
+                iGrid1.Cols["Index"].Visible = true;
+                iGrid1.Cols["FileName"].Visible = true;
                 iGrid1.Cols["Type"].Visible = true;
-                iGrid1.Cols["B"].Visible = true;
-                iGrid1.Cols["Code31Num"].Visible = true;
-                iGrid1.Cols["Code32Num"].Visible = true;
-                iGrid1.Cols["C"].Visible = true;
-                iGrid1.Cols["D"].Visible = true;
-                iGrid1.Cols["Nomer2"].Visible = true;
-                iGrid1.Cols["Code31Num2"].Visible = true;
-                iGrid1.Cols["Code32Num2"].Visible = true;
-                iGrid1.Cols["Key"].Visible = true;
+                iGrid1.Cols["Name"].Visible = true;
+                iGrid1.Cols["Title"].Visible = true;
+                iGrid1.Cols["Border"].Visible = true;
+                iGrid1.Cols["Size"].Visible = true;
+                iGrid1.Cols["Orientation"].Visible = true;
+                iGrid1.Cols["Title1"].Visible = true;
+                iGrid1.Cols["Path1"].Visible = true;
+                iGrid1.Cols["Border1"].Visible = true;
+                iGrid1.Cols["Path"].Visible = true;
 
                 // Only the tick box and the two new-value columns accept edits. Per row,
                 // SetCellColor3 locks them again for unticked sheets.
-                iGrid1.Cols["CheckedShow"].CellStyle.ReadOnly = iGBool.False;
-                iGrid1.Cols["Code32Num2"].CellStyle.ReadOnly = iGBool.False;
-                iGrid1.Cols["Nomer2"].CellStyle.ReadOnly = iGBool.False;
+                iGrid1.Cols["Checked"].CellStyle.ReadOnly = iGBool.False;
+                iGrid1.Cols["Border1"].CellStyle.ReadOnly = iGBool.False;
+                iGrid1.Cols["Title1"].CellStyle.ReadOnly = iGBool.False;
 
-                iGrid1.Cols["Code32Num2"].CellStyle.ForeColor = Color.Blue;
-                iGrid1.Cols["Nomer2"].CellStyle.ForeColor = Color.Blue;
-                iGrid1.Cols["Code32Num2"].ColHdrStyle.ForeColor = Color.Blue;
-                iGrid1.Cols["Nomer2"].ColHdrStyle.ForeColor = Color.Blue;
+                iGrid1.Cols["Border1"].CellStyle.ForeColor = Color.Blue;
+                iGrid1.Cols["Title1"].CellStyle.ForeColor = Color.Blue;
+                iGrid1.Cols["Border1"].ColHdrStyle.ForeColor = Color.Blue;
+                iGrid1.Cols["Title1"].ColHdrStyle.ForeColor = Color.Blue;
 
                 // Order values must be unique and contiguous among the shown columns to give this
                 // left-to-right sequence.
-                iGrid1.Cols["CheckedShow"].Order = 0;
-                iGrid1.Cols["Nomer"].Order = 1;
-                iGrid1.Cols["NameRus"].Order = 2;
+                iGrid1.Cols["Checked"].Order = 0;
+                iGrid1.Cols["Index"].Order = 1;
+                iGrid1.Cols["FileName"].Order = 2;
                 iGrid1.Cols["Type"].Order = 3;
-                iGrid1.Cols["B"].Order = 4;
-                iGrid1.Cols["Code31Num"].Order = 5;
-                iGrid1.Cols["Code32Num"].Order = 6;
-                iGrid1.Cols["C"].Order = 7;
-                iGrid1.Cols["D"].Order = 8;
-                iGrid1.Cols["Nomer2"].Order = 9;
-                iGrid1.Cols["Code31Num2"].Order = 10;
-                iGrid1.Cols["Code32Num2"].Order = 11;
-                iGrid1.Cols["Key"].Order = 12;
+                iGrid1.Cols["Name"].Order = 4;
+                iGrid1.Cols["Title"].Order = 5;
+                iGrid1.Cols["Border"].Order = 6;
+                iGrid1.Cols["Size"].Order = 7;
+                iGrid1.Cols["Orientation"].Order = 8;
+                iGrid1.Cols["Title1"].Order = 9;
+                iGrid1.Cols["Path1"].Order = 10;
+                iGrid1.Cols["Border1"].Order = 11;
+                iGrid1.Cols["Path"].Order = 12;
 
-                iGrid1.Cols["CheckedShow"].AllowMoving = false;
-                iGrid1.Cols["NameRus"].AllowMoving = false;
+                iGrid1.Cols["Checked"].AllowMoving = false;
+                iGrid1.Cols["FileName"].AllowMoving = false;
                 iGrid1.Cols["Type"].AllowMoving = false;
 
-                if (iGrid1.Cols.KeyExists("CheckedShow"))
+                if (iGrid1.Cols.KeyExists("Checked"))
                 {
-                    iGrid1.Cols["CheckedShow"].Width = 22;
-                    iGrid1.Cols["CheckedShow"].Text = "";
-                    iGrid1.Cols["CheckedShow"].AllowSizing = false;
-                    iGrid1.Cols["CheckedShow"].CellStyle.ReadOnly = iGBool.False;
-                    iGrid1.Cols["CheckedShow"].CellStyle.ImageAlign = iGContentAlignment.MiddleCenter;
-                    iGrid1.Cols["CheckedShow"].CellStyle.SingleClickEdit = iGBool.True;
-                    iGrid1.Cols["CheckedShow"].ColHdrStyle.ImageAlign = iGContentAlignment.MiddleRight;
-                    iGrid1.Cols["CheckedShow"].ColHdrStyle.Flags = iGColHdrFlags.TriState;
+                    iGrid1.Cols["Checked"].Width = 22;
+                    iGrid1.Cols["Checked"].Text = "";
+                    iGrid1.Cols["Checked"].AllowSizing = false;
+                    iGrid1.Cols["Checked"].CellStyle.ReadOnly = iGBool.False;
+                    iGrid1.Cols["Checked"].CellStyle.ImageAlign = iGContentAlignment.MiddleCenter;
+                    iGrid1.Cols["Checked"].CellStyle.SingleClickEdit = iGBool.True;
+                    iGrid1.Cols["Checked"].ColHdrStyle.ImageAlign = iGContentAlignment.MiddleRight;
+                    iGrid1.Cols["Checked"].ColHdrStyle.Flags = iGColHdrFlags.TriState;
                     // Header image indexes are positions in the grid's image list, not access
                     // types.
-                    iGrid1.Cols["CheckedShow"].ImageIndex = 6;
+                    iGrid1.Cols["Checked"].ImageIndex = 6;
                 }
 
                 if (iGrid1.Cols.KeyExists("Type"))
@@ -108,21 +108,21 @@ namespace MegaPart
                     iGrid1.Cols["Type"].ImageIndex = 0;
                 }
 
-                // Pads Nomer to the digit count of the row count. With 250 rows, "250".Length is
+                // Pads Index to the digit count of the row count. With 250 rows, "250".Length is
                 // 3, the format becomes "{0:D3}", and 7 shows as 007.
                 int Count9 = iGrid1.Rows.Count.ToString().Length;
 
                 foreach (iGRow row in iGrid1.Rows)
                 {
-                    row.Cells["Nomer"].FormatString = "{0:D" + Count9.ToString() + "}";
+                    row.Cells["Index"].FormatString = "{0:D" + Count9.ToString() + "}";
 
                     // Maps the access section to the Type icon: 1 for require, 2 for prohibit, 0
                     // for anything else, including an empty section.
-                    if (row.Cells["Section"].Text == "param_var_require_access")
+                    if (row.Cells["Icon1"].Text == "param_var_require_access")
                     {
                         row.Cells["Type"].ImageIndex = 1;
                     }
-                    else if (row.Cells["Section"].Text == "param_var_prohibit_access")
+                    else if (row.Cells["Icon1"].Text == "param_var_prohibit_access")
                     {
                         row.Cells["Type"].ImageIndex = 2;
                     }
@@ -132,8 +132,8 @@ namespace MegaPart
                     }
                     // Each row gets its own cell style so that SetCellColor3 can change ForeColor
                     // on one cell without touching the column style or other rows.
-                    row.Cells["Code32Num2"].Style = new iGCellStyle();
-                    row.Cells["Nomer2"].Style = new iGCellStyle();
+                    row.Cells["Border1"].Style = new iGCellStyle();
+                    row.Cells["Title1"].Style = new iGCellStyle();
                 }
 
                 // Called inside this method's BeginUpdate. Its own Begin/EndUpdate pair nests, so
@@ -166,8 +166,8 @@ namespace MegaPart
                 // changes. Keys A, A, B, C give Window, Window, Moccasin, Window.
                 for (int i = 0; i < iGrid1.Rows.Count - 1; i++)
                 {
-                    string KEY2 = iGrid1.Rows[i].Cells["Key"].Text;
-                    string KEY1 = iGrid1.Rows[i + 1].Cells["Key"].Text;
+                    string KEY2 = iGrid1.Rows[i].Cells["Path"].Text;
+                    string KEY1 = iGrid1.Rows[i + 1].Cells["Path"].Text;
 
                     if (KEY1 == KEY2)
                     {
@@ -195,21 +195,21 @@ namespace MegaPart
                 // is therefore narrowed per row by the tick.
                 foreach (iGRow row in iGrid1.Rows)
                 {
-                    // The cast requires CheckedShow to hold a bool in every row. Any other value
+                    // The cast requires Checked to hold a bool in every row. Any other value
                     // throws here and ends the pass for the remaining rows.
-                    if ((bool)row.Cells["CheckedShow"].Value)
+                    if ((bool)row.Cells["Checked"].Value)
                     {
-                        row.Cells["Code32Num2"].ReadOnly = iGBool.False;
-                        row.Cells["Nomer2"].ReadOnly = iGBool.False;
-                        row.Cells["Code32Num2"].Style.ForeColor = Color.Blue;
-                        row.Cells["Nomer2"].Style.ForeColor = Color.Blue;
+                        row.Cells["Border1"].ReadOnly = iGBool.False;
+                        row.Cells["Title1"].ReadOnly = iGBool.False;
+                        row.Cells["Border1"].Style.ForeColor = Color.Blue;
+                        row.Cells["Title1"].Style.ForeColor = Color.Blue;
                     }
                     else
                     {
-                        row.Cells["Code32Num2"].ReadOnly = iGBool.True;
-                        row.Cells["Nomer2"].ReadOnly = iGBool.True;
-                        row.Cells["Code32Num2"].Style.ForeColor = SystemColors.ControlText;
-                        row.Cells["Nomer2"].Style.ForeColor = SystemColors.ControlText;
+                        row.Cells["Border1"].ReadOnly = iGBool.True;
+                        row.Cells["Title1"].ReadOnly = iGBool.True;
+                        row.Cells["Border1"].Style.ForeColor = SystemColors.ControlText;
+                        row.Cells["Title1"].Style.ForeColor = SystemColors.ControlText;
                         row.CellStyle.BackColor = Color.Gainsboro;
                     }
                 }
@@ -231,7 +231,7 @@ namespace MegaPart
 
         /// <summary>
         /// Tree view of the same data. The editing columns stay hidden, and nesting comes from
-        /// NestedLevel.
+        /// Level.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static void ShowSheets4(this iGrid iGrid1, List<MySheet> sheets)
@@ -251,34 +251,34 @@ namespace MegaPart
                     col.CellStyle.ReadOnly = iGBool.True;
                 }
 
-                iGrid1.TreeCol = iGrid1.Cols["NameRus"];
+                iGrid1.TreeCol = iGrid1.Cols["FileName"];
                 // Order is set only for the shown columns below. The hidden ones keep whatever
                 // order they had.
-                iGrid1.Cols["CheckedShow"].Visible = false;
-                iGrid1.Cols["Nomer"].Visible = true;
-                iGrid1.Cols["NameRus"].Visible = true;
+                iGrid1.Cols["Checked"].Visible = false;
+                iGrid1.Cols["Index"].Visible = true;
+                iGrid1.Cols["FileName"].Visible = true;
                 iGrid1.Cols["Type"].Visible = true;
-                iGrid1.Cols["A"].Visible = false;
-                iGrid1.Cols["B"].Visible = true;
-                iGrid1.Cols["Code31Num"].Visible = true;
-                iGrid1.Cols["Code32Num"].Visible = true;
-                iGrid1.Cols["C"].Visible = false;
-                iGrid1.Cols["D"].Visible = false;
-                iGrid1.Cols["Nomer2"].Visible = false;
-                iGrid1.Cols["Code31Num2"].Visible = false;
-                iGrid1.Cols["Code32Num2"].Visible = false;
-                iGrid1.Cols["Key"].Visible = true;
+                iGrid1.Cols["Type1"].Visible = false;
+                iGrid1.Cols["Name"].Visible = true;
+                iGrid1.Cols["Title"].Visible = true;
+                iGrid1.Cols["Border"].Visible = true;
+                iGrid1.Cols["Size"].Visible = false;
+                iGrid1.Cols["Orientation"].Visible = false;
+                iGrid1.Cols["Title1"].Visible = false;
+                iGrid1.Cols["Path1"].Visible = false;
+                iGrid1.Cols["Border1"].Visible = false;
+                iGrid1.Cols["Path"].Visible = true;
 
-                iGrid1.Cols["Nomer"].Order = 0;
-                iGrid1.Cols["NameRus"].Order = 1;
+                iGrid1.Cols["Index"].Order = 0;
+                iGrid1.Cols["FileName"].Order = 1;
                 iGrid1.Cols["Type"].Order = 2;
-                iGrid1.Cols["B"].Order = 3;
-                iGrid1.Cols["Code31Num"].Order = 4;
-                iGrid1.Cols["Code32Num"].Order = 5;
-                iGrid1.Cols["Key"].Order = 6;
+                iGrid1.Cols["Name"].Order = 3;
+                iGrid1.Cols["Title"].Order = 4;
+                iGrid1.Cols["Border"].Order = 5;
+                iGrid1.Cols["Path"].Order = 6;
 
-                iGrid1.Cols["Nomer"].AllowMoving = false;
-                iGrid1.Cols["NameRus"].AllowMoving = false;
+                iGrid1.Cols["Index"].AllowMoving = false;
+                iGrid1.Cols["FileName"].AllowMoving = false;
                 iGrid1.Cols["Type"].AllowMoving = false;
 
                 if (iGrid1.Cols.KeyExists("Type"))
@@ -295,13 +295,13 @@ namespace MegaPart
 
                 foreach (iGRow row in iGrid1.Rows)
                 {
-                    row.Cells["Nomer"].FormatString = "{0:D" + Count9.ToString() + "}";
+                    row.Cells["Index"].FormatString = "{0:D" + Count9.ToString() + "}";
 
-                    if (row.Cells["Section"].Text == "param_var_require_access")
+                    if (row.Cells["Icon1"].Text == "param_var_require_access")
                     {
                         row.Cells["Type"].ImageIndex = 1;
                     }
-                    else if (row.Cells["Section"].Text == "param_var_prohibit_access")
+                    else if (row.Cells["Icon1"].Text == "param_var_prohibit_access")
                     {
                         row.Cells["Type"].ImageIndex = 2;
                     }
@@ -317,9 +317,9 @@ namespace MegaPart
                 iGrid1.SortByLevels = true;
                 for (int i = 0; i < iGrid1.Rows.Count; i++)
                 {
-                    // NestedLevel must be an int, or the unboxing cast throws. Level-0 rows are
+                    // Level must be an int, or the unboxing cast throws. Level-0 rows are
                     // hidden, so only their descendants appear.
-                    iGrid1.Rows[i].Level = (int)iGrid1.Rows[i].Cells["NestedLevel"].Value;
+                    iGrid1.Rows[i].Level = (int)iGrid1.Rows[i].Cells["Level"].Value;
                     if (iGrid1.Rows[i].Level == 0)
                         iGrid1.Rows[i].Visible = false;
                 }
@@ -349,8 +349,8 @@ namespace MegaPart
                 iGrid1.Rows[0].CellStyle.BackColor = SystemColors.Window;
                 for (int i = 0; i < iGrid1.Rows.Count - 1; i++)
                 {
-                    string KEY2 = iGrid1.Rows[i].Cells["Key"].Text;
-                    string KEY1 = iGrid1.Rows[i + 1].Cells["Key"].Text;
+                    string KEY2 = iGrid1.Rows[i].Cells["Path"].Text;
+                    string KEY1 = iGrid1.Rows[i + 1].Cells["Path"].Text;
 
                     if (KEY1 == KEY2)
                     {
@@ -372,19 +372,19 @@ namespace MegaPart
 
                 foreach (iGRow row in iGrid1.Rows)
                 {
-                    if ((bool)row.Cells["CheckedShow"].Value)
+                    if ((bool)row.Cells["Checked"].Value)
                     {
-                        row.Cells["Code32Num2"].ReadOnly = iGBool.False;
-                        row.Cells["Nomer2"].ReadOnly = iGBool.False;
-                        row.Cells["Code32Num2"].Style.ForeColor = Color.Blue;
-                        row.Cells["Nomer2"].Style.ForeColor = Color.Blue;
+                        row.Cells["Border1"].ReadOnly = iGBool.False;
+                        row.Cells["Title1"].ReadOnly = iGBool.False;
+                        row.Cells["Border1"].Style.ForeColor = Color.Blue;
+                        row.Cells["Title1"].Style.ForeColor = Color.Blue;
                     }
                     else
                     {
-                        row.Cells["Code32Num2"].ReadOnly = iGBool.True;
-                        row.Cells["Nomer2"].ReadOnly = iGBool.True;
-                        row.Cells["Code32Num2"].Style.ForeColor = SystemColors.ControlText;
-                        row.Cells["Nomer2"].Style.ForeColor = SystemColors.ControlText;
+                        row.Cells["Border1"].ReadOnly = iGBool.True;
+                        row.Cells["Title1"].ReadOnly = iGBool.True;
+                        row.Cells["Border1"].Style.ForeColor = SystemColors.ControlText;
+                        row.Cells["Title1"].Style.ForeColor = SystemColors.ControlText;
                         row.CellStyle.BackColor = Color.Gainsboro;
                     }
                 }

@@ -254,7 +254,7 @@ namespace MegaPart
                 data.IsValid = false;
                 data.Status = $"Your trial will expire {data.ExpiryTime}";
                 data.LatestTime = now;
-                MyData.Save(data, false);
+                MyData.Save(data, true);
                 return data;
             }
             data.IsValid = true;
@@ -272,7 +272,7 @@ namespace MegaPart
             {
                 data.Status = $"Your trial will expire,it will expire today";
             }
-            MyData.Save(data, false);
+            MyData.Save(data, true);
             return data;
         }
 

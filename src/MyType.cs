@@ -20,20 +20,19 @@ namespace MegaPart
         /// </summary>
         public static List<MyType> GetTypes()
         {
-            // The list keeps a repeated IAM entry and two empty entries, so callers should not
-            // rely on extensions being unique.
+            // The export formats Form4 offers and compares with Constant.EXTEN_*.
             return new List<MyType>()
             {
-                new MyType ("IDW", ".idw"),
-                new MyType ("DWG", ".dwg"),
+                new MyType ("DWG", Constant.EXTEN_DWG),
+                new MyType ("DWF", Constant.EXTEN_DWF),
 
-                new MyType ("IPT", ".ipt"),
-                new MyType ("IAM", ".iam"),
+                new MyType ("DXF", Constant.EXTEN_DXF),
+                new MyType ("PDF", Constant.EXTEN_PDF),
 
-                new MyType ("IPN", ".ipn"),
-                new MyType ("IAM", ".iam"),
-                new MyType ("", ""),
-                new MyType ("", ""),
+                new MyType ("JPG", Constant.EXTEN_JPG),
+                new MyType ("PNG", Constant.EXTEN_PNG),
+                new MyType ("TIF", Constant.EXTEN_TIF),
+                new MyType ("BMP", Constant.EXTEN_BMP),
                         };
         }
 

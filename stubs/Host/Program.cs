@@ -42,6 +42,8 @@ namespace Host
             this.app = app;
             Text = "Stand-in CAD host";
             ClientSize = new Size(640, 120);
+            // Centred, so the add-in's windows, centred on it, open on the screen.
+            StartPosition = FormStartPosition.CenterScreen;
             panel = new FlowLayoutPanel();
             panel.Dock = DockStyle.Fill;
             panel.Padding = new Padding(8);
