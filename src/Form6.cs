@@ -33,6 +33,7 @@ namespace MegaPart
         private ToolStripSeparator toolStripSeparator1;
         private Button butPath;
         private Button butExit;
+        private Button butClear;
         private ToolStripMenuItem menuShow;
         private ToolStripMenuItem menuNotShow;
         private ToolStripMenuItem menuDel;
@@ -145,7 +146,7 @@ namespace MegaPart
         {
             // создаем
             BindingSource bindSrc = new BindingSource();
-            bindSrc.DataSource = MyAttr.Attributes;
+            bindSrc.DataSource = new BindingList<MyAttr>(MyAttr.Attributes);
 
             dataGridView1.DataSource = bindSrc;
 
@@ -231,7 +232,7 @@ namespace MegaPart
                 // BindingSource.
                 if (dataGridView1.DataSource is BindingSource bindSrc)
                 {
-                    bindSrc.DataSource = attrs;
+                    bindSrc.DataSource = new BindingList<MyAttr>(attrs);
                     bindSrc.ResetBindings(false);
                     Count();
                 }
@@ -259,7 +260,7 @@ namespace MegaPart
                 {
                     if (dataGridView1.DataSource is BindingSource bindSrc)
                     {
-                        bindSrc.DataSource = list;
+                        bindSrc.DataSource = new BindingList<MyAttr>(list);
                         bindSrc.ResetBindings(false);
                     }
                 }
@@ -288,7 +289,7 @@ namespace MegaPart
                 return;
             }
 
-            add.Type = comboBox1.Text.Trim();
+            add.Category = comboBox1.Text.Trim();
             add.Source = "NEW";
 
             // проверяем на дубликат
@@ -300,7 +301,7 @@ namespace MegaPart
 
             if (find == null)
             {
-                if (MessageBox.Show($"{"Создать атрибут"}[{add.Name}] {"с категорией"}[{add.Type}]?",
+                if (MessageBox.Show($"{"Создать атрибут"}[{add.Name}] {"с категорией"}[{add.Category}]?",
                     "", MessageBoxButtons.OKCancel) != DialogResult.OK) return;
 
                 // The new row is added before Count so it is coloured and numbered; its index is
@@ -340,9 +341,8 @@ namespace MegaPart
             string path = MyUtil.SelectSaveFile("");
             if (path.Length == 0) return;
 
-            // Saving passes the data only when it is a List<MyAttr>; for any other source type the
-            // value is null.
-            List<MyAttr> data = (dataGridView1.DataSource as BindingSource)?.DataSource as List<MyAttr>;
+            // The grid's BindingList is saved as a List<MyAttr>.
+            List<MyAttr> data = ((dataGridView1.DataSource as BindingSource)?.DataSource as BindingList<MyAttr>)?.ToList();
 
             // сохраняем
             MyUtil.Serialize1(data, path);
@@ -624,6 +624,7 @@ namespace MegaPart
             menuNotShow = new ToolStripMenuItem();
             toolStripSeparator1 = new ToolStripSeparator();
             butExit = new Button();
+            butClear = new Button();
             butPath = new Button();
             butSave = new Button();
             butAdd = new Button();
@@ -663,6 +664,7 @@ namespace MegaPart
             splitContainer1.Name = "splitContainer1";
             splitContainer1.Orientation = Orientation.Horizontal;
             splitContainer1.Panel1.Controls.Add(groupBox1);
+            splitContainer1.Panel2.Controls.Add(butClear);
             splitContainer1.Panel2.Controls.Add(butExit);
             splitContainer1.Panel2.Controls.Add(butPath);
             splitContainer1.Panel2.Controls.Add(butSave);
@@ -729,6 +731,15 @@ namespace MegaPart
             butExit.Text = "Выход";
             butExit.UseVisualStyleBackColor = true;
             butExit.Click += ButExit_Click;
+
+            // butClear
+            butClear.Location = new Point(749, 1);
+            butClear.Name = "butClear";
+            butClear.Size = new Size(100, 23);
+            butClear.TabIndex = 8;
+            butClear.Text = "Очистить";
+            butClear.UseVisualStyleBackColor = true;
+            butClear.Click += ButClear_Click;
 
             // butPath
             butPath.Image = Properties.Resources.document_open_4;

@@ -75,8 +75,12 @@ namespace MegaPart
             Name1 = name;
         }
 
+        /// <summary>
+        /// A new user attribute: a project property holding text.
+        /// </summary>
         public MyAttr(string name) : this(Names.ProjectPropertySetName, name)
         {
+            Type = typeof(string).FullName;
         }
 
         public static void Initialize()

@@ -1,0 +1,137 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using Host;
+using MegaPart;
+using Xunit;
+
+namespace Tests
+{
+    // J7: the attribute editor (Form6) on the documents in data/attributes, through the form's own handlers.
+    public class AttributeTests
+    {
+        private static HostApplication Open(out string folder)
+        {
+            folder = TestHost.CopyData("attributes");
+            return TestHost.Start(Path.Combine(folder, "Top.iam"));
+        }
+
+        private static Form6 Show()
+        {
+            Form6 form = Form6.GetInstance();
+            form.Show();
+            return form;
+        }
+
+        private static void Click(Form6 form, string handler)
+        {
+            TestHost.Call(form, handler, form, EventArgs.Empty);
+        }
+
+        private static IList<MyAttr> Bound(Form6 form)
+        {
+            return (IList<MyAttr>)((BindingSource)TestHost.Field<DataGridView>(form, "dataGridView1").DataSource).List;
+        }
+
+        // While it runs, clicks the button with this text on every modal dialog the code opens.
+        private static Timer Answer(string button)
+        {
+            var timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
+                {
+                    dialog.Controls.OfType<Button>().FirstOrDefault(b => b.Text == button)?.PerformClick();
+                }
+            };
+            timer.Start();
+            return timer;
+        }
+
+        private static void Type(Form6 form, string text)
+        {
+            Click(form, "TextBox1_Enter");
+            TestHost.Field<TextBox>(form, "textBox1").Text = text;
+        }
+
+        [Fact]
+        public void FoundAttributesShownSavedAndOpenedAgainStayTheSame()
+        {
+            Open(out _);
+            Form6 form = Show();
+            Click(form, "ButFind_Click");
+            List<MyAttr> found = Bound(form).ToList();
+
+            // The suppressed part and the name that cannot be a column key are left out.
+            Assert.Equal(new[] { "S_Title", "U_Batch", "U_Checked", "U_Cost", "U_Designer", "U_Released", "U_Supplier", "U_Weight" }, found.Select(a => a.Key).OrderBy(k => k));
+
+            DataGridView grid = TestHost.Field<DataGridView>(form, "dataGridView1");
+            grid.ClearSelection();
+            grid.Rows[0].Cells[1].Selected = true;
+            grid.Rows[1].Cells[1].Selected = true;
+            Click(form, "ButShow_Click");
+            Assert.Equal(new[] { true, true, false }, found.Take(3).Select(a => a.Show));
+
+            // ButSave after its file dialog, then closing (which reloads the saved list) and opening again.
+            MyAttr.Save(found);
+            form.Close();
+            form = Show();
+            List<MyAttr> read = Bound(form).ToList();
+            form.Close();
+
+            Assert.Equal(found.Select(a => a.Key), read.Select(a => a.Key));
+            Assert.Equal(found.Select(a => a.Show), read.Select(a => a.Show));
+            Assert.Equal(found.Select(a => a.Type), read.Select(a => a.Type));
+            Assert.Equal(found.Select(a => a.Value.GetType()), read.Select(a => a.Value.GetType()));
+            Assert.Equal(found.Select(a => a.Value), read.Select(a => a.Value));
+        }
+
+        [Fact]
+        public void AddRefusesBadTagsSelectsDuplicatesAndDeleteRemoves()
+        {
+            MyAttr.Save(new List<MyAttr> { new MyAttr("Weight") });
+            MyAttr.Initialize();
+            Form6 form = Show();
+            IList<MyAttr> list = Bound(form);
+            DataGridView grid = TestHost.Field<DataGridView>(form, "dataGridView1");
+
+            Type(form, "Paint");
+            using (Answer("OK")) Click(form, "ButAdd_Click");
+            Assert.Equal(new[] { "Weight", "Paint" }, list.Select(a => a.Name));
+            Assert.Same(list[1], grid.CurrentRow.DataBoundItem);
+            // Shown, the new attribute becomes a text column of the copy design grid.
+            list[1].Show = true;
+            Assert.Equal(typeof(string), MyUtil.GetDataTable(new List<MyComp>()).Columns[list[1].Key].DataType);
+
+            Type(form, "weight");
+            using (Answer("OK")) Click(form, "ButAdd_Click");
+            Type(form, "Bad-Tag");
+            using (Answer("OK")) Click(form, "ButAdd_Click");
+            Assert.Equal(2, list.Count);
+            Assert.Same(list[0], grid.CurrentRow.DataBoundItem);
+
+            using (Answer("OK")) Click(form, "ButDel_Click");
+            Assert.Equal(new[] { "Paint" }, list.Select(a => a.Name));
+            form.Close();
+        }
+
+        [Fact]
+        public void ClearDeletesUserPropertiesOutsideTheListInTheOpenDocumentsOnly()
+        {
+            HostApplication app = Open(out string folder);
+            MyAttr.Save(new List<MyAttr> { new MyAttr("weight") });
+            MyAttr.Initialize();
+            Form6 form = Show();
+            using (Answer("OK")) Click(form, "ButClear_Click");
+            form.Close();
+
+            HostDocument plate = app.Docs.Find(Path.Combine(folder, "Plate.ipt"));
+            Assert.Equal(new[] { "Weight" }, plate.Sets.GetOrAdd(Names.ProjectPropertySetName).Items.Select(p => p.Name));
+            Assert.Equal(new[] { "Title" }, plate.Sets.GetOrAdd(Names.ViewPropertySetName).Items.Select(p => p.Name));
+            Assert.Empty(app.Docs.Find(Path.Combine(folder, "Top.iam")).Sets.GetOrAdd(Names.ProjectPropertySetName).Items);
+            Assert.Contains("prop Batch", File.ReadAllText(Path.Combine(folder, "Plate.ipt")));
+        }
+    }
+}
