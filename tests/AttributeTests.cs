@@ -35,21 +35,6 @@ namespace Tests
             return (IList<MyAttr>)((BindingSource)TestHost.Field<DataGridView>(form, "dataGridView1").DataSource).List;
         }
 
-        // While it runs, clicks the button with this text on every modal dialog the code opens.
-        private static Timer Answer(string button)
-        {
-            var timer = new Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                {
-                    dialog.Controls.OfType<Button>().FirstOrDefault(b => b.Text == button)?.PerformClick();
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
         private static void Type(Form6 form, string text)
         {
             Click(form, "TextBox1_Enter");
@@ -98,7 +83,7 @@ namespace Tests
             DataGridView grid = TestHost.Field<DataGridView>(form, "dataGridView1");
 
             Type(form, "Paint");
-            using (Answer("OK")) Click(form, "ButAdd_Click");
+            TestHost.Answering(DialogResult.OK, () => Click(form, "ButAdd_Click"));
             Assert.Equal(new[] { "Weight", "Paint" }, list.Select(a => a.Name));
             Assert.Same(list[1], grid.CurrentRow.DataBoundItem);
             // Shown, the new attribute becomes a text column of the copy design grid.
@@ -106,13 +91,13 @@ namespace Tests
             Assert.Equal(typeof(string), MyUtil.GetDataTable(new List<MyComp>()).Columns[list[1].Key].DataType);
 
             Type(form, "weight");
-            using (Answer("OK")) Click(form, "ButAdd_Click");
+            TestHost.Answering(DialogResult.OK, () => Click(form, "ButAdd_Click"));
             Type(form, "Bad-Tag");
-            using (Answer("OK")) Click(form, "ButAdd_Click");
+            TestHost.Answering(DialogResult.OK, () => Click(form, "ButAdd_Click"));
             Assert.Equal(2, list.Count);
             Assert.Same(list[0], grid.CurrentRow.DataBoundItem);
 
-            using (Answer("OK")) Click(form, "ButDel_Click");
+            TestHost.Answering(DialogResult.OK, () => Click(form, "ButDel_Click"));
             Assert.Equal(new[] { "Paint" }, list.Select(a => a.Name));
             form.Close();
         }
@@ -124,7 +109,7 @@ namespace Tests
             MyAttr.Save(new List<MyAttr> { new MyAttr("weight") });
             MyAttr.Initialize();
             Form6 form = Show();
-            using (Answer("OK")) Click(form, "ButClear_Click");
+            TestHost.Answering(DialogResult.OK, () => Click(form, "ButClear_Click"));
             form.Close();
 
             HostDocument plate = app.Docs.Find(Path.Combine(folder, "Plate.ipt"));

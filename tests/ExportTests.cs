@@ -34,7 +34,7 @@ namespace Tests
             MyRegistry.SetValue(Constant.REGISTRY_EXPORT_FOLDER, outDir);
             MyData.Save(null, true);
             MyData.Save(null, false);
-            Answering(() => MyLicense.StartTrial());
+            TestHost.Answering(DialogResult.Yes, () => MyLicense.StartTrial());
             Open();
         }
 
@@ -49,7 +49,7 @@ namespace Tests
             form.Show();
             grid = TestHost.Field<iGrid>(form, "iGrid1");
             // Answered, an error box from the grid fails the test instead of blocking it.
-            Answering(() => TestHost.Field<Button>(form, "buttonFind").PerformClick());
+            TestHost.Answering(DialogResult.Yes, () => TestHost.Field<Button>(form, "buttonFind").PerformClick());
         }
 
         private T Control<T>(string name)
@@ -68,7 +68,7 @@ namespace Tests
             foreach (string file in Directory.GetFiles(outDir))
                 File.Delete(file);
             Control<ComboBox>("comboFormat").SelectedValue = format;
-            Answering(() => Control<Button>("buttonExport").PerformClick());
+            TestHost.Answering(DialogResult.Yes, () => Control<Button>("buttonExport").PerformClick());
             return Directory.GetFiles(outDir).Select(Path.GetFileName).OrderBy(a => a).ToArray();
         }
 
@@ -76,21 +76,6 @@ namespace Tests
         {
             using (var pdf = PdfReader.Open(Path.Combine(outDir, file), PdfDocumentOpenMode.Import))
                 return pdf.PageCount;
-        }
-
-        // Runs the action and answers every modal dialog it shows with Yes or OK.
-        private static void Answering(Action action)
-        {
-            using (var timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form dialog in System.Windows.Forms.Application.OpenForms.Cast<Form>().Where(f => f.Modal).ToList())
-                        dialog.DialogResult = dialog.Controls.OfType<Button>().Any(b => b.Text.Contains("Yes")) ? DialogResult.Yes : DialogResult.OK;
-                };
-                timer.Start();
-                action();
-            }
         }
 
         [Fact]

@@ -30,7 +30,7 @@ namespace Tests
             ClearStoredData();
             object form = NewForm1();
 
-            List<string> first = Answering(DialogResult.Yes, () => TestHost.Call(form, "button3_Click", null, EventArgs.Empty));
+            List<string> first = TestHost.Answering(DialogResult.Yes, () => TestHost.Call(form, "button3_Click", null, EventArgs.Empty));
 
             // The question, "trial started", then the status.
             Assert.Equal(new[] { "Trial License", "Thông báo", "Thông báo" }, first);
@@ -42,7 +42,7 @@ namespace Tests
             // day's licence check would ask the server and lose it.
             Assert.Null(MyData.Deserialize());
 
-            List<string> second = Answering(DialogResult.Yes, () => TestHost.Call(form, "button3_Click", null, EventArgs.Empty));
+            List<string> second = TestHost.Answering(DialogResult.Yes, () => TestHost.Call(form, "button3_Click", null, EventArgs.Empty));
 
             Assert.Equal(new[] { "Thông báo" }, second);
             Assert.Equal(trial.CreateTime, MyData.Read(true).CreateTime);
@@ -54,7 +54,7 @@ namespace Tests
             ClearStoredData();
             object form = NewForm1();
 
-            List<string> captions = Answering(DialogResult.No, () => TestHost.Call(form, "button3_Click", null, EventArgs.Empty));
+            List<string> captions = TestHost.Answering(DialogResult.No, () => TestHost.Call(form, "button3_Click", null, EventArgs.Empty));
 
             // "Could not start the trial", not an error box.
             Assert.Equal(new[] { "Trial License", "Thông báo" }, captions);
@@ -71,7 +71,7 @@ namespace Tests
             object form = NewForm1();
 
             MyData current = MyLicense.GetCurrentData().Result;
-            List<string> captions = Answering(DialogResult.Yes, () => TestHost.Call(form, "button3_Click", null, EventArgs.Empty));
+            List<string> captions = TestHost.Answering(DialogResult.Yes, () => TestHost.Call(form, "button3_Click", null, EventArgs.Empty));
 
             Assert.False(current.IsValid);
             Assert.StartsWith("Your trial will expire", current.Status);
@@ -87,10 +87,10 @@ namespace Tests
             object form = NewForm1();
             TestHost.Field<TextBox>(form, "textBox1").Text = "00-11-22-33-44-55";
 
-            List<string> activate = Answering(DialogResult.OK, () => TestHost.Call(form, "button5_Click", null, EventArgs.Empty));
+            List<string> activate = TestHost.Answering(DialogResult.OK, () => TestHost.Call(form, "button5_Click", null, EventArgs.Empty));
             TestHost.Field<TextBox>(form, "textBox2").Text = "KEY-1";
             TestHost.Field<TextBox>(form, "textBox1").Text = " ";
-            List<string> check = Answering(DialogResult.OK, () => TestHost.Call(form, "button7_Click", null, EventArgs.Empty));
+            List<string> check = TestHost.Answering(DialogResult.OK, () => TestHost.Call(form, "button7_Click", null, EventArgs.Empty));
 
             Assert.Equal(new[] { "Thông báo" }, activate);
             Assert.Equal(new[] { "Thông báo" }, check);
@@ -109,7 +109,7 @@ namespace Tests
             grid.DataSource = new List<MyData> { new MyData { LicenseKey = "KEY-1", MacAddress = "00-11-22-33-44-55", InstanceKey = "I-1" } };
             grid.Rows[0].Selected = true;
 
-            List<string> copy = Answering(DialogResult.OK, () => TestHost.Call(form, "btn_copy_Click", null, EventArgs.Empty));
+            List<string> copy = TestHost.Answering(DialogResult.OK, () => TestHost.Call(form, "btn_copy_Click", null, EventArgs.Empty));
             string copied = Clipboard.GetText();
             TestHost.Call(form, "dgv_data_KeyDown", grid, new KeyEventArgs(Keys.Escape));
 
@@ -130,28 +130,6 @@ namespace Tests
         private static object NewForm1()
         {
             return Activator.CreateInstance(typeof(MyData).Assembly.GetType("MegaPart.Form1"));
-        }
-
-        // Runs the action and answers each dialog it shows (on this thread) with the given answer;
-        // returns the dialogs' captions in order.
-        private static List<string> Answering(DialogResult answer, Action action)
-        {
-            var captions = new List<string>();
-            var answered = new HashSet<Form>();
-            using (var timer = new Timer { Interval = 50 })
-            {
-                timer.Tick += (s, e) =>
-                {
-                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired && answered.Add(f)).ToList())
-                    {
-                        captions.Add(dialog.Text);
-                        dialog.DialogResult = answer;
-                    }
-                };
-                timer.Start();
-                action();
-            }
-            return captions;
         }
     }
 }

@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 using Host;
 using MegaPart;
 
@@ -48,6 +51,31 @@ namespace Tests
         public static object Call(object owner, string name, params object[] args)
         {
             return owner.GetType().GetMethod(name, Any).Invoke(owner, args);
+        }
+
+        /// <summary>
+        /// Runs the action and answers each modal dialog it shows on this thread with the answer (Yes
+        /// becomes OK where a dialog has no Yes button); returns the dialogs' captions in order.
+        /// </summary>
+        public static List<string> Answering(DialogResult answer, Action action)
+        {
+            var captions = new List<string>();
+            var answered = new HashSet<Form>();
+            using (var timer = new Timer { Interval = 50 })
+            {
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form dialog in Application.OpenForms.Cast<Form>().Where(f => f.Modal && !f.InvokeRequired && answered.Add(f)).ToList())
+                    {
+                        captions.Add(dialog.Text);
+                        bool yes = dialog.Controls.OfType<Button>().Any(b => b.Text.Contains("Yes"));
+                        dialog.DialogResult = answer == DialogResult.Yes && !yes ? DialogResult.OK : answer;
+                    }
+                };
+                timer.Start();
+                action();
+            }
+            return captions;
         }
     }
 }
