@@ -232,6 +232,7 @@ namespace MegaPart
                 // BindingSource.
                 if (dataGridView1.DataSource is BindingSource bindSrc)
                 {
+                    bindSrc.Position = 0;
                     bindSrc.DataSource = new BindingList<MyAttr>(attrs);
                     bindSrc.ResetBindings(false);
                     Count();
@@ -260,6 +261,7 @@ namespace MegaPart
                 {
                     if (dataGridView1.DataSource is BindingSource bindSrc)
                     {
+                        bindSrc.Position = 0;
                         bindSrc.DataSource = new BindingList<MyAttr>(list);
                         bindSrc.ResetBindings(false);
                     }

@@ -127,6 +127,10 @@ namespace MegaPart
                 iGrid1.Cols["GroupID"].Visible = false;
                 iGrid1.Cols["Comment"].Visible = true;
                 iGrid1.Cols["Path"].Visible = true;
+                foreach (var a in MyAttr.Attributes)
+                {
+                    if (a.Show && iGrid1.Cols.KeyExists(a.Key)) iGrid1.Cols[a.Key].Visible = true;
+                }
 
                 iGrid1.Cols["IsMarked"].Text = null;
                 iGrid1.Cols["IsMarked"].Width = 23;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Host;
 using MegaPart;
+using TenTec.Windows.iGridLib;
 using Xunit;
 
 namespace Tests
@@ -71,6 +72,45 @@ namespace Tests
             Assert.Equal(found.Select(a => a.Type), read.Select(a => a.Type));
             Assert.Equal(found.Select(a => a.Value.GetType()), read.Select(a => a.Value.GetType()));
             Assert.Equal(found.Select(a => a.Value), read.Select(a => a.Value));
+        }
+
+        [Fact]
+        public void ShownAttributesBecomeVisibleCopyDesignColumns()
+        {
+            Open(out _);
+            Form6 form = Show();
+            Click(form, "ButFind_Click");
+            List<MyAttr> found = Bound(form).ToList();
+            found.Single(a => a.Key == "U_Weight").Show = true;
+            found.Single(a => a.Key == "U_Designer").Show = true;
+            MyAttr.Save(found);
+            form.Close();
+
+            Form2 copy = new Form2();
+            TestHost.Call(copy, "statusJp_Load", null, EventArgs.Empty);
+            TestHost.Call(copy, "TSLabel1_Click", null, EventArgs.Empty);
+            iGrid grid = TestHost.Field<iGrid>(copy, "iGrid1");
+            Assert.True(grid.Cols["U_Weight"].Visible);
+            Assert.True(grid.Cols["U_Designer"].Visible);
+            Assert.False(grid.Cols.KeyExists("U_Cost"));
+            Assert.Equal(1.5, grid.Rows.Cast<iGRow>().Single(r => r.Cells[MC.Component].Text == "Plate").Cells["U_Weight"].Value);
+            copy.Close();
+        }
+
+        [Fact]
+        public void FindWhileALaterRowIsCurrentStartsAtTheFirstRow()
+        {
+            MyAttr.Save(Enumerable.Range(0, 12).Select(i => new MyAttr("A" + i)).ToList());
+            MyAttr.Initialize();
+            Open(out _);
+            Form6 form = Show();
+            DataGridView grid = TestHost.Field<DataGridView>(form, "dataGridView1");
+            grid.CurrentCell = grid.Rows[9].Cells[0];
+            Click(form, "ButFind_Click");
+            Assert.Equal(8, grid.Rows.Count);
+            Assert.Equal(0, grid.CurrentRow.Index);
+            Assert.Equal("8", grid.Rows[7].HeaderCell.Value);
+            form.Close();
         }
 
         [Fact]
