@@ -465,6 +465,9 @@ namespace MegaPart
 					this.iGrid1.RowHeader.BackColor = SystemColors.Window;
 					foreach (iGRow row2 in this.iGrid1.Rows)
 					{
+						// The list view flattens the levels; the tree takes them back from the Level
+						// column.
+						row2.Level = (int)row2.Cells[MC.Level].Value;
 						// Image index 1 is the assembly icon, following the order images were
 						// added to the grid's image list.
 						bool external = row2.Cells[MC.Component].ImageIndex == 1;
@@ -1352,10 +1355,9 @@ namespace MegaPart
 			string newFileFullPath;
 			if (path.Contains(MC.Pilcrow))
 			{
-				// For paths that contain MC.Pilcrow, the match runs from the extension token
-				// through the form feed and name to the final extension, and the whole match is
-				// replaced by the trimmed new name.
-				newFileFullPath = Regex.Replace(path, @"(vbiu|vbif|iam|ipt|ipn)\f(.+)\..+$", mainForm.textBox2.Text.Trim());
+				// A virtual part's path is the assembly path, MC.Pilcrow and the part name; the
+				// trimmed new name takes the place of the part name.
+				newFileFullPath = path.Substring(0, path.IndexOf(MC.Pilcrow) + 1) + mainForm.textBox2.Text.Trim();
 			}
 			else
 			{

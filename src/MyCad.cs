@@ -1838,9 +1838,7 @@ namespace MegaPart
                 MyCad.RenameDrawing(filePath, filePath1, ".idw");
                 MyCad.RenameDrawing(filePath, filePath1, ".dwg");
 
-                // doc1 was checked to be null above, so this returns null even when the rename
-                // succeeds.
-                return doc1;
+                return MyCad.FindDocument(filePath1);
             }
             catch (Exception)
             {

@@ -268,7 +268,7 @@ namespace MegaPart
 
             // These steps run after EndUpdate, so they work on the finished rows and layout.
             UpdateQty(iGrid1);
-            Initialize2(iGrid1);
+            Initialize1(iGrid1);
             SaveContents(iGrid1);
 
             SetCellColor2(iGrid1);

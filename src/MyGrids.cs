@@ -47,9 +47,11 @@ namespace MegaPart
 							row.Cells[MG.Path1].Style.ForeColor = SystemColors.WindowText;
 							row.Cells[MG.Path1].Style.ReadOnly = iGBool.True;
 							// A virtual part lives in its parent assembly, so its target is the
-							// parent's target file: folder, separator, new name and extension.
-							row.Cells[MG.Path1].Value = row.Parent.Cells[MG.Path1].Text + MC.Bslash
-										  + row.Parent.Cells[MG.Name_B].Text + row.Parent.Cells[MG.Type].Text;
+							// parent's target file: folder, separator, new name and extension. A row
+							// with no parent (the list view) keeps the target it has.
+							if (row.Parent != null)
+								row.Cells[MG.Path1].Value = row.Parent.Cells[MG.Path1].Text + MC.Bslash
+											  + row.Parent.Cells[MG.Name_B].Text + row.Parent.Cells[MG.Type].Text;
 						}
 						else
 						{

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -22,6 +24,10 @@ namespace Tests
         public CopyDesignTests()
         {
             app = TestHost.Start(Path.Combine(dir, "Top.iam"));
+            // Rename is behind the licence gate: a trial starts as Form1's trial button starts it.
+            MyData.Save(null, true);
+            MyData.Save(null, false);
+            TestHost.Answering(DialogResult.Yes, () => MyLicense.StartTrial());
             grid = TestHost.Field<iGrid>(form, "iGrid1");
             TestHost.Call(form, "statusJp_Load", null, EventArgs.Empty);
             // The Load button.
@@ -36,6 +42,19 @@ namespace Tests
         private string Read(string file)
         {
             return File.ReadAllText(Path.Combine(dir, file));
+        }
+
+        // Renames the row's component through the row menu and the rename dialog; returns the
+        // captions of the dialogs shown.
+        private List<string> Rename(string name, string newName)
+        {
+            grid.CurCell = Row(name).Cells[MC.Component];
+            Form7.Close1();
+            Form7 dialog = Form7.GetInstance();
+            dialog.VisibleChanged += (s, e) => dialog.textBox2.Text = newName;
+            var menu = TestHost.Field<ToolStripMenuItem>(form, "tsmiRename");
+            Assert.True(menu.Enabled);
+            return TestHost.Answering(DialogResult.Yes, () => menu.PerformClick());
         }
 
         [Fact]
@@ -176,6 +195,58 @@ namespace Tests
 
             TestHost.Call(form, "Chandelierize_Click", null, EventArgs.Empty);
             Assert.Null(MyCad.GetDocument(drawing));
+        }
+
+        [Fact]
+        public void TreeViewAfterListViewShowsTheTreeAgain()
+        {
+            var view = TestHost.Field<ComboBox>(form, "cbView");
+            view.SelectedIndex = 1;
+            view.SelectedIndex = 0;
+
+            Assert.Equal(new[] { 0, 1, 1, 2, 1 }, grid.Rows.Cast<iGRow>().Select(a => a.Level));
+        }
+
+        [Fact]
+        public void ListViewRecoloursAndTheVirtualPartKeepsItsTarget()
+        {
+            TestHost.Field<ComboBox>(form, "cbView").SelectedIndex = 1;
+            MyGrid.SetCellColor2(grid);
+
+            Assert.Equal(Path.Combine(dir, "Top.iam"), Row("Pin").Cells[MC.F_DEST_FILE_FOLDER].Text);
+        }
+
+        [Fact]
+        public void UneditedNamesAreNotHighlightedAndUncheckingKeepsThem()
+        {
+            iGCell cell = Row("Plate").Cells[MC.F_DEST_FILE_NAME];
+            Assert.Equal(SystemColors.Window, cell.BackColor);
+
+            Row("Plate").Cells[MC.Check].Value = false;
+            MyGrid.SetCellColor2(grid);
+            Row("Plate").Cells[MC.Check].Value = true;
+            MyGrid.SetCellColor2(grid);
+            Assert.Equal("Plate", cell.Text);
+        }
+
+        [Fact]
+        public void RenamingAVirtualPartChangesItsNameAndPartNumber()
+        {
+            Rename("Pin", "Pin2");
+
+            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin2", Row("Pin2").Cells[MC.Path].Text);
+            app.ActiveDocument.Save();
+            Assert.Contains("occurrence Pin:Pin2 | virtual", Read("Top.iam"));
+            Assert.Contains("prop PartNumber | Part Number | string | Pin2", Read("Top.iam"));
+        }
+
+        [Fact]
+        public void RenamingAFileShowsTheCompletionMessage()
+        {
+            List<string> captions = Rename("Plate", "Plate3");
+
+            Assert.True(File.Exists(Path.Combine(dir, "Plate3.ipt")));
+            Assert.Equal("MegaPart情報", captions.Last());
         }
     }
 }
