@@ -23,8 +23,8 @@ namespace Tests
 
         // Runs a handler and answers the modal windows it opens (Mono's own dialogs): a file dialog
         // gets the file, the folder browser the folder (walked down from "My Computer"), a message
-        // box its first button (OK, Yes).
-        private static void Run(object form, string handler, string file = null, string folder = null)
+        // box its button named answer, else its first button (OK, Yes).
+        private static void Run(object form, string handler, string file = null, string folder = null, string answer = null)
         {
             using (var timer = new Timer { Interval = 100 })
             {
@@ -55,7 +55,7 @@ namespace Tests
                         }
                         else
                         {
-                            controls.OfType<Button>().First().PerformClick();
+                            (controls.OfType<Button>().FirstOrDefault(a => a.Text == answer) ?? controls.OfType<Button>().First()).PerformClick();
                         }
                     }
                 };
@@ -77,7 +77,8 @@ namespace Tests
             string dir = TestHost.CopyData("titleblocks");
             string frame = Path.Combine(dir, "Frame.idw");
             string plate = Path.Combine(dir, "Plate.idw");
-            string plateText = File.ReadAllText(plate);
+            byte[] frameBytes = File.ReadAllBytes(frame);
+            byte[] plateBytes = File.ReadAllBytes(plate);
             string copies = Directory.CreateDirectory(Path.Combine(dir, "copies")).FullName;
             HostApplication app = TestHost.Start(Path.Combine(dir, "Frame.iam"));
             // The update and save buttons are behind the licence gate: from a home folder without
@@ -115,23 +116,26 @@ namespace Tests
             Select(grid, rows[2], rows[3]);
             Run(form, "Grid1_FillOff");
             Run(form, "Button8_Click");
-            Select(grid, rows[0]);
-            Run(form, "Button5_Click");
-            string saved = File.ReadAllText(frame);
-            Assert.Equal(new[] { "title-block New Form", "title-block New Follow", "border New Frame A3", "border New Frame A4",
-                "sheet Sheet:1 | A3 | landscape | New Form | New Frame A3 | active", "sheet Sheet:2 | A4 | portrait | New Follow | New Frame A4" },
-                saved.Split('\n').Where(a => a.StartsWith("title-block") || a.StartsWith("border") || a.StartsWith("sheet")));
-            Assert.Equal(plateText, File.ReadAllText(plate));
 
             // Copies of both drawings go into the chosen folder, which the open-folder button opens;
-            // the originals stay as they are.
+            // asked on closing whether to save the replaced Frame.idw, "No" leaves the originals as
+            // they were.
             Select(grid, rows.ToArray());
-            Run(form, "Button6_Click", folder: copies);
+            Run(form, "Button6_Click", folder: copies, answer: "No");
             Assert.Contains("sheet Sheet:1 | A3 | landscape | New Form | New Frame A3 | active", File.ReadAllText(Path.Combine(copies, "Frame.idw")));
             Assert.Contains("sheet Sheet:2 | A3 | landscape | New Form | New Frame A3", File.ReadAllText(Path.Combine(copies, "Plate.idw")));
-            Assert.Equal(saved, File.ReadAllText(frame));
-            Assert.Equal(plateText, File.ReadAllText(plate));
+            Assert.Equal(frameBytes, File.ReadAllBytes(frame));
+            Assert.Equal(plateBytes, File.ReadAllBytes(plate));
             Assert.Equal(copies, MyRegistry.GetValue("Form3_Folder"));
+
+            // Replaced again, the selected drawing is saved.
+            Run(form, "Button8_Click");
+            Select(grid, rows[0]);
+            Run(form, "Button5_Click");
+            Assert.Equal(new[] { "title-block New Form", "title-block New Follow", "border New Frame A3", "border New Frame A4",
+                "sheet Sheet:1 | A3 | landscape | New Form | New Frame A3 | active", "sheet Sheet:2 | A4 | portrait | New Follow | New Frame A4" },
+                File.ReadAllText(frame).Split('\n').Where(a => a.StartsWith("title-block") || a.StartsWith("border") || a.StartsWith("sheet")));
+            Assert.Equal(plateBytes, File.ReadAllBytes(plate));
 
             // A row's drawing opens as the active document and closes; a row is deleted; a cell is
             // copied.

@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using Inventor;
 
 namespace Host
@@ -188,9 +189,12 @@ namespace Host
             }
         }
 
+        // A modified document is saved without a question while SilentOperation is on; otherwise
+        // the user is asked, and No drops the changes.
         public void Close(bool skipSave = false)
         {
-            if (!skipSave && Dirty)
+            if (!skipSave && Dirty && (App.SilentOperation
+                || MessageBox.Show("Save changes to " + DisplayName + "?", "Stand-in CAD host", MessageBoxButtons.YesNo) == DialogResult.Yes))
             {
                 Save();
             }
