@@ -25,9 +25,7 @@ namespace Tests
         {
             app = TestHost.Start(Path.Combine(dir, "Top.iam"));
             // Rename is behind the licence gate: a trial starts as Form1's trial button starts it.
-            MyData.Save(null, true);
-            MyData.Save(null, false);
-            TestHost.Answering(DialogResult.Yes, () => MyLicense.StartTrial());
+            TestHost.StartTrial();
             grid = TestHost.Field<iGrid>(form, "iGrid1");
             TestHost.Call(form, "statusJp_Load", null, EventArgs.Empty);
             // The Load button.

@@ -32,9 +32,7 @@ namespace Tests
             outDir = Directory.CreateDirectory(Path.Combine(dir, "out")).FullName;
             // The folder dialog opens on the stored folder; answering OK keeps it.
             MyRegistry.SetValue(Constant.REGISTRY_EXPORT_FOLDER, outDir);
-            MyData.Save(null, true);
-            MyData.Save(null, false);
-            TestHost.Answering(DialogResult.Yes, () => MyLicense.StartTrial());
+            TestHost.StartTrial();
             Open();
         }
 

@@ -43,6 +43,17 @@ namespace Tests
             return app;
         }
 
+        /// <summary>
+        /// Clears the stored licence data and starts a trial as Form1's trial button starts it, answering Yes; the
+        /// licence-gated buttons are enabled after it.
+        /// </summary>
+        public static void StartTrial()
+        {
+            MyData.Save(null, true);
+            MyData.Save(null, false);
+            Answering(DialogResult.Yes, () => MyLicense.StartTrial());
+        }
+
         public static T Field<T>(object owner, string name)
         {
             return (T)owner.GetType().GetField(name, Any).GetValue(owner);

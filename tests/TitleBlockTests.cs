@@ -84,15 +84,7 @@ namespace Tests
             // The update and save buttons are behind the licence gate: from a home folder without
             // licence data (earlier tests' data is cleared), a trial starts as Form1's trial button
             // starts it.
-            MyData.Save(null, true);
-            MyData.Save(null, false);
-            using (var timer = new Timer { Interval = 100 })
-            {
-                timer.Tick += (s, e) => Application.OpenForms.Cast<Form>().Where(a => a.Modal).ToList()
-                    .ForEach(a => a.Controls.OfType<Button>().First().PerformClick());
-                timer.Start();
-                MyLicense.StartTrial();
-            }
+            TestHost.StartTrial();
             var form = Form3.GetInstance();
             form.Show();
             var grid = TestHost.Field<iGrid>(form, "Grid1");
