@@ -8,7 +8,6 @@ namespace MegaPart
 	using System.Linq;
 	using System.Windows.Forms;
 	using System.Drawing;
-	using System.Text.RegularExpressions;
 	using System.Text;
 	using TenTec.Windows.iGridLib;
 	using MegaPart.Properties;
