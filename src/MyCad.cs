@@ -740,7 +740,7 @@ namespace MegaPart
                         if (ao.ReferencedDocumentDescriptor == null)
                         {
                             var vdef = ao.Definition as Inventor.VirtualComponentDefinition;
-                            if (vdef != null)
+                            if (vdef != null && MyUtil.Equals1(vdef.DisplayName, row.Cells["Name"].Text))
                             {
                                 var error = MyCad.SetAttributes(vdef.PropertySets, row);
                                 if (error == 0)
@@ -901,8 +901,11 @@ namespace MegaPart
                     if (ps.Name == Names.ProjectPropertySetName)
                     {
                         // Writes into the Project set only, and returns the written text. An empty
-                        // string means the set was not found.
-                        ps.Add(text, name);
+                        // string means the set was not found. An existing property takes the value.
+                        if (ps.ContainsPropertyIgnoreCase(name))
+                            ps[name].Value = text;
+                        else
+                            ps.Add(text, name);
                         return text;
                     }
                 }
@@ -927,7 +930,9 @@ namespace MegaPart
             {
                 if (ps.Name == Names.ProjectPropertySetName)
                 {
-                    foreach (Inventor.Property property in ps)
+                    // The properties are copied into a list first because Delete changes the set
+                    // being enumerated.
+                    foreach (Inventor.Property property in ps.Cast<Inventor.Property>().ToList())
                     {
                         try
                         {
@@ -1200,9 +1205,10 @@ namespace MegaPart
 
                     foreach (Inventor.ComponentOccurrence ao in parentDoc.ComponentDefinition.Occurrences)
                     {
+                        // A virtual occurrence has no referenced descriptor and is kept.
                         if (ao.Excluded || ao.Suppressed ||
-                            ao.ReferencedDocumentDescriptor == null ||
-                            ao.ReferencedDocumentDescriptor.ReferenceMissing)
+                            (ao.ReferencedDocumentDescriptor == null && !(ao.Definition is Inventor.VirtualComponentDefinition)) ||
+                            (ao.ReferencedDocumentDescriptor != null && ao.ReferencedDocumentDescriptor.ReferenceMissing))
                         {
                             continue;
                         }
@@ -1422,9 +1428,9 @@ namespace MegaPart
                             comp = new MyComp(vdef, item.Name);
 
                             // A virtual occurrence name has the form "name:index", and the part
-                            // name is the text before the colon. A name with no colon makes
-                            // IndexOf return -1 and Substring throw.
-                            comp.Part.Name = item.Name.Substring(0, item.Name.IndexOf(':'));
+                            // name is the text before the colon; a name with no colon is taken
+                            // whole.
+                            comp.Part.Name = item.Name.Split(':')[0];
                         }
                         else
                         {
@@ -1613,7 +1619,7 @@ namespace MegaPart
                 return "";
             }
 
-            var doc = FindDrawing(dwg, ".idw");
+            var doc = FindDrawing(dwg, type);
             if (doc == null)
             {
                 return "";
@@ -2075,15 +2081,13 @@ namespace MegaPart
 
                         var fullFileName = doc4.FullFileName;
 
-                        // A file is marked as seen before its filters are checked, so an
-                        // occurrence that was skipped still hides later occurrences of the same
+                        // A file is marked as seen only after its filters are checked, so an
+                        // occurrence that was skipped does not hide later occurrences of the same
                         // file.
                         if (list.Contains(fullFileName))
                         {
                             continue;
                         }
-
-                        list.Add(fullFileName);
 
                         if (doc3.Visible == false ||
                             doc3.Excluded ||
@@ -2094,6 +2098,8 @@ namespace MegaPart
                         {
                             continue;
                         }
+
+                        list.Add(fullFileName);
 
                         stack.Push(doc3.Definition.Document);
                     }
@@ -2523,12 +2529,19 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static Image GetInventorThumbnail(string filePath)
         {
+            // A document the user already has open is left open with its edits.
+            var userDoc = MyCad.GetDocument(filePath);
             var openDoc = MyAddin.Application.Documents.Open(filePath, true);
-            Image bmp = Image.FromHbitmap((IntPtr)openDoc.Thumbnail.Handle);
-            // The bitmap is copied from the handle before the document is closed.
-            openDoc.Close(true);
-
-            return bmp;
+            try
+            {
+                // The bitmap is copied from the handle before the document is closed.
+                return Image.FromHbitmap((IntPtr)openDoc.Thumbnail.Handle);
+            }
+            finally
+            {
+                if (userDoc == null)
+                    openDoc.Close(true);
+            }
         }
     }
 }

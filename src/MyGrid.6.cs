@@ -268,7 +268,7 @@ namespace MegaPart
         }
         catch
         {
-          
+          row.CellStyle.BackColor = Color.Yellow;
         }
 
       }
@@ -324,14 +324,10 @@ namespace MegaPart
           {
             string fullFileName = componentOccurrence2.ReferencedFileDescriptor.FullFileName;
             // The dictionary key is the source path exactly as written in the grid, so a reference
-            // whose path differs only in case is not matched.
-            if (dictionary.TryGetValue(fullFileName, out var fileName))
+            // whose path differs only in case is not matched. An occurrence that keeps its path or
+            // whose copy is missing is not replaced, but a subassembly is still searched below.
+            if (dictionary.TryGetValue(fullFileName, out var fileName) && !MyUtil.Equals1(fullFileName, fileName) && File.Exists(fileName))
             {
-              if (MyUtil.Equals1(fullFileName, fileName) || !File.Exists(fileName))
-              {
-                continue;
-              }
-                
               OnProcessFinished(new MyEventArgs("Ersetze Komponente " + componentOccurrence2.Name));
             
               try
@@ -351,6 +347,7 @@ namespace MegaPart
               }
               catch (Exception e1)
               {
+                MessageBox.Show(componentOccurrence2.Name + MC.Cr + e1.Message);
               }
             }
               
@@ -397,6 +394,10 @@ namespace MegaPart
       }
 
       Document targetDocument = MyCad.OpenDocument(targetFile, true);
+      if (targetDocument == null)
+      {
+        return;
+      }
       
       // Each new copy is opened and its occurrences that still point at source files from the grid
       // are redirected; the target assembly is saved once at the end.
@@ -412,7 +413,9 @@ namespace MegaPart
         string sourceTitle = Path.GetFileName(sourceDocument.FullFileName);
         if (sourceDocument is AssemblyDocument assemblyDocument)
         {
-          foreach (ComponentOccurrence item in assemblyDocument.ComponentDefinition.Occurrences)
+          // Occurrences are copied into a list first because Replace changes the collection being
+          // enumerated.
+          foreach (ComponentOccurrence item in assemblyDocument.ComponentDefinition.Occurrences.Cast<ComponentOccurrence>().ToList())
           {
             if (item.Excluded || item.Suppressed || (item.ReferencedFileDescriptor == null) )
             {
@@ -544,9 +547,10 @@ namespace MegaPart
       {
         string filePath = row.Cells[MC.F_FILE_PATH].Text;
         // The drawing is assumed to sit next to its model with the master ending in place of the
-        // model extension; the pilcrow test runs after this change.
+        // model extension; the pilcrow test reads the row's own path, since this change can drop
+        // a pilcrow that follows the last dot.
         filePath = Path.ChangeExtension(filePath, row.Cells[MC.F_MASTER_FILE_ENDING].Text);
-        if (filePath.Contains(MC.Pilcrow))
+        if (row.Cells[MC.F_FILE_PATH].Text.Contains(MC.Pilcrow))
         {
           continue;
         }
@@ -566,14 +570,15 @@ namespace MegaPart
 
         try
         {
-          // A failed SaveAs is ignored; the later open of destFile then returns whatever exists
-          // there, or skips the row on null.
+          // A failed SaveAs marks the row and skips it, so no stale file at destFile is changed.
           document_.SaveAs(destFile, true);
           document_.Close(false);
         }
         catch (Exception ex)
         {
           string message = ex.Message;
+          row.CellStyle.BackColor = Color.Yellow;
+          continue;
         }
         Document document__ = MyCad.OpenDocument(destFile, false);
         if (document__ == null)
