@@ -705,14 +705,12 @@ namespace MegaPart
                 else
                 {
                     error++;
+                    continue;
                 }
 
-                // error is never reset inside the loop. After the first unsupported column type,
-                // no later cell in the row is synchronised.
-                if (error == 0)
-                {
-                    MyGrid.Synchronize1(cell, true);
-                }
+                // A cell of an unsupported column type is counted and skipped above; every other
+                // cell is synchronised.
+                MyGrid.Synchronize1(cell, true);
             }
 
             return error;
@@ -2213,7 +2211,7 @@ namespace MegaPart
                     }
                     catch (Exception exc)
                     {
-                        var a = exc.Message;
+                        MessageBox.Show(exc.Message);
                     }
                 }
             }
@@ -2299,7 +2297,7 @@ namespace MegaPart
                     }
                     catch (Exception exc)
                     {
-                        var a = exc.Message;
+                        MessageBox.Show(exc.Message);
                     }
                 }
             }
@@ -2348,7 +2346,7 @@ namespace MegaPart
                     }
                     catch (Exception exc)
                     {
-                        var a = exc.Message;
+                        MessageBox.Show(exc.Message);
                     }
                 }
             }
@@ -2423,7 +2421,7 @@ namespace MegaPart
                     }
                     catch (Exception exc)
                     {
-                        var a = exc.Message;
+                        MessageBox.Show(exc.Message);
                     }
                 }
             }
@@ -2486,10 +2484,13 @@ namespace MegaPart
                     try
                     {
                         process.Start();
-                        // The path is added after the process exits, whatever its exit code.
-                        process.WaitForExit();
+                        // Both outputs are read while the process runs, so a full pipe cannot
+                        // block it. The path is added after the process exits, whatever its exit
+                        // code.
+                        var error = process.StandardError.ReadToEndAsync();
                         process.StandardOutput.ReadToEnd();
-                        process.StandardError.ReadToEnd();
+                        process.WaitForExit();
+                        error.Wait();
 
                         files.Add(path1);
                     }
