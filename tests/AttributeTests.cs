@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -40,6 +42,26 @@ namespace Tests
         {
             Click(form, "TextBox1_Enter");
             TestHost.Field<TextBox>(form, "textBox1").Text = text;
+        }
+
+        // A grid of component rows as MyCad's row writers read them: the model ("assembly|name" for a
+        // virtual part), the name, the BOM structure and one user attribute column.
+        private static iGrid ComponentGrid(params string[] models)
+        {
+            var table = new DataTable();
+            foreach (string col in new[] { "Model", "Name", "BOM", "U_Batch" })
+                table.Columns.Add(col);
+            foreach (string model in models)
+                table.Rows.Add(model, Path.GetFileNameWithoutExtension(model.Split('|').Last()), "", "");
+            var grid = new iGrid();
+            grid.FillWithData(table);
+            return grid;
+        }
+
+        private static Inventor.ComponentOccurrence Occurrence(HostApplication app, string name)
+        {
+            var top = (Inventor.AssemblyDocument)app.ActiveDocument;
+            return top.ComponentDefinition.Occurrences.Cast<Inventor.ComponentOccurrence>().Single(o => o.Name.StartsWith(name + ":"));
         }
 
         [Fact]
@@ -157,6 +179,48 @@ namespace Tests
             Assert.Equal(new[] { "Title" }, plate.Sets.GetOrAdd(Names.ViewPropertySetName).Items.Select(p => p.Name));
             Assert.Empty(app.Docs.Find(Path.Combine(folder, "Top.iam")).Sets.GetOrAdd(Names.ProjectPropertySetName).Items);
             Assert.Contains("prop Batch", File.ReadAllText(Path.Combine(folder, "Plate.ipt")));
+        }
+
+        [Fact]
+        public void SetAttributeChangesAPropertyThatIsThere()
+        {
+            HostApplication app = Open(out _);
+
+            Assert.Equal("B. Jones", MyCad.SetAttribute(app.ActiveDocument, "Designer", "B. Jones"));
+            Assert.Equal("B. Jones", MyCad.GetAttribute(app.ActiveDocument, "Designer"));
+        }
+
+        [Fact]
+        public void AVirtualPartsRowWritesThatPartOnly()
+        {
+            string top = Path.Combine(TestHost.CopyData("attributes"), "Top.iam");
+            File.AppendAllText(top, "occurrence Gasket:1 | virtual\n");
+            HostApplication app = TestHost.Start(top);
+            MyAttr.Save(new List<MyAttr>());
+            MyAttr.Initialize();
+
+            MyCad.SetAttributes(ComponentGrid(top, top + "|Seal").Rows[1]);
+
+            Assert.Equal(new[] { true, false }, new[] { "Seal", "Gasket" }.Select(n =>
+                MyCad.GetAttributes((Inventor.VirtualComponentDefinition)Occurrence(app, n).Definition).Any(a => a.Name == "Batch")));
+        }
+
+        [Fact]
+        public void AVirtualPartsNewStructureGoesToItsDefinitionAndItsOccurrenceFollows()
+        {
+            HostApplication app = Open(out string folder);
+            string top = Path.Combine(folder, "Top.iam");
+            Inventor.ComponentOccurrence seal = Occurrence(app, "Seal");
+            seal.BOMStructure = Inventor.BOMStructureEnum.kReferenceBOMStructure;
+            iGRow row = ComponentGrid(top, top + "|Seal").Rows[1];
+            row.Level = 1;
+            row.Cells["BOM"].Value = MyCad.GetBOMStructure(Inventor.BOMStructureEnum.kPurchasedBOMStructure);
+            row.Cells["BOM"].BackColor = Color.Aquamarine;
+
+            MyCad.SetBOMStructure(row);
+
+            Assert.Equal(Inventor.BOMStructureEnum.kPurchasedBOMStructure, ((Inventor.VirtualComponentDefinition)seal.Definition).BOMStructure);
+            Assert.Equal(Inventor.BOMStructureEnum.kDefaultBOMStructure, seal.BOMStructure);
         }
     }
 }

@@ -111,6 +111,33 @@ namespace Tests
         }
 
         [Fact]
+        public void ExecuteReplacesInsideASubassemblyWhoseCopyIsMissing()
+        {
+            Row("Top").Cells[MC.F_DEST_FILE_NAME].Value = "Top2";
+            Row("Sub").Cells[MC.F_DEST_FILE_NAME].Value = "Sub2";
+            Row("Bolt").Cells[MC.F_DEST_FILE_NAME].Value = "Bolt2";
+            MyGrid.CopyFiles(grid);
+            File.Delete(Path.Combine(dir, "Sub2.iam"));
+
+            MyGrid.ReplaceParts(grid);
+
+            Assert.Contains("occurrence Sub:1 | Sub.iam", Read("Top2.iam"));
+            Assert.Contains("Bolt2.ipt", Read("Sub.iam"));
+        }
+
+        [Fact]
+        public void ExecuteReportsAReplaceThatFails()
+        {
+            Row("Top").Cells[MC.F_DEST_FILE_NAME].Value = "Top2";
+            Row("Plate").Cells[MC.F_DEST_FILE_NAME].Value = "Plate2";
+            MyGrid.CopyFiles(grid);
+            // A copy the host cannot read.
+            File.WriteAllText(Path.Combine(dir, "Plate2.ipt"), "");
+
+            Assert.Single(TestHost.Answering(DialogResult.OK, () => MyGrid.ReplaceParts(grid)));
+        }
+
+        [Fact]
         public void ExecuteSkipsUncheckedAndUnchangedRows()
         {
             Row("Plate").Cells[MC.F_DEST_FILE_NAME].Value = "Plate2";
@@ -131,6 +158,42 @@ namespace Tests
             var top = (Inventor.AssemblyDocument)app.ActiveDocument;
             Assert.Equal(Path.Combine(dir, "Plate3.ipt"), top.ComponentDefinition.Occurrences[1].ReferencedFileDescriptor.FullFileName);
             Assert.Contains("reference Plate3.ipt", Read("Plate3.idw"));
+        }
+
+        [Fact]
+        public void RenameComponentRenamesADwgDrawingFromItself()
+        {
+            File.WriteAllText(Path.Combine(dir, "Plate.dwg"), Read("Plate.idw").Replace("Sheet:1", "Layout:1"));
+
+            MyCad.RenameComponent(Path.Combine(dir, "Plate.ipt"), Path.Combine(dir, "Plate3.ipt"));
+
+            Assert.Contains("sheet Layout:1", Read("Plate3.dwg"));
+            Assert.Contains("reference Plate3.ipt", Read("Plate3.dwg"));
+        }
+
+        [Fact]
+        public void AVirtualPartNamedWithoutAColonIsLoaded()
+        {
+            var top = (Inventor.AssemblyDocument)app.ActiveDocument;
+            top.ComponentDefinition.Occurrences[3].Name = "Pin";
+            TestHost.Call(form, "TSLabel1_Click", null, EventArgs.Empty);
+
+            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin", Row("Pin").Cells[MC.Path].Text);
+        }
+
+        [Fact]
+        public void AThumbnailLeavesOpenDocumentsOpenAndClosesTheOthers()
+        {
+            string part = Path.Combine(dir, "Plate.ipt");
+            string drawing = Path.Combine(dir, "Plate.idw");
+            foreach (string file in new[] { part, drawing })
+            {
+                // The stand-in's thumbnail has no bitmap handle.
+                Assert.ThrowsAny<Exception>(() => MyCad.GetInventorThumbnail(file));
+            }
+
+            Assert.NotNull(MyCad.GetDocument(part));
+            Assert.Null(MyCad.GetDocument(drawing));
         }
 
         [Fact]

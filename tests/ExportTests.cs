@@ -95,6 +95,18 @@ namespace Tests
         }
 
         [Fact]
+        public void FindListsTheDrawingsInASubassemblyWhoseLastOccurrenceIsSuppressed()
+        {
+            File.WriteAllText(Path.Combine(dir, "Sub.iam"), "assembly\noccurrence Plate:1 | Plate.ipt\n");
+            File.WriteAllText(Path.Combine(dir, "Frame.iam"), "assembly\noccurrence Sub:1 | Sub.iam\noccurrence Sub:2 | Sub.iam | suppressed\n");
+            form.Close();
+            TestHost.Start(Path.Combine(dir, "Frame.iam"));
+            Open();
+
+            Assert.Equal(new[] { "Frame.idw", "Frame.idw", "Plate.idw", "Plate.idw" }, Shown().Select(a => a.Cells["FileName"].Text));
+        }
+
+        [Fact]
         public void ExportIsRefusedWithoutALicence()
         {
             form.Close();
