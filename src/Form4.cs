@@ -334,7 +334,7 @@ namespace MegaPart
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
+                MessageBox.Show(ex.Message, MyUI.Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
             }
             finally
             {
@@ -437,6 +437,9 @@ namespace MegaPart
 
                 foreach (iGRow item in this.iGrid1.Rows)
                 {
+                    List<iGRow> sameRows_t = null;
+                    var color = System.Drawing.Color.Empty;
+
                     try
                     {
                         // Scrolling the next row into view keeps the row being exported off the
@@ -461,7 +464,7 @@ namespace MegaPart
                         this.statusLabel.Text = Constant.GRID_LOADING_FILE + Path.GetFileName(path); ;
                         this.statusStrip1.Update();
 
-                        var sameRows_t = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.Visible).Where(a => a.Cells[Constant.GRID_PATH].Text.Equals(path)).Where(x => (bool)x.Cells[Constant.GRID_CHECKBOX].Value).ToList();
+                        sameRows_t = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.Visible).Where(a => a.Cells[Constant.GRID_PATH].Text.Equals(path)).Where(x => (bool)x.Cells[Constant.GRID_CHECKBOX].Value).ToList();
 
                         // No visible, checked row uses this path, so nothing is exported for it.
                         // The path is taken back out of the set, so the set only holds drawings
@@ -474,8 +477,9 @@ namespace MegaPart
 
                         // The first row's back colour is kept before the rows are painted
                         // LightCyan to mark the drawing in progress. Every row of the drawing gets
-                        // that colour back after its export.
-                        var color = sameRows_t[0].CellStyle.BackColor;
+                        // that colour back in finally, also when the drawing cannot be opened, has
+                        // no sheets or its export fails.
+                        color = sameRows_t[0].CellStyle.BackColor;
 
                         foreach (var row in sameRows_t)
                         {
@@ -548,17 +552,22 @@ namespace MegaPart
 
                             MyGemBox.MergePdf(files_s, dest);
                         }
-
-                        // 배경 색 변경
-                        foreach (var row in sameRows_t)
-                        {
-                            row.CellStyle.BackColor = color;
-                        }
-                        this.iGrid1.Refresh();
                     }
                     catch (Exception ex)
                     {
-                       string msg = ex.Message;
+                        MessageBox.Show(ex.Message, MyUI.Caption, MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    }
+                    finally
+                    {
+                        // 배경 색 변경
+                        if (sameRows_t != null)
+                        {
+                            foreach (var row in sameRows_t)
+                            {
+                                row.CellStyle.BackColor = color;
+                            }
+                            this.iGrid1.Refresh();
+                        }
                     }
                 }
 

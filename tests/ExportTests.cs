@@ -213,6 +213,21 @@ namespace Tests
         }
 
         [Fact]
+        public void AFailedExportIsReportedAndTheRowsGetTheirColourBack()
+        {
+            // A folder in the way of Frame.pdf makes merging Frame.idw's sheets fail.
+            Directory.CreateDirectory(Path.Combine(outDir, "Frame.pdf"));
+            Control<RadioButton>("radioMergeFile").Checked = true;
+            Control<ComboBox>("comboFormat").SelectedValue = Constant.EXTEN_PDF;
+
+            List<string> captions = TestHost.Answering(DialogResult.Yes, () => Control<Button>("buttonExport").PerformClick());
+
+            Assert.Equal(MyUI.Caption, captions.Last());
+            Assert.True(File.Exists(Path.Combine(outDir, "Plate.pdf")));
+            Assert.DoesNotContain(Shown(), a => a.CellStyle.BackColor == Color.LightCyan);
+        }
+
+        [Fact]
         public void FormatColourAndDpiChoicesComeBackWhenTheWindowReopens()
         {
             Control<ComboBox>("comboFormat").SelectedValue = Constant.EXTEN_BMP;
