@@ -833,6 +833,7 @@ namespace MegaPart
 			//サブフォルダ、繰り返し
 			if (this.cbRule.SelectedIndex == 0)
 			{
+				this.iGrid1.BeginUpdate();
 				try
 				{
 					foreach (iGRow box in this.iGrid1.Rows)
@@ -856,6 +857,7 @@ namespace MegaPart
 			else
 			{
 				//同じフォルダに繰り返し
+				this.iGrid1.BeginUpdate();
 				try
 				{
 					foreach (iGRow row0 in this.iGrid1.Rows)
@@ -1362,7 +1364,7 @@ namespace MegaPart
 			{
 				newFileFullPath = Path.Combine(
 					Path.GetDirectoryName(path) ?? string.Empty,
-					mainForm.textBox2.Text + Path.GetExtension(path));
+					mainForm.textBox2.Text.Trim() + Path.GetExtension(path));
 			}
 
 			try

@@ -96,8 +96,8 @@ namespace MegaPart
 
             // The target keeps the source folder and extension, e.g. C:\a\x.dwg with new name y
             // gives C:\a\y.dwg.
-            string str = Path.GetDirectoryName(fPath) + @"\" + textBox2.Text;
-            str = Path.ChangeExtension(str, Path.GetExtension(fPath));
+            string str = Path.GetDirectoryName(fPath) + @"\" + textBox2.Text.Trim();
+            str += Path.GetExtension(fPath);
             // Ignores case, as Windows file names do.
             if (fPath.Equals(str, StringComparison.OrdinalIgnoreCase))
             {
@@ -142,10 +142,11 @@ namespace MegaPart
             }
             try
             {
-                // Falls back to the folder when the file itself is gone.
+                // Shows the file selected in its folder; falls back to the folder when the file
+                // itself is gone.
                 if (File.Exists(fPath))
                 {
-                    Process.Start(@"explorer.exe", "" + fPath + "");
+                    Process.Start(@"explorer.exe", "/select,\"" + fPath + "\"");
                 }
                 else
                 {
@@ -156,7 +157,7 @@ namespace MegaPart
                     }
                     if (Directory.Exists(dirPath))
                     {
-                        Process.Start(@"explorer.exe", "" + dirPath + "");
+                        Process.Start(@"explorer.exe", "\"" + dirPath + "\"");
                     }
                     else
                     {

@@ -239,6 +239,20 @@ namespace Tests
         }
 
         [Fact]
+        public void DeleteInTheRenameDialogDeletesTheTakenNameWithADot()
+        {
+            File.Copy(Path.Combine(dir, "Bolt.ipt"), Path.Combine(dir, "Bolt.v2.ipt"));
+            Form7 dialog = new Form7();
+            dialog.textBox1.Tag = Path.Combine(dir, "Plate.ipt");
+            dialog.textBox2.Text = "Bolt.v2";
+
+            TestHost.Answering(DialogResult.Yes, () => TestHost.Call(dialog, "ButtonDeletedwgfilesClick", null, EventArgs.Empty));
+
+            Assert.False(File.Exists(Path.Combine(dir, "Bolt.v2.ipt")));
+            Assert.True(File.Exists(Path.Combine(dir, "Bolt.ipt")));
+        }
+
+        [Fact]
         public void RenamingAFileShowsTheCompletionMessage()
         {
             List<string> captions = Rename("Plate", "Plate3");
