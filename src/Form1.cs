@@ -22,6 +22,7 @@ namespace MegaPart
 		private static Form1 instance;
 
 		private IContainer components;
+		private ToolTip toolTip1;
 		private TableLayoutPanel tableLayoutPanel1;
 		private Label label2;
 		private Label label1;
@@ -92,12 +93,13 @@ namespace MegaPart
 		{
 			// The trial-deletion button is hidden every time the form loads.
 			button8.Visible = false;
-			ToolTip toolTip = new ToolTip
+			// One tooltip serves the window; Refresh runs this handler again and reuses it.
+			ToolTip toolTip = toolTip1 ?? (toolTip1 = new ToolTip
 			{
 				InitialDelay = 500,
 				ReshowDelay = 100,
 				AutoPopDelay = 5000
-			};
+			});
 			toolTip.SetToolTip(button9, "Nhấn vào đây để sao chép thông tin hệ thống");
 			toolTip.SetToolTip(button1, "Thông tin chi tiết tình trạng giấy phép của bạn");
 			toolTip.SetToolTip(button7, "Nhấn vào đây để kiểm tra tình trạng active");
@@ -211,9 +213,10 @@ namespace MegaPart
 					{
 						ManagementBaseObject memory = enumerator.Current;
 						double num = Convert.ToDouble(memory["Capacity"]) / 1024.0 / 1024.0;
-						double num2 = Convert.ToDouble(memory["Speed"]) / 1024.0 / 1024.0;
-						double num3 = Convert.ToDouble(memory["ConfiguredClockSpeed"]) / 1024.0 / 1024.0;
-						double num4 = Convert.ToDouble(memory["ConfiguredVoltage"]) / 1024.0 / 1024.0;
+						// Speed and clock are in MHz, voltage in millivolts.
+						double num2 = Convert.ToDouble(memory["Speed"]);
+						double num3 = Convert.ToDouble(memory["ConfiguredClockSpeed"]);
+						double num4 = Convert.ToDouble(memory["ConfiguredVoltage"]);
 						sb.AppendLine(string.Format("Dung lượng : {0:F2} MB - Tốc độ : {1:F2}", num, num2));
 						sb.AppendLine(string.Format("Xung nhịp cấu hình : {0:F2} - Điện áp cấu hình : {1:F2}", num3, num4));
 					}
@@ -363,7 +366,8 @@ namespace MegaPart
 							{
 								speed = Convert.ToInt64(speedProperty.Value);
 							}
-							double speedValue = Math.Abs(speed) / 1073741824.0;
+							// Speed is in bits per second.
+							double speedValue = Math.Abs(speed) / 1000000000.0;
 							text = text + "Card mạng       : " + name + "\r\n";
 							text = text + "MAC             : " + macAddress + "\r\n";
 							text += string.Format("Tốc độ          : {0:F2} Gbps\r\n", speedValue);

@@ -65,7 +65,6 @@ namespace MegaPart
             Grid1.DefaultRow.Height = 22;
             Grid1.RowHeader.Visible = false;
             Grid1.RowHeader.BackColor = Color.LightYellow;
-            Grid1.Header.ImageList = Grid1.ImageList;
             Grid1.Header.BackColor = Color.LightYellow;
             Grid1.SelCellsBackColor = SystemColors.Highlight;
             Grid1.SelCellsForeColor = SystemColors.HighlightText;
@@ -85,6 +84,7 @@ namespace MegaPart
             Grid1.ImageList.Images.Add(Properties.Resources.idw);
             Grid1.ImageList.Images.Add(Properties.Resources.dwg);
             Grid1.ImageList.Images.Add(Properties.Resources.checkbox);
+            Grid1.Header.ImageList = Grid1.ImageList;
 
             Grid1.RowHeader.HGridLinesStyle.Color = SystemColors.ControlDark;
             Grid1.RowHeader.VGridLinesStyle.Color = SystemColors.ControlDark;
@@ -181,8 +181,9 @@ namespace MegaPart
 
                 MyGrid.ShowSheets(Grid1, sheets);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("Ошибка при чтении листов: " + ex.Message);
             }
             finally
             {

@@ -16,6 +16,7 @@ namespace MegaPart
     public class Form6 : Form
     {
         private static Form6 instance_;
+        private ToolTip tip_;
 
         private IContainer components = null;
         private StatusStrip statusStrip1;
@@ -455,8 +456,8 @@ namespace MegaPart
                 pt.Y += 4;
 
                 // рисуем
-                Bitmap bitmap = Properties.Resources.ischecked;
-                e.Graphics.DrawImage(bitmap, pt.X, pt.Y, 16, 16);
+                using (Bitmap bitmap = Properties.Resources.ischecked)
+                    e.Graphics.DrawImage(bitmap, pt.X, pt.Y, 16, 16);
 
                 // Handled stops the default header text from being drawn over the icon.
                 e.Handled = true;
@@ -582,12 +583,12 @@ namespace MegaPart
                 {
                     e.Handled = true;
 
-                    // подсказка
-                    ToolTip tip = new ToolTip()
+                    // подсказка (one per window, disposed with it)
+                    ToolTip tip = tip_ ?? (tip_ = new ToolTip(components)
                     {
                         ToolTipIcon = ToolTipIcon.Warning,
                         ToolTipTitle = "Ошибка"
-                    };
+                    });
 
                     string str = Regex.Replace(MC.EXPR1, @"\\", "");
                     // A placeholder tooltip is shown first and then replaced by the real message,

@@ -263,6 +263,8 @@ namespace MegaPart
                     preView.Visible = true;
                 }
 
+                // The thumbnail shown so far is released before it is replaced.
+                preView.pictureBox1.Image?.Dispose();
                 if (row != null)
                 {
                     string path = row.Cells["Path"].Text;
