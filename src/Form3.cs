@@ -380,7 +380,12 @@ namespace MegaPart
                 var ss = g.Key; // файл с результатом
                 var doc = MyCad.OpenDrawing(ss, false) as Inventor.DrawingDocument;
                 if (doc == null)
+                {
+                    // A drawing that does not open gets its rows' colour back too.
+                    foreach (var r in g)
+                        r.CellStyle.BackColor = backColor;
                     continue;
+                }
 
                 // The active sheet is remembered before any sheet is activated. The finally block
                 // restores it even when a step throws.
