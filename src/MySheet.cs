@@ -54,7 +54,7 @@ namespace MegaPart
             // 获取信息
             Name = sheet.Name;
             Type = System.IO.Path.GetExtension(Path);
-            // Drops the first character of the enum name and strips "kCustomFormat", so a custom
+            // Drops the first character of the enum name and strips "CustomFormat", so a custom
             // size reads as an empty string.
             Size = sheet.Size.ToString().Substring(1).Replace("CustomFormat","");
             // "[Missing]" stays when the sheet has no title block; the same holds for the border

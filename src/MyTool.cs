@@ -265,6 +265,7 @@ namespace MegaPart
 
                 // The thumbnail shown so far is released before it is replaced.
                 preView.pictureBox1.Image?.Dispose();
+                preView.pictureBox1.Image = null;
                 if (row != null)
                 {
                     string path = row.Cells["Path"].Text;
