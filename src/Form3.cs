@@ -65,7 +65,6 @@ namespace MegaPart
             Grid1.DefaultRow.Height = 22;
             Grid1.RowHeader.Visible = false;
             Grid1.RowHeader.BackColor = Color.LightYellow;
-            Grid1.Header.ImageList = Grid1.ImageList;
             Grid1.Header.BackColor = Color.LightYellow;
             Grid1.SelCellsBackColor = SystemColors.Highlight;
             Grid1.SelCellsForeColor = SystemColors.HighlightText;
@@ -85,6 +84,7 @@ namespace MegaPart
             Grid1.ImageList.Images.Add(Properties.Resources.idw);
             Grid1.ImageList.Images.Add(Properties.Resources.dwg);
             Grid1.ImageList.Images.Add(Properties.Resources.checkbox);
+            Grid1.Header.ImageList = Grid1.ImageList;
 
             Grid1.RowHeader.HGridLinesStyle.Color = SystemColors.ControlDark;
             Grid1.RowHeader.VGridLinesStyle.Color = SystemColors.ControlDark;
@@ -181,8 +181,9 @@ namespace MegaPart
 
                 MyGrid.ShowSheets(Grid1, sheets);
             }
-            catch
+            catch (Exception ex)
             {
+                MessageBox.Show("Ошибка при чтении листов: " + ex.Message);
             }
             finally
             {
@@ -379,7 +380,12 @@ namespace MegaPart
                 var ss = g.Key; // файл с результатом
                 var doc = MyCad.OpenDrawing(ss, false) as Inventor.DrawingDocument;
                 if (doc == null)
+                {
+                    // A drawing that does not open gets its rows' colour back too.
+                    foreach (var r in g)
+                        r.CellStyle.BackColor = backColor;
                     continue;
+                }
 
                 // The active sheet is remembered before any sheet is activated. The finally block
                 // restores it even when a step throws.

@@ -263,6 +263,9 @@ namespace MegaPart
                     preView.Visible = true;
                 }
 
+                // The thumbnail shown so far is released before it is replaced.
+                preView.pictureBox1.Image?.Dispose();
+                preView.pictureBox1.Image = null;
                 if (row != null)
                 {
                     string path = row.Cells["Path"].Text;
