@@ -254,13 +254,13 @@ namespace MegaPart
                 foreach (iGCol col in iGrid1.Cols)
                 {
                     // Date columns format with the current culture's short date pattern, and the
-                    // picker's lower bound is set to DateTime.MinValue.
+                    // picker's lower bound is the earliest date it accepts.
                     if (col.CellStyle.ValueType == typeof(DateTime))
                     {
                         col.CellStyle.FormatProvider = culture.DateTimeFormat;
                         col.CellStyle.FormatString = "{0:" + culture.DateTimeFormat.ShortDatePattern + "}";
                         var ed = new ExternalDateTimePicker();
-                        (ed.EditControl as DateTimePicker).MinDate = DateTime.MinValue;
+                        (ed.EditControl as DateTimePicker).MinDate = DateTimePicker.MinimumDateTime;
                         col.CellStyle.CustomEditor = ed;
                     }
                 }
@@ -369,7 +369,7 @@ namespace MegaPart
             // For example, C:\A\B and C:\A\C share the segments "C:" and "A", giving C:\A.
             string r = string.Join(Path.DirectorySeparatorChar.ToString(), first1.Take(common1));
 
-            if (r.EndsWith(@"\"))
+            if (r.EndsWith(Path.VolumeSeparatorChar.ToString()))
             {
                 if (!r.EndsWith(Path.DirectorySeparatorChar.ToString()))
                 {

@@ -261,7 +261,8 @@ namespace MegaPart
 
       try
       {
-        using (Process process = Process.Start(psi))
+        // Not disposed here: the caller gets the process, to read its exit code or handle.
+        Process process = Process.Start(psi);
         {
           if (process == null) return null;
           // Blocks the calling thread, often the UI thread, until the helper exits.
@@ -500,7 +501,7 @@ namespace MegaPart
       {
         if (a.Show)
         {
-          if (!dt.Columns.Contains(a.Name1))
+          if (!dt.Columns.Contains(a.Key))
           {
             col = new DataColumn();
             // The column is named by Key but captioned by Name1. Row filling below looks values up
@@ -522,7 +523,6 @@ namespace MegaPart
               // A type name Type.GetType can't resolve gives null, and assigning null to DataType
               // throws.
               col.DataType = Type.GetType(tp);
-              // Two shown attributes with the same Key make Add throw DuplicateNameException.
               dt.Columns.Add(col);
             }
           }
@@ -630,7 +630,7 @@ namespace MegaPart
       {
         if (a.Show)
         {
-          if (!dt.Columns.Contains(a.Name1))
+          if (!dt.Columns.Contains(a.Key))
           {
             col = new DataColumn();
             col.ColumnName = a.Key;
@@ -938,11 +938,11 @@ namespace MegaPart
       // A null path, because the grid isn't on a form, also counts as no saved layout.
       if (!File.Exists(filePath)) return false;
 
-      dataGridView.SuspendLayout();
-
       // Entries are applied in ascending DisplayIndex order, so each assignment places one column
       // without moving the ones already placed.
-      var ss = XDocument.Load(filePath).Element("DataGridView").Elements("Column").OrderBy(x => (int)x.Element("DisplayIndex"));
+      var ss = XDocument.Load(filePath).Element("DataGridView").Elements("Column").OrderBy(x => (int)x.Element("DisplayIndex")).ToList();
+
+      dataGridView.SuspendLayout();
       foreach (var col in ss)
       {
         try
@@ -962,6 +962,7 @@ namespace MegaPart
         {
           // A malformed entry stops the restore part way. Columns already handled keep their new
           // positions.
+          dataGridView.ResumeLayout();
           return false;
         }
 
@@ -997,7 +998,7 @@ namespace MegaPart
 
     public static void SetRowHeaderNumber(this DataGridView dataGridView, DataGridViewRowPostPaintEventArgs e)
     {
-      var style = new StringFormat
+      using var style = new StringFormat
       {
         Alignment = StringAlignment.Far,
         LineAlignment = StringAlignment.Center

@@ -98,6 +98,30 @@ namespace Tests
         }
 
         [Fact]
+        public void AShownAttributeNamedLikeAFixedColumnGetsItsOwnColumn()
+        {
+            MyAttr.Save(new List<MyAttr> { new MyAttr("Description") { Show = true } });
+            MyAttr.Initialize();
+            Assert.NotNull(MyUtil.GetDataTable(new List<MyComp>()).Columns["U_Description"]);
+        }
+
+        [Fact]
+        public void TheDateEditorOfAShownDateAttributeTakesADateBeyondThePickerAsToday()
+        {
+            Open(out _);
+            MyAttr.Save(new List<MyAttr> { new MyAttr(Names.ProjectPropertySetName, "Released") { Type = typeof(DateTime).FullName, Show = true } });
+            MyAttr.Initialize();
+            Form2 copy = new Form2();
+            TestHost.Call(copy, "statusJp_Load", null, EventArgs.Empty);
+            TestHost.Call(copy, "TSLabel1_Click", null, EventArgs.Empty);
+            iGCellEditorBase editor = TestHost.Field<iGrid>(copy, "iGrid1").Cols["U_Released"].CellStyle.CustomEditor;
+            // The grid hands the cell's value to the editor when the cell is edited.
+            editor.Value = DateTime.MaxValue;
+            Assert.Equal(DateTime.Today, ((DateTime)editor.Value).Date);
+            copy.Close();
+        }
+
+        [Fact]
         public void FindWhileALaterRowIsCurrentStartsAtTheFirstRow()
         {
             MyAttr.Save(Enumerable.Range(0, 12).Select(i => new MyAttr("A" + i)).ToList());

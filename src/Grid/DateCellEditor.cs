@@ -51,12 +51,12 @@ namespace MegaPart.Grid
             }
             set
             {
-                // Anything that is not a DateTime, or is before MinDate, falls back to the current
-                // time.
+                // Anything that is not a DateTime, or is outside MinDate to MaxDate, falls back to the
+                // current time.
                 if (value is DateTime)
                 {
                     DateTime dateTime = (DateTime)value;
-                    if (dateTime >= _picker.MinDate)
+                    if (dateTime >= _picker.MinDate && dateTime <= _picker.MaxDate)
                     {
                         _picker.Value = dateTime;
                         return;
