@@ -98,22 +98,22 @@ namespace MegaPart
                 foreach (var cell in iGCellsCompleted)
                 {
                     // ユーザー指定と値を合わせます
-                    if (formName.EndsWith("3.cs"))
+                    if (MyUtil.Equals1(formName, "Form3"))
                     {
                         Synchronize1(cell, false);
                     }
-                    else if (formName.EndsWith("4.cs"))
+                    else if (MyUtil.Equals1(formName, "Form4"))
                     {
                         Synchronize2(cell);
                     }
                 }
 
                 // BackColorを更新します
-                if (formName.EndsWith("3.cs"))
+                if (MyUtil.Equals1(formName, "Form3"))
                 {
                     SetCellColor1(iGrid1);
                 }
-                else if (formName.EndsWith("4.cs"))
+                else if (MyUtil.Equals1(formName, "Form4"))
                 {
                     SetCellColor2(iGrid1);
                 }
@@ -197,11 +197,11 @@ namespace MegaPart
                     iGrid1.CurCell.EnsureVisible();
                 }
 
-                if (formName.EndsWith("3.cs"))
+                if (MyUtil.Equals1(formName, "Form3"))
                 {
                     SetCellColor1(iGrid1);
                 }
-                else if (formName.EndsWith("4.cs"))
+                else if (MyUtil.Equals1(formName, "Form4"))
                 {
                     SetCellColor2(iGrid1);
                 }
@@ -407,7 +407,6 @@ namespace MegaPart
         {
             int ret = CopyToClipboard(iGrid1);
 
-            // -3 falls to the default branch and is reported as a count of copied cells.
             switch (ret)
             {
                 case -1:
@@ -418,6 +417,7 @@ namespace MegaPart
                         MessageBoxButtons.OK,
                         MessageBoxIcon.Warning);
                     break;
+                case -3:
                 case -2:
                     toolStripStatusLabel1.Text = "クリップボードが使えません！";
                     MessageBox.Show(
@@ -825,8 +825,8 @@ namespace MegaPart
             }
             else
             {
-                firstColOrder = iGrid1.SelectedCells.Cast<iGCell>().Min(cc => cc.ColIndex);
-                lastColOrder = iGrid1.SelectedCells.Cast<iGCell>().Max(cc => cc.ColIndex);
+                firstColOrder = iGrid1.SelectedCells.Cast<iGCell>().Min(cc => cc.Col.Order);
+                lastColOrder = iGrid1.SelectedCells.Cast<iGCell>().Max(cc => cc.Col.Order);
             }
 
             // 貼り付け先の行範囲

@@ -224,13 +224,20 @@ namespace MegaPart
         }
 
         /// <summary>
-        /// Returns how many group rows were written. It returns 0 when the value is excluded.
+        /// Returns how many group rows were written. It returns 0 when the value is excluded or the
+        /// grid has no group column.
         /// Unlike Synchronize11, this checks the rows' own exclusion text on the edited cell only,
         /// after upper-casing it.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int Synchronize1(this iGCell cell, bool reset = false)
         {
+            // Grids without the group column have nothing to propagate.
+            if (!cell.Grid.Cols.KeyExists($"{(char)0xfffa}{(char)0xfff9}"))
+            {
+                return 0;
+            }
+
             // 주문수량
             if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xfff8}"))
             {
@@ -427,7 +434,10 @@ namespace MegaPart
                 finally
                 {
                     // Relocks the column even if colouring throws.
-                    iGrid1.Cols[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff2}"].CellStyle.ReadOnly = iGBool.True;
+                    if (iGrid1.Cols.KeyExists($"{(char)0xfffa}{(char)0xfff8}{(char)0xfff2}"))
+                    {
+                        iGrid1.Cols[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff2}"].CellStyle.ReadOnly = iGBool.True;
+                    }
                 }
             }
             finally

@@ -144,5 +144,25 @@ namespace Tests
             Assert.Equal("Sheet:2", Clipboard.GetText());
             Form3.Close1();
         }
+
+        [Fact]
+        public void ACopiedNewTitleBlockPastesIntoAnotherRow()
+        {
+            TestHost.Start(Path.Combine(TestHost.CopyData("titleblocks"), "Frame.iam"));
+            var form = Form3.GetInstance();
+            form.Show();
+            var grid = TestHost.Field<iGrid>(form, "Grid1");
+            Run(form, "Button2_Click");
+            grid.Rows[0].Cells["Title1"].Value = "New Form";
+            grid.Rows[0].Cells["Title1"].Selected = true;
+            TestHost.Call(form, "Grid1_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.C));
+
+            grid.PerformAction(iGActions.DeselectAllCells);
+            grid.CurCell = grid.Rows[1].Cells["Title1"];
+            grid.CurCell.Selected = true;
+            TestHost.Call(form, "Grid1_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.V));
+            Assert.Equal("New Form", grid.Rows[1].Cells["Title1"].Text);
+            Form3.Close1();
+        }
     }
 }
