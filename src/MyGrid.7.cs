@@ -309,6 +309,8 @@ namespace MegaPart
                     {
                         row.Cells["Type"].ImageIndex = 0;
                     }
+                    row.Cells["Border1"].Style = new iGCellStyle();
+                    row.Cells["Title1"].Style = new iGCellStyle();
                 }
 
 
@@ -392,7 +394,7 @@ namespace MegaPart
             }
             catch (Exception ex)
             {
-                string msg = ex.Message;
+                MessageBox.Show(ex.Message);
             }
             finally
             {

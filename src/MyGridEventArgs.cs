@@ -160,7 +160,7 @@ namespace MegaPart
                              Order = (int)x.Attribute("Order")
                          })
                          .Where(x => iGrid1.Cols[x.Name] != null)
-                         .OrderBy(x => x.Name)
+                         .OrderBy(x => x.Order)
                          .ToList();
                 // Updates are suspended while all columns change. EndUpdate runs in finally so the
                 // grid is not left suspended if an assignment throws.
@@ -212,7 +212,7 @@ namespace MegaPart
             }
             catch (Exception ex)
             {
-                string errMsg = ex.Message;
+                System.Windows.Forms.MessageBox.Show("保存布局时发生错误：" + ex.Message);
             }
         }
 
@@ -588,7 +588,7 @@ namespace MegaPart
                 // The pattern is escaped so characters like "." or "(" match literally. All
                 // occurrences are replaced, ignoring case.
                 string escapedswno = System.Text.RegularExpressions.Regex.Escape(sNoPercent);
-                newText = System.Text.RegularExpressions.Regex.Replace(cell.Text, escapedswno, t, System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                newText = System.Text.RegularExpressions.Regex.Replace(cell.Text, escapedswno, t.Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             }
 
             // Null means the leading or trailing pattern did not match this cell.
@@ -640,10 +640,10 @@ namespace MegaPart
             iGrid1.RowHeader.Width = (int)f + 20;
 
             //取得列數起始碼
-            string format1 = "0";
+            string format1 = "D";
             format1 = format1 + iGrid1.Rows.Count.ToString().Length.ToString();
 
-            System.Drawing.StringFormat drawFormat = new System.Drawing.StringFormat();
+            using System.Drawing.StringFormat drawFormat = new System.Drawing.StringFormat();
             drawFormat.Alignment = System.Drawing.StringAlignment.Center;
             drawFormat.LineAlignment = System.Drawing.StringAlignment.Center;
 
@@ -665,7 +665,7 @@ namespace MegaPart
             string format1 = "D";
             format1 = format1 + iGrid1.Rows.Count.ToString().Length.ToString();
 
-            System.Drawing.StringFormat drawFormat = new System.Drawing.StringFormat();
+            using System.Drawing.StringFormat drawFormat = new System.Drawing.StringFormat();
             drawFormat.Alignment = System.Drawing.StringAlignment.Center;
             drawFormat.LineAlignment = System.Drawing.StringAlignment.Center;
 
@@ -715,13 +715,13 @@ namespace MegaPart
         {
             if (iGrid1.RowMode)
             {
-                if (iGrid1.SelectedCells.Count == 0)
+                if (iGrid1.SelectedRows.Count == 0)
                 {
                     return new List<TenTec.Windows.iGridLib.iGRow>();
                 }
                 else
                 {
-                    return iGrid1.SelectedCells.Cast<TenTec.Windows.iGridLib.iGCell>().Select(x => x.Row).OrderBy(x => x.Index).ToList();
+                    return iGrid1.SelectedRows.Cast<TenTec.Windows.iGridLib.iGRow>().OrderBy(x => x.Index).ToList();
                 }
             }
             else
@@ -732,7 +732,7 @@ namespace MegaPart
                 }
                 else
                 {
-                    return iGrid1.Rows.Cast<TenTec.Windows.iGridLib.iGRow>().OrderBy(x => x.Index).ToList();
+                    return iGrid1.SelectedRows.Cast<TenTec.Windows.iGridLib.iGRow>().OrderBy(x => x.Index).ToList();
                 }
             }
         }
