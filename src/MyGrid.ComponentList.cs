@@ -7,7 +7,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using TenTec.Windows.iGridLib;
-using MyEdit = MegaPart.Grid.DateCellEditor;
+using MegaPart.Grid;
 using AssemblyDocument = Inventor.AssemblyDocument;
 using Color = System.Drawing.Color;
 using MegaPart.Properties;
@@ -258,14 +258,14 @@ namespace MegaPart
                         // The pattern comes from the current culture, so date text follows the
                         // user's regional settings.
                         col.CellStyle.FormatString = ZipString.Get(0x62a4) + cultureInfo.DateTimeFormat.ShortDatePattern + ZipString.Get(0x62ae);
-                        var age = new MyEdit();
-                        if (age.EditControl is DateTimePicker combo)
+                        var editor = new DateCellEditor();
+                        if (editor.EditControl is DateTimePicker picker)
                         {
                             // 1753-01-01 is the earliest date a DateTimePicker accepts.
-                            combo.MinDate = new DateTime(1753, 01, 01);
+                            picker.MinDate = new DateTime(1753, 01, 01);
                         }
                         // Each date column gets its own editor instance.
-                        col.CellStyle.CustomEditor = age;
+                        col.CellStyle.CustomEditor = editor;
                     }
                 }
 

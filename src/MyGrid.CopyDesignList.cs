@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Collections.Generic;
 using TenTec.Windows.iGridLib;
-using ExternalDateTimePicker = MegaPart.Grid.DateCellEditor;
+using MegaPart.Grid;
 using System.Drawing;
 using Environment = System.Environment;
 
@@ -259,7 +259,7 @@ namespace MegaPart
                     {
                         col.CellStyle.FormatProvider = culture.DateTimeFormat;
                         col.CellStyle.FormatString = "{0:" + culture.DateTimeFormat.ShortDatePattern + "}";
-                        var ed = new ExternalDateTimePicker();
+                        var ed = new DateCellEditor();
                         (ed.EditControl as DateTimePicker).MinDate = DateTimePicker.MinimumDateTime;
                         col.CellStyle.CustomEditor = ed;
                     }
