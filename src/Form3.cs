@@ -737,13 +737,13 @@ namespace MegaPart
         private void Grid1_AfterCommitEdit(object a, iGAfterCommitEditEventArgs b)
         {
             // 2020.07.13 Отобразим изменения в ячейках
-            MyGrid.SetCellColor3(Grid1);
+            MyGrid.SetSheetCellColor(Grid1);
         }
 
         private void Grid1_AfterContentsSorted(object a, EventArgs b)
         {
             // 2020.07.13 Отобразим изменения в ячейках
-            MyGrid.SetCellColor3(Grid1);
+            MyGrid.SetSheetCellColor(Grid1);
         }
 
         private void Grid1_KeyDown(object a, KeyEventArgs eventArgs)
@@ -841,7 +841,7 @@ namespace MegaPart
             }
 
             // The cell colours are recalculated after the flags change, so marked rows stand out.
-            MyGrid.SetCellColor3(Grid1);
+            MyGrid.SetSheetCellColor(Grid1);
         }
 
         private void Grid1_FillOff(object a, EventArgs b)
@@ -862,7 +862,7 @@ namespace MegaPart
                 Grid1.EndUpdate();
             }
 
-            MyGrid.SetCellColor3(Grid1);
+            MyGrid.SetSheetCellColor(Grid1);
         }
 
         private void Grid1_CellDoubleClick_Draw_Open(object a, EventArgs b)

@@ -223,7 +223,7 @@ namespace MegaPart
 
             // Cell colours are updated after every change to the checkboxes, so they always match
             // the ticked state.
-            MyGrid.SetCellColor4(this.iGrid1);
+            MyGrid.SetSheetTreeCellColor(this.iGrid1);
         }
 
         private void radioRangeFirst_CheckedChanged(object sender, EventArgs e)
@@ -241,7 +241,7 @@ namespace MegaPart
                     item.Cells[Constant.GRID_CHECKBOX].Value = false;
             }
 
-            MyGrid.SetCellColor4(this.iGrid1);
+            MyGrid.SetSheetTreeCellColor(this.iGrid1);
         }
 
         private void radioRangeActive_CheckedChanged(object sender, EventArgs e)
@@ -259,12 +259,12 @@ namespace MegaPart
                     item.Cells[Constant.GRID_CHECKBOX].Value = false;
             }
 
-            MyGrid.SetCellColor4(this.iGrid1);
+            MyGrid.SetSheetTreeCellColor(this.iGrid1);
         }
 
         private void iGrid1_AfterCommitEdit(object sender, iGAfterCommitEditEventArgs e)
         {
-            MyGrid.SetCellColor4(this.iGrid1);
+            MyGrid.SetSheetTreeCellColor(this.iGrid1);
         }
 
         private void iGrid1_CustomDrawRowHdrForeground(object sender, iGCustomDrawRowHdrForegroundEventArgs e)
@@ -330,7 +330,7 @@ namespace MegaPart
                         item.Index = ++index;
                 }
 
-                MyGrid.ShowSheets4(this.iGrid1, sheets);
+                MyGrid.ShowSheetTree(this.iGrid1, sheets);
             }
             catch (Exception ex)
             {
@@ -660,7 +660,7 @@ namespace MegaPart
                 }
             }
 
-            MyGrid.SetCellColor4(this.iGrid1);
+            MyGrid.SetSheetTreeCellColor(this.iGrid1);
         }
 
         private void menuUncheck_Click(object sender, EventArgs e)
@@ -684,7 +684,7 @@ namespace MegaPart
                 }
             }
 
-            MyGrid.SetCellColor4(this.iGrid1);
+            MyGrid.SetSheetTreeCellColor(this.iGrid1);
         }
 
         private void menuDelete_Click(object sender, EventArgs e)

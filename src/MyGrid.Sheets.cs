@@ -53,7 +53,7 @@ namespace MegaPart
                 iGrid1.Cols["Path"].Visible = true;
 
                 // Only the tick box and the two new-value columns accept edits. Per row,
-                // SetCellColor3 locks them again for unticked sheets.
+                // SetSheetCellColor locks them again for unticked sheets.
                 iGrid1.Cols["Checked"].CellStyle.ReadOnly = iGBool.False;
                 iGrid1.Cols["Border1"].CellStyle.ReadOnly = iGBool.False;
                 iGrid1.Cols["Title1"].CellStyle.ReadOnly = iGBool.False;
@@ -130,7 +130,7 @@ namespace MegaPart
                     {
                         row.Cells["Type"].ImageIndex = 0;
                     }
-                    // Each row gets its own cell style so that SetCellColor3 can change ForeColor
+                    // Each row gets its own cell style so that SetSheetCellColor can change ForeColor
                     // on one cell without touching the column style or other rows.
                     row.Cells["Border1"].Style = new iGCellStyle();
                     row.Cells["Title1"].Style = new iGCellStyle();
@@ -138,7 +138,7 @@ namespace MegaPart
 
                 // Called inside this method's BeginUpdate. Its own Begin/EndUpdate pair nests, so
                 // the grid repaints once, at the outer EndUpdate.
-                SetCellColor3(iGrid1);
+                SetSheetCellColor(iGrid1);
             }
             catch (Exception ex)
             {
@@ -153,7 +153,7 @@ namespace MegaPart
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetCellColor3(this iGrid iGrid1)
+        public static void SetSheetCellColor(this iGrid iGrid1)
         {
             // An empty grid has no row 0 to seed the banding colour.
             if (iGrid1.Rows.Count == 0) return;
@@ -227,14 +227,14 @@ namespace MegaPart
             }
         }
 
-        #region Версия 4
+        #region Tree view
 
         /// <summary>
         /// Tree view of the same data. The editing columns stay hidden, and nesting comes from
         /// Level.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void ShowSheets4(this iGrid iGrid1, List<MySheet> sheets)
+        public static void ShowSheetTree(this iGrid iGrid1, List<MySheet> sheets)
         {
             iGrid1.BeginUpdate();
             try
@@ -328,7 +328,7 @@ namespace MegaPart
 
                 // Run after levels are assigned. The banding still walks rows by index, hidden
                 // rows included, so a hidden row can carry the colour across a Key change.
-                SetCellColor4(iGrid1);
+                SetSheetTreeCellColor(iGrid1);
             }
             catch (Exception ex)
             {
@@ -341,13 +341,13 @@ namespace MegaPart
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetCellColor4(this iGrid iGrid1)
+        public static void SetSheetTreeCellColor(this iGrid iGrid1)
         {
             if (iGrid1.Rows.Count == 0) return;
             iGrid1.BeginUpdate();
             try
             {
-                // Same banding and tick rules as SetCellColor3, applied to the tree view.
+                // Same banding and tick rules as SetSheetCellColor, applied to the tree view.
                 iGrid1.Rows[0].CellStyle.BackColor = SystemColors.Window;
                 for (int i = 0; i < iGrid1.Rows.Count - 1; i++)
                 {
