@@ -344,7 +344,7 @@ namespace MegaPart
                                     {
                                         // Bool cells are written as True or False so that pasting
                                         // back gives a value that parses, not a display text.
-                                        sb.Append((bool)(iGCell.Value as bool? ?? false) ? "True" : "False");
+                                        sb.Append((iGCell.Value as bool? ?? false) ? "True" : "False");
                                     }
                                     else
                                     {

@@ -39,7 +39,7 @@ namespace MegaPart
             // Components sharing one Path each get the same comma-joined list of prototypes, e.g.
             // three instances of one file give "A,B,C". Groups are never empty, so Aggregate has
             // at least one item.
-            var comps3 = comps.GroupBy<MyComp, string>(p => p.Path).ToList();
+            var comps3 = comps.GroupBy(p => p.Path).ToList();
 
             for (int i = 0; i < comps3.Count(); i++)
             {

@@ -30,7 +30,7 @@ namespace MegaPart
 				{
 					// Existing rows are read back from the hidden object column, so earlier files
 					// keep their place ahead of the new ones.
-					myFiles = iGrid1.Rows.Cast<iGRow>().Select<iGRow, MyFile>((iGRow x) => x.Cells["6a7dfc2d-c59d-4aec-ae4a-a19f55380380"].Value as MyFile).ToList<MyFile>();
+					myFiles = iGrid1.Rows.Cast<iGRow>().Select(x => x.Cells["6a7dfc2d-c59d-4aec-ae4a-a19f55380380"].Value as MyFile).ToList();
 				}
 				myFiles.AddRange(files);
 				// Indexes are reassigned over the combined list, so numbering stays continuous,
@@ -39,7 +39,7 @@ namespace MegaPart
 				{
 					myFiles[i].Index = i;
 				}
-				DataTable dataTable = MyUtil.GetDataTable1<MyFile>(myFiles);
+				DataTable dataTable = MyUtil.GetDataTable1(myFiles);
 				// The layout is saved before the refill and read back after it, so the user's
 				// column settings survive the rebuild.
 				MyGrid.SaveLayout(iGrid1);

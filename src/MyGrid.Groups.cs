@@ -158,11 +158,11 @@ namespace MegaPart
 
         public static bool Equals1(this iGRow row, iGRow row1)
         {
-            string lhs = (string)row.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
-            string rhs = (string)row1.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
+            string lhs = row.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
+            string rhs = row1.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
             if (!MyUtil.Equals1(lhs, rhs)) return false;
-            lhs = (string)row.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
-            rhs = (string)row1.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
+            lhs = row.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
+            rhs = row1.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
             return MyUtil.Equals1(lhs, rhs);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]

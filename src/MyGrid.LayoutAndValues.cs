@@ -44,7 +44,7 @@ namespace MegaPart
             controlNames.Reverse();
             // Aggregate throws InvalidOperationException when no control in the chain has a name,
             // because the list is then empty.
-            string result = controlNames.Aggregate<string>((x, y) => x + "." + y);
+            string result = controlNames.Aggregate((x, y) => x + "." + y);
 
             TenTec.Windows.iGridLib.iGrid grid1 = control as TenTec.Windows.iGridLib.iGrid;
             // A grid whose header back colour is not SystemColors.Window gets a ".Level2" suffix.
@@ -269,7 +269,7 @@ namespace MegaPart
             //第一部分：檢查Dropdown控件
             //支持字符轉型
             //如果有設定iGDropDownList，賦值給cell
-            TenTec.Windows.iGridLib.iGDropDownList dropDown = (((TenTec.Windows.iGridLib.iGStyleBase)cell.Style).DropDownControl ?? ((TenTec.Windows.iGridLib.iGStyleBase)cell.Col.CellStyle).DropDownControl) as TenTec.Windows.iGridLib.iGDropDownList;
+            TenTec.Windows.iGridLib.iGDropDownList dropDown = (cell.Style.DropDownControl ?? cell.Col.CellStyle.DropDownControl) as TenTec.Windows.iGridLib.iGDropDownList;
             // The cell's own drop-down list wins over the column's list. When a non-empty list is
             // found, only list items are accepted and type conversion is never tried.
             if (dropDown != null && dropDown.Items.Count > 0)
@@ -377,7 +377,7 @@ namespace MegaPart
         {
             // The cell's list is matched without regard to case after trimming only the item text.
             // A cell list with no items returns -2 rather than falling back to the column.
-            if (((TenTec.Windows.iGridLib.iGStyleBase)cell.Style).DropDownControl is TenTec.Windows.iGridLib.iGDropDownList dr)
+            if (cell.Style.DropDownControl is TenTec.Windows.iGridLib.iGDropDownList dr)
             {
                 if (dr.Items.Count > 0)//當已找到設定
                 {
@@ -402,7 +402,7 @@ namespace MegaPart
                 //当找不到设定时
                 //当找不到要使用的控件，则判断列数据类型
                 //試著轉型成為與 Col DataType 及表格呈現記憶體內型態一樣
-                if (((TenTec.Windows.iGridLib.iGStyleBase)cell.Col.CellStyle).DropDownControl is TenTec.Windows.iGridLib.iGDropDownList drList)
+                if (cell.Col.CellStyle.DropDownControl is TenTec.Windows.iGridLib.iGDropDownList drList)
                 {
                     if (drList.Items.Count > 0)//當已找到設定
                     {
