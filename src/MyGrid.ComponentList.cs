@@ -147,7 +147,7 @@ namespace MegaPart
                     // The image index subtracts the same offset used for the row cells below, so
                     // list images and cell images stay aligned. The images were added in enum
                     // order.
-                    item.ImageIndex = (int)it - 51969;
+                    item.ImageIndex = it - BOMStructureEnum.kDefaultBOMStructure;
                     // The last enum value, the highest since GetValues sorts by value, is never
                     // added to the list.
                     if (list.Items.Count < enums.Length - 1)
@@ -179,7 +179,7 @@ namespace MegaPart
                     }
                     // This column stays editable on every row, even when the row is read-only.
                     row.Cells[ZipString.Get(0x1184)].Style.ReadOnly = iGBool.False;
-                    row.Cells[ZipString.Get(0x1148)].ImageIndex = (int)MyCad.GetBOMStructure(row.Cells[ZipString.Get(0x611a)].Text) - 51969;
+                    row.Cells[ZipString.Get(0x1148)].ImageIndex = MyCad.GetBOMStructure(row.Cells[ZipString.Get(0x611a)].Text) - BOMStructureEnum.kDefaultBOMStructure;
                     var s = row.Cells[ZipString.Get(0x3a12)].Text.ToLower();
                     
                     // The branches are exclusive and checked in order. A true flag wins over the

@@ -184,7 +184,7 @@ namespace MegaPart
                     // Shifts the BOM-structure value down by 51969 so it indexes the six images
                     // added to the drop-down list, in the order they were added; a value outside
                     // that range gives an index with no image.
-                    row.Cells["BOMStructure"].ImageIndex = (int)MyCad.GetBOMStructure(row.Cells["BOMStructure"].Text) - 51969;
+                    row.Cells["BOMStructure"].ImageIndex = MyCad.GetBOMStructure(row.Cells["BOMStructure"].Text) - Inventor.BOMStructureEnum.kDefaultBOMStructure;
 
                     string uses = row.Cells["UseStatus"].Text.ToLower();
 
