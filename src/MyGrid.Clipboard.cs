@@ -565,8 +565,6 @@ namespace MegaPart
                 return 0;
             }
 
-            var cols = rows.Select(r => r.Split('\t')).ToArray();
-
             // クリップボードの内容を取得し、２次元配列を作成
             string[,] clipboardTable = GetTableFromClipboard();
 
@@ -802,8 +800,6 @@ namespace MegaPart
             {
                 return 0;
             }
-
-            var fields = lines.Select(l => l.Split('\t')).ToArray();
 
             // ２次元配列としてクリップボードの内容を取得
             string[,] table = GetTableFromClipboard();

@@ -233,12 +233,9 @@ namespace MegaPart
                     var comp = row.Cells[MC.Component].Value as MyComp;
                     if (comp != null && comp.Part != null && !comp.Part.IsVirtual && comp.Part.Document is Inventor.AssemblyDocument)
                     {
-                        var cell1 = row.Cells["Kit"];
-                        var cell2 = row.Cells["Description"];
-
                         // For non-virtual assembly components, Kit and Description are both
                         // blanked, so assemblies show neither value.
-                        cell1.Value = cell2.Value = string.Empty;
+                        row.Cells["Kit"].Value = row.Cells["Description"].Value = string.Empty;
                     }
 
                     // comp is dereferenced without the null check used just above, so every row

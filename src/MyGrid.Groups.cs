@@ -189,12 +189,11 @@ namespace MegaPart
                 foreach (iGRow row in iGrid1.Rows)
                 {
                     // 나의 비교 조건에 부합하는 동일한 Row
-                    var sameRows = iGrid1.Rows.Cast<iGRow>().Where(r => row.Equals1(r)).Sum(r => r.GetSetQty());
+                    var totalQty = iGrid1.Rows.Cast<iGRow>().Where(r => row.Equals1(r)).Sum(r => r.GetSetQty());
 
-                    var qty1 = sameRows;
                     foreach (var r in iGrid1.Rows.Cast<iGRow>().Where(r => row.Equals1(r)))
                     {
-                        r.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff6}"].Value = qty1;
+                        r.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff6}"].Value = totalQty;
                     }
                 }
             }

@@ -244,9 +244,8 @@ namespace MegaPart
                     iRet = -1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errMsg = ex.Message;
                 System.Windows.Forms.MessageBox.Show("套用設定發生錯誤");
                 iRet = -2;
             }

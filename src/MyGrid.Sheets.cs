@@ -215,11 +215,10 @@ namespace MegaPart
                 }
 
             }
-            catch (Exception ex)
+            catch (Exception)
             {
                 // Failures are kept out of the caller here. Colours already applied remain as they
                 // are.
-                string msg = ex.Message;
             }
             finally
             {
