@@ -67,7 +67,7 @@ namespace MegaPart
                 iGrid1.Cols[ZipString.Get(0x1112)].Visible = false;
                 iGrid1.Cols[MC.Component].Visible = false;
                 iGrid1.Cols[ZipString.Get(0x1280)].Visible = false;
-                SetColumns1(iGrid1);
+                PinKeyColumns(iGrid1);
 
                 var attributes = MyAttr.Attributes;
                 for (var i = 0; i < attributes.Count; i++)

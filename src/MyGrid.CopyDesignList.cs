@@ -298,7 +298,7 @@ namespace MegaPart
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GetTargetFile1(this iGrid iGrid1)
+        public static string GetTargetComment(this iGrid iGrid1)
         {
             if (MyAddin.Application.ActiveDocument == null) { return ""; }
 
@@ -388,7 +388,7 @@ namespace MegaPart
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GetNewFileName1(this iGRow row, string folder)
+        public static string GetNewFileName(this iGRow row, string folder)
         {
             // Joins the folder, Number and UseStatus with no separator or extension between the
             // last two.

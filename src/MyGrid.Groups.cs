@@ -445,7 +445,7 @@ namespace MegaPart
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetColumns1(this iGrid iGrid1)
+        public static void PinKeyColumns(this iGrid iGrid1)
         {
             // Every column is made movable first. Then only the six key columns below are pinned,
             // in positions 0 to 5.

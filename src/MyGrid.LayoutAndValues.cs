@@ -194,7 +194,7 @@ namespace MegaPart
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static void SaveLayout1(this TenTec.Windows.iGridLib.iGrid iGrid1)
+        public static void SaveLayoutText(this TenTec.Windows.iGridLib.iGrid iGrid1)
         {
             if (iGrid1.Cols.Count == 0)
             {
@@ -217,7 +217,7 @@ namespace MegaPart
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static int ReadLayout1(this TenTec.Windows.iGridLib.iGrid iGrid1)
+        public static int ReadLayoutText(this TenTec.Windows.iGridLib.iGrid iGrid1)
         {
             // Returns 0 when applied or when the grid has no columns, -1 when no layout file
             // exists, and -2 after showing a message on failure.
