@@ -673,9 +673,9 @@ namespace MegaPart
                                     // 2x3 block pasted into a 5-row range, rows 0..4 take block
                                     // rows 0,1,0,1,0, so a larger selection repeats the copied
                                     // data.
-                                    int tmp1 = (rowIndex - rowIndexMin) % rowCount;
-                                    int tmp2 = (colIndex - colIndexMin) % colCount;
-                                    int iRetVal = SetValue(iGCell, clipboardTable[tmp1, tmp2]);
+                                    int tableRow = (rowIndex - rowIndexMin) % rowCount;
+                                    int tableCol = (colIndex - colIndexMin) % colCount;
+                                    int iRetVal = SetValue(iGCell, clipboardTable[tableRow, tableCol]);
 
                                     // カウントを増やす
                                     // -1 = 非認用セル（桁溢れ）

@@ -237,13 +237,13 @@ namespace MegaPart
                             {
                                 // Each part gets its own list, built from that part's materials,
                                 // so rows can offer different choices.
-                                var grid1 = new iGDropDownList();
+                                var materials = new iGDropDownList();
                                 foreach (string it in comp.Part.Materials)
                                 {
-                                    grid1.Items.Add(new iGDropDownListItem(it, it));
+                                    materials.Items.Add(new iGDropDownListItem(it, it));
                                 }
 
-                                row.Cells[ZipString.Get(0x5206)].DropDownControl = grid1;
+                                row.Cells[ZipString.Get(0x5206)].DropDownControl = materials;
                             }
                         }
                     }

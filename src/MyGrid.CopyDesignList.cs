@@ -39,12 +39,12 @@ namespace MegaPart
             // Components sharing one Path each get the same comma-joined list of prototypes, e.g.
             // three instances of one file give "A,B,C". Groups are never empty, so Aggregate has
             // at least one item.
-            var comps3 = comps.GroupBy(p => p.Path).ToList();
+            var groups = comps.GroupBy(p => p.Path).ToList();
 
-            for (int i = 0; i < comps3.Count(); i++)
+            for (int i = 0; i < groups.Count; i++)
             {
-                string clons = comps3[i].Select(p => p.Prototype).Aggregate((a, b) => a + "," + b);
-                foreach (var item in comps3[i])
+                string clons = groups[i].Select(p => p.Prototype).Aggregate((a, b) => a + "," + b);
+                foreach (var item in groups[i])
                 {
                     item.Clons = clons;
                 }
@@ -354,17 +354,17 @@ namespace MegaPart
             distinctPaths.Sort();
             var firstPath = distinctPaths[0];
             var lastPath = distinctPaths[distinctPaths.Count - 1];
-            var first1 = firstPath.Split(Path.DirectorySeparatorChar);
-            var last1 = lastPath.Split(Path.DirectorySeparatorChar);
+            var firstParts = firstPath.Split(Path.DirectorySeparatorChar);
+            var lastParts = lastPath.Split(Path.DirectorySeparatorChar);
 
-            int common1 = 0;
-            while (common1 < first1.Length && common1 < last1.Length && first1[common1].Equals(last1[common1], StringComparison.OrdinalIgnoreCase))
+            int common = 0;
+            while (common < firstParts.Length && common < lastParts.Length && firstParts[common].Equals(lastParts[common], StringComparison.OrdinalIgnoreCase))
             {
-                ++common1;
+                ++common;
             }
 
             // For example, C:\A\B and C:\A\C share the segments "C:" and "A", giving C:\A.
-            string r = string.Join(Path.DirectorySeparatorChar.ToString(), first1.Take(common1));
+            string r = string.Join(Path.DirectorySeparatorChar.ToString(), firstParts.Take(common));
 
             if (r.EndsWith(Path.VolumeSeparatorChar.ToString()))
             {

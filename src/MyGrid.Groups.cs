@@ -147,12 +147,12 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetSetQty(this iGRow row)
         {
-            var rac = (int)row.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff4}"].Value;
+            var qty = (int)row.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff4}"].Value;
             for (iGRow p = row.Parent; p != null; p = p.Parent)
             {
-                rac *= (int)p.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff4}"].Value;
+                qty *= (int)p.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff4}"].Value;
             }
-            return rac;
+            return qty;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
 
@@ -179,8 +179,8 @@ namespace MegaPart
                 // First pass stores each row's own multiplied quantity.
                 foreach (iGRow row in iGrid1.Rows)
                 {
-                    var rac = row.GetSetQty();
-                    row.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff5}"].Value = rac;
+                    var qty = row.GetSetQty();
+                    row.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff5}"].Value = qty;
                 }
 
                 // Second pass gives every matching row the same grand total. Example: matching
@@ -245,7 +245,7 @@ namespace MegaPart
                     return 0;
             }
 
-            int rac = 0;
+            int count = 0;
             // 같은 자재기호 형태를 모두 바꾼다.
             var groupRowList = cell.Row.Cells[$"{(char)0xfffa}{(char)0xfff9}"].Text.Split(',').Select(int.Parse).ToList();
             foreach (var rowid in groupRowList)
@@ -258,7 +258,7 @@ namespace MegaPart
                     {
                         cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Value;
                     }
-                    ++rac;
+                    ++count;
                 }
                 else if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"))
                 {
@@ -267,7 +267,7 @@ namespace MegaPart
                     {
                         cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Value;
                     }
-                    ++rac;
+                    ++count;
                 }
                 else
                 {
@@ -276,11 +276,11 @@ namespace MegaPart
                     {
                         cell.Grid.Rows[rowid].Cells[cell.ColIndex].AuxValue = cell.Value;
                     }
-                    ++rac;
+                    ++count;
                 }
             }
 
-            return rac;
+            return count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

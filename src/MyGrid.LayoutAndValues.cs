@@ -586,8 +586,8 @@ namespace MegaPart
             {
                 // The pattern is escaped so characters like "." or "(" match literally. All
                 // occurrences are replaced, ignoring case.
-                string escapedswno = System.Text.RegularExpressions.Regex.Escape(sNoPercent);
-                newText = System.Text.RegularExpressions.Regex.Replace(cell.Text, escapedswno, t.Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                string escapedPattern = System.Text.RegularExpressions.Regex.Escape(sNoPercent);
+                newText = System.Text.RegularExpressions.Regex.Replace(cell.Text, escapedPattern, t.Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             }
 
             // Null means the leading or trailing pattern did not match this cell.

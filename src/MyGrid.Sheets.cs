@@ -110,11 +110,11 @@ namespace MegaPart
 
                 // Pads Index to the digit count of the row count. With 250 rows, "250".Length is
                 // 3, the format becomes "{0:D3}", and 7 shows as 007.
-                int Count9 = iGrid1.Rows.Count.ToString().Length;
+                int digits = iGrid1.Rows.Count.ToString().Length;
 
                 foreach (iGRow row in iGrid1.Rows)
                 {
-                    row.Cells["Index"].FormatString = "{0:D" + Count9.ToString() + "}";
+                    row.Cells["Index"].FormatString = "{0:D" + digits.ToString() + "}";
 
                     // Maps the access section to the Type icon: 1 for require, 2 for prohibit, 0
                     // for anything else, including an empty section.
@@ -290,11 +290,11 @@ namespace MegaPart
                     iGrid1.Cols["Type"].ImageIndex = 0;
                 }
 
-                int Count9 = iGrid1.Rows.Count.ToString().Length;
+                int digits = iGrid1.Rows.Count.ToString().Length;
 
                 foreach (iGRow row in iGrid1.Rows)
                 {
-                    row.Cells["Index"].FormatString = "{0:D" + Count9.ToString() + "}";
+                    row.Cells["Index"].FormatString = "{0:D" + digits.ToString() + "}";
 
                     if (row.Cells["Icon1"].Text == "param_var_require_access")
                     {

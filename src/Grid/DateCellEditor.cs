@@ -24,10 +24,10 @@ namespace MegaPart.Grid
         /// Keeps the cell's X and width but centres the picker vertically, e.g. cell Y=10, height
         /// 30, picker 20 gives Y=15.
         /// </summary>
-        public override void SetBounds(Rectangle a, Rectangle b)
+        public override void SetBounds(Rectangle cellBounds, Rectangle textBounds)
         {
-            Rectangle rectangle = a;
-            rectangle.Y = a.Y + (a.Height - _picker.Height) / 2;
+            Rectangle rectangle = cellBounds;
+            rectangle.Y = cellBounds.Y + (cellBounds.Height - _picker.Height) / 2;
             rectangle.Height = _picker.Height;
             _picker.Bounds = rectangle;
         }
