@@ -348,7 +348,7 @@ namespace MegaPart
             List<MyAttr> data = ((dataGridView1.DataSource as BindingSource)?.DataSource as BindingList<MyAttr>)?.ToList();
 
             // сохраняем
-            MyUtil.Serialize1(data, path);
+            MyUtil.SerializeToFile(data, path);
 
             // сохраняем локально
             MyAttr.Save(data);

@@ -90,12 +90,12 @@ namespace MegaPart
 
         public static List<MyAttr> Load(string path)
         {
-            return MyUtil.Deserialize1<List<MyAttr>>(path);
+            return MyUtil.DeserializeFromFile<List<MyAttr>>(path);
         }
 
         public static void Save(List<MyAttr> list)
         {
-            MyUtil.Serialize1(list, FilePath);
+            MyUtil.SerializeToFile(list, FilePath);
         }
 
         /// <summary>

@@ -416,9 +416,9 @@ namespace MegaPart
         return default(T);
       }
     }
-    // --------------------------   Serialize1
+    // --------------------------   SerializeToFile
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static string Serialize1<T>(T value, string filePath)
+    public static string SerializeToFile<T>(T value, string filePath)
     {
       // Same settings as Serialize, but writes to filePath and returns that path. Null means
       // nothing was written.
@@ -452,9 +452,9 @@ namespace MegaPart
       }
 
     }
-    // --------------------------   Deserialize1
+    // --------------------------   DeserializeFromFile
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static T Deserialize1<T>(string filePath)
+    public static T DeserializeFromFile<T>(string filePath)
     {
       // A missing file gives default(T) silently. Only a parse failure shows a message.
       if (!File.Exists(filePath)) return default(T);
@@ -606,9 +606,9 @@ namespace MegaPart
       return dt;
     }
 
-    //-----------------------------------GetDataTable_11
+    //-----------------------------------GetDataTableWithBoolDefaults
     [MethodImpl(MethodImplOptions.NoInlining)]
-    public static DataTable GetDataTable_11(IList<MyComp> comps)
+    public static DataTable GetDataTableWithBoolDefaults(IList<MyComp> comps)
     {
 
       // Same layout as GetDataTable, plus a false default for bool columns.
@@ -940,22 +940,22 @@ namespace MegaPart
 
       // Entries are applied in ascending DisplayIndex order, so each assignment places one column
       // without moving the ones already placed.
-      var ss = XDocument.Load(filePath).Element("DataGridView").Elements("Column").OrderBy(x => (int)x.Element("DisplayIndex")).ToList();
+      var columns = XDocument.Load(filePath).Element("DataGridView").Elements("Column").OrderBy(x => (int)x.Element("DisplayIndex")).ToList();
 
       dataGridView.SuspendLayout();
-      foreach (var col in ss)
+      foreach (var col in columns)
       {
         try
         {
-          int k1 = (int)col.Element("Index");
-          int k2 = (int)col.Element("DisplayIndex");
+          int index = (int)col.Element("Index");
+          int displayIndex = (int)col.Element("DisplayIndex");
           int width = (int)col.Element("Width");
           // Entries for columns the grid no longer has are skipped instead of failing the whole
           // restore.
-          if (k1 >= dataGridView.Columns.Count) continue;
-          if (k2 >= dataGridView.Columns.Count) continue;
-          dataGridView.Columns[k1].DisplayIndex = k2;
-          dataGridView.Columns[k1].Width = width;
+          if (index >= dataGridView.Columns.Count) continue;
+          if (displayIndex >= dataGridView.Columns.Count) continue;
+          dataGridView.Columns[index].DisplayIndex = displayIndex;
+          dataGridView.Columns[index].Width = width;
 
         }
         catch
@@ -1370,7 +1370,7 @@ namespace MegaPart
         return target;
       }
       // A path outside source is returned unchanged, apart from being made absolute.
-      return (path); ;
+      return path;
     }
     // --------------------------   RenameFolder1
     [MethodImpl(MethodImplOptions.NoInlining)]
