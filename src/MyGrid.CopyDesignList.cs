@@ -282,13 +282,13 @@ namespace MegaPart
             // active file.
             if (MyAddin.Application.ActiveDocument == null) { return ""; }
 
-            var path0 = MyAddin.Application.ActiveDocument.FullFileName;
+            var activePath = MyAddin.Application.ActiveDocument.FullFileName;
 
             foreach (iGRow row in iGrid1.Rows)
             {
-                var path2 = row.Cells["Path"].Text;
+                var rowPath = row.Cells["Path"].Text;
 
-                if (MyUtil.Equals1(path0, path2))
+                if (MyUtil.Equals1(activePath, rowPath))
                 {
                     return GetFilePath1(row);
                 }
@@ -302,13 +302,13 @@ namespace MegaPart
         {
             if (MyAddin.Application.ActiveDocument == null) { return ""; }
 
-            var path0 = MyAddin.Application.ActiveDocument.FullFileName;
+            var activePath = MyAddin.Application.ActiveDocument.FullFileName;
 
             foreach (iGRow row in iGrid1.Rows)
             {
-                var path2 = row.Cells["Path"].Text;
+                var rowPath = row.Cells["Path"].Text;
 
-                if (MyUtil.Equals1(path0, path2))
+                if (MyUtil.Equals1(activePath, rowPath))
                 {
                     // Same lookup as GetTargetFile, but returns the row's Comment text instead of
                     // a file path.

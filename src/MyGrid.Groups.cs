@@ -33,10 +33,10 @@ namespace MegaPart
             for (int i = 0; i < iGrid1.Rows.Count; i++)
             {
                 int rowid = (int)iGrid1.Rows[i].Cells[$"{(char)0xfffa}{(char)0xfffa}"].Value;
-                foreach (iGCell col in iGrid1.Rows[i].Cells)
+                foreach (iGCell cell in iGrid1.Rows[i].Cells)
                 {
-                    var p = new System.Drawing.Point(rowid, col.ColIndex);
-                    dict[p] = col.Value;
+                    var p = new System.Drawing.Point(rowid, cell.ColIndex);
+                    dict[p] = cell.Value;
                 }
             }
 
@@ -57,12 +57,12 @@ namespace MegaPart
             for (int i = 0; i < iGrid1.Rows.Count; i++)
             {
                 int rowid = (int)iGrid1.Rows[i].Cells[$"{(char)0xfffa}{(char)0xfffa}"].Value;
-                foreach (iGCell col in iGrid1.Rows[i].Cells)
+                foreach (iGCell cell in iGrid1.Rows[i].Cells)
                 {
-                    var p = new System.Drawing.Point(rowid, col.ColIndex);
+                    var p = new System.Drawing.Point(rowid, cell.ColIndex);
                     // Throws KeyNotFoundException for any row id or column that did not exist when
                     // the restored snapshot was taken.
-                    col.Value = dict[p];
+                    cell.Value = dict[p];
                 }
             }
         }
@@ -95,18 +95,18 @@ namespace MegaPart
             // int.Parse throw. The values are used as row indexes into Rows, not as row ids. If
             // the edited row lists itself, it is simply written again.
             var groupRowList = cell.Row.Cells[$"{(char)0xfffa}{(char)0xfff9}"].Text.Split(',').Select(int.Parse).ToList();
-            foreach (var rowid in groupRowList)
+            foreach (var rowIndex in groupRowList)
             {
                 // 주문수량
                 if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xfff8}"))
                 {
                     // 제조사사양과 자사코드는 제외한다.
-                    if (!cell.Grid.Rows[rowid].Cells[cell.ColIndex].Text.Contains($"{(char)0xfffb}{(char)0xfffc}{(char)0xfffc}") &&
-                        !cell.Grid.Rows[rowid].Cells[cell.ColIndex].Text.Contains($"{(char)0xfffb}{(char)0xfffc}{(char)0xfffc}"))
+                    if (!cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].Text.Contains($"{(char)0xfffb}{(char)0xfffc}{(char)0xfffc}") &&
+                        !cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].Text.Contains($"{(char)0xfffb}{(char)0xfffc}{(char)0xfffc}"))
                     {
                         // The row-specific exclusion above is checked on each target row, so one
                         // group can be partly updated.
-                        cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfff8}"].Value = cell.Row.Cells[cell.ColIndex].Value;
+                        cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xfff8}"].Value = cell.Row.Cells[cell.ColIndex].Value;
 
                         // 완료시점인 경우 주문수량을 실제주문수량에 복사한다.
                         if (reset)
@@ -114,26 +114,26 @@ namespace MegaPart
                             // With reset set, the paired shadow column gets the same value.
                             // SetCellColor1 compares against it, so the copied cell is then no
                             // longer highlighted.
-                            cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Row.Cells[cell.ColIndex].Value;
+                            cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Row.Cells[cell.ColIndex].Value;
                         }
                     }
                 }
                 else if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"))
                 {
-                    cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"].Value = cell.Row.Cells[cell.ColIndex].Value;
+                    cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"].Value = cell.Row.Cells[cell.ColIndex].Value;
                     if (reset)
                     {
-                        cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Row.Cells[cell.ColIndex].Value;
+                        cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Row.Cells[cell.ColIndex].Value;
                     }
                 }
                 else
                 {
-                    cell.Grid.Rows[rowid].Cells[cell.ColIndex].Value = cell.Row.Cells[cell.ColIndex].Value;
+                    cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].Value = cell.Row.Cells[cell.ColIndex].Value;
                     if (reset)
                     {
                         // For ordinary columns the baseline is AuxValue instead of a shadow
                         // column. Reset makes the new value the baseline.
-                        cell.Grid.Rows[rowid].Cells[cell.ColIndex].AuxValue = cell.Row.Cells[cell.ColIndex].Value;
+                        cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].AuxValue = cell.Row.Cells[cell.ColIndex].Value;
                     }
                 }
             }
@@ -156,13 +156,13 @@ namespace MegaPart
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
 
-        public static bool Equals1(this iGRow row, iGRow row1)
+        public static bool Equals1(this iGRow row, iGRow other)
         {
             string lhs = row.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
-            string rhs = row1.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
+            string rhs = other.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
             if (!MyUtil.Equals1(lhs, rhs)) return false;
             lhs = row.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
-            rhs = row1.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
+            rhs = other.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
             return MyUtil.Equals1(lhs, rhs);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -248,33 +248,33 @@ namespace MegaPart
             int count = 0;
             // 같은 자재기호 형태를 모두 바꾼다.
             var groupRowList = cell.Row.Cells[$"{(char)0xfffa}{(char)0xfff9}"].Text.Split(',').Select(int.Parse).ToList();
-            foreach (var rowid in groupRowList)
+            foreach (var rowIndex in groupRowList)
             {
                 // 주문수량
                 if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xfff8}"))
                 {
-                    cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfff8}"].Value = cell.Value;
+                    cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xfff8}"].Value = cell.Value;
                     if (reset)
                     {
-                        cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Value;
+                        cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Value;
                     }
                     ++count;
                 }
                 else if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"))
                 {
-                    cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"].Value = cell.Value;
+                    cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"].Value = cell.Value;
                     if (reset)
                     {
-                        cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Value;
+                        cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Value;
                     }
                     ++count;
                 }
                 else
                 {
-                    cell.Grid.Rows[rowid].Cells[cell.ColIndex].Value = cell.Value;
+                    cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].Value = cell.Value;
                     if (reset)
                     {
-                        cell.Grid.Rows[rowid].Cells[cell.ColIndex].AuxValue = cell.Value;
+                        cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].AuxValue = cell.Value;
                     }
                     ++count;
                 }
