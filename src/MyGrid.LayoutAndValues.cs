@@ -44,7 +44,7 @@ namespace MegaPart
             controlNames.Reverse();
             // Aggregate throws InvalidOperationException when no control in the chain has a name,
             // because the list is then empty.
-            string result = controlNames.Aggregate<string>((x, y) => x + "." + y);
+            string result = controlNames.Aggregate((x, y) => x + "." + y);
 
             TenTec.Windows.iGridLib.iGrid grid1 = control as TenTec.Windows.iGridLib.iGrid;
             // A grid whose header back colour is not SystemColors.Window gets a ".Level2" suffix.
@@ -194,7 +194,7 @@ namespace MegaPart
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static void SaveLayout1(this TenTec.Windows.iGridLib.iGrid iGrid1)
+        public static void SaveLayoutText(this TenTec.Windows.iGridLib.iGrid iGrid1)
         {
             if (iGrid1.Cols.Count == 0)
             {
@@ -217,7 +217,7 @@ namespace MegaPart
         }
 
         [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
-        public static int ReadLayout1(this TenTec.Windows.iGridLib.iGrid iGrid1)
+        public static int ReadLayoutText(this TenTec.Windows.iGridLib.iGrid iGrid1)
         {
             // Returns 0 when applied or when the grid has no columns, -1 when no layout file
             // exists, and -2 after showing a message on failure.
@@ -244,9 +244,8 @@ namespace MegaPart
                     iRet = -1;
                 }
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                string errMsg = ex.Message;
                 System.Windows.Forms.MessageBox.Show("套用設定發生錯誤");
                 iRet = -2;
             }
@@ -269,7 +268,7 @@ namespace MegaPart
             //第一部分：檢查Dropdown控件
             //支持字符轉型
             //如果有設定iGDropDownList，賦值給cell
-            TenTec.Windows.iGridLib.iGDropDownList dropDown = (((TenTec.Windows.iGridLib.iGStyleBase)cell.Style).DropDownControl ?? ((TenTec.Windows.iGridLib.iGStyleBase)cell.Col.CellStyle).DropDownControl) as TenTec.Windows.iGridLib.iGDropDownList;
+            TenTec.Windows.iGridLib.iGDropDownList dropDown = (cell.Style.DropDownControl ?? cell.Col.CellStyle.DropDownControl) as TenTec.Windows.iGridLib.iGDropDownList;
             // The cell's own drop-down list wins over the column's list. When a non-empty list is
             // found, only list items are accepted and type conversion is never tried.
             if (dropDown != null && dropDown.Items.Count > 0)
@@ -377,7 +376,7 @@ namespace MegaPart
         {
             // The cell's list is matched without regard to case after trimming only the item text.
             // A cell list with no items returns -2 rather than falling back to the column.
-            if (((TenTec.Windows.iGridLib.iGStyleBase)cell.Style).DropDownControl is TenTec.Windows.iGridLib.iGDropDownList dr)
+            if (cell.Style.DropDownControl is TenTec.Windows.iGridLib.iGDropDownList dr)
             {
                 if (dr.Items.Count > 0)//當已找到設定
                 {
@@ -402,7 +401,7 @@ namespace MegaPart
                 //当找不到设定时
                 //当找不到要使用的控件，则判断列数据类型
                 //試著轉型成為與 Col DataType 及表格呈現記憶體內型態一樣
-                if (((TenTec.Windows.iGridLib.iGStyleBase)cell.Col.CellStyle).DropDownControl is TenTec.Windows.iGridLib.iGDropDownList drList)
+                if (cell.Col.CellStyle.DropDownControl is TenTec.Windows.iGridLib.iGDropDownList drList)
                 {
                     if (drList.Items.Count > 0)//當已找到設定
                     {
@@ -587,8 +586,8 @@ namespace MegaPart
             {
                 // The pattern is escaped so characters like "." or "(" match literally. All
                 // occurrences are replaced, ignoring case.
-                string escapedswno = System.Text.RegularExpressions.Regex.Escape(sNoPercent);
-                newText = System.Text.RegularExpressions.Regex.Replace(cell.Text, escapedswno, t.Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
+                string escapedPattern = System.Text.RegularExpressions.Regex.Escape(sNoPercent);
+                newText = System.Text.RegularExpressions.Regex.Replace(cell.Text, escapedPattern, t.Replace("$", "$$"), System.Text.RegularExpressions.RegexOptions.IgnoreCase);
             }
 
             // Null means the leading or trailing pattern did not match this cell.

@@ -33,10 +33,10 @@ namespace MegaPart
             for (int i = 0; i < iGrid1.Rows.Count; i++)
             {
                 int rowid = (int)iGrid1.Rows[i].Cells[$"{(char)0xfffa}{(char)0xfffa}"].Value;
-                foreach (iGCell col in iGrid1.Rows[i].Cells)
+                foreach (iGCell cell in iGrid1.Rows[i].Cells)
                 {
-                    var p = new System.Drawing.Point(rowid, col.ColIndex);
-                    dict[p] = col.Value;
+                    var p = new System.Drawing.Point(rowid, cell.ColIndex);
+                    dict[p] = cell.Value;
                 }
             }
 
@@ -57,12 +57,12 @@ namespace MegaPart
             for (int i = 0; i < iGrid1.Rows.Count; i++)
             {
                 int rowid = (int)iGrid1.Rows[i].Cells[$"{(char)0xfffa}{(char)0xfffa}"].Value;
-                foreach (iGCell col in iGrid1.Rows[i].Cells)
+                foreach (iGCell cell in iGrid1.Rows[i].Cells)
                 {
-                    var p = new System.Drawing.Point(rowid, col.ColIndex);
+                    var p = new System.Drawing.Point(rowid, cell.ColIndex);
                     // Throws KeyNotFoundException for any row id or column that did not exist when
                     // the restored snapshot was taken.
-                    col.Value = dict[p];
+                    cell.Value = dict[p];
                 }
             }
         }
@@ -95,18 +95,18 @@ namespace MegaPart
             // int.Parse throw. The values are used as row indexes into Rows, not as row ids. If
             // the edited row lists itself, it is simply written again.
             var groupRowList = cell.Row.Cells[$"{(char)0xfffa}{(char)0xfff9}"].Text.Split(',').Select(int.Parse).ToList();
-            foreach (var rowid in groupRowList)
+            foreach (var rowIndex in groupRowList)
             {
                 // 주문수량
                 if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xfff8}"))
                 {
                     // 제조사사양과 자사코드는 제외한다.
-                    if (!cell.Grid.Rows[rowid].Cells[cell.ColIndex].Text.Contains($"{(char)0xfffb}{(char)0xfffc}{(char)0xfffc}") &&
-                        !cell.Grid.Rows[rowid].Cells[cell.ColIndex].Text.Contains($"{(char)0xfffb}{(char)0xfffc}{(char)0xfffc}"))
+                    if (!cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].Text.Contains($"{(char)0xfffb}{(char)0xfffc}{(char)0xfffc}") &&
+                        !cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].Text.Contains($"{(char)0xfffb}{(char)0xfffc}{(char)0xfffc}"))
                     {
                         // The row-specific exclusion above is checked on each target row, so one
                         // group can be partly updated.
-                        cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfff8}"].Value = cell.Row.Cells[cell.ColIndex].Value;
+                        cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xfff8}"].Value = cell.Row.Cells[cell.ColIndex].Value;
 
                         // 완료시점인 경우 주문수량을 실제주문수량에 복사한다.
                         if (reset)
@@ -114,26 +114,26 @@ namespace MegaPart
                             // With reset set, the paired shadow column gets the same value.
                             // SetCellColor1 compares against it, so the copied cell is then no
                             // longer highlighted.
-                            cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Row.Cells[cell.ColIndex].Value;
+                            cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Row.Cells[cell.ColIndex].Value;
                         }
                     }
                 }
                 else if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"))
                 {
-                    cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"].Value = cell.Row.Cells[cell.ColIndex].Value;
+                    cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"].Value = cell.Row.Cells[cell.ColIndex].Value;
                     if (reset)
                     {
-                        cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Row.Cells[cell.ColIndex].Value;
+                        cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Row.Cells[cell.ColIndex].Value;
                     }
                 }
                 else
                 {
-                    cell.Grid.Rows[rowid].Cells[cell.ColIndex].Value = cell.Row.Cells[cell.ColIndex].Value;
+                    cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].Value = cell.Row.Cells[cell.ColIndex].Value;
                     if (reset)
                     {
                         // For ordinary columns the baseline is AuxValue instead of a shadow
                         // column. Reset makes the new value the baseline.
-                        cell.Grid.Rows[rowid].Cells[cell.ColIndex].AuxValue = cell.Row.Cells[cell.ColIndex].Value;
+                        cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].AuxValue = cell.Row.Cells[cell.ColIndex].Value;
                     }
                 }
             }
@@ -147,22 +147,22 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static int GetSetQty(this iGRow row)
         {
-            var rac = (int)row.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff4}"].Value;
+            var qty = (int)row.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff4}"].Value;
             for (iGRow p = row.Parent; p != null; p = p.Parent)
             {
-                rac *= (int)p.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff4}"].Value;
+                qty *= (int)p.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff4}"].Value;
             }
-            return rac;
+            return qty;
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
 
-        public static bool Equals1(this iGRow row, iGRow row1)
+        public static bool Equals1(this iGRow row, iGRow other)
         {
-            string lhs = (string)row.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
-            string rhs = (string)row1.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
+            string lhs = row.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
+            string rhs = other.Cells[$"{(char)0xfffa}{(char)0xfff8}{(char)0xfff4}"].Text;
             if (!MyUtil.Equals1(lhs, rhs)) return false;
-            lhs = (string)row.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
-            rhs = (string)row1.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
+            lhs = row.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
+            rhs = other.Cells[$"{(char)0xfffa}{(char)0xfff8}"].Text;
             return MyUtil.Equals1(lhs, rhs);
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -179,8 +179,8 @@ namespace MegaPart
                 // First pass stores each row's own multiplied quantity.
                 foreach (iGRow row in iGrid1.Rows)
                 {
-                    var rac = row.GetSetQty();
-                    row.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff5}"].Value = rac;
+                    var qty = row.GetSetQty();
+                    row.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff5}"].Value = qty;
                 }
 
                 // Second pass gives every matching row the same grand total. Example: matching
@@ -189,12 +189,11 @@ namespace MegaPart
                 foreach (iGRow row in iGrid1.Rows)
                 {
                     // 나의 비교 조건에 부합하는 동일한 Row
-                    var sameRows = iGrid1.Rows.Cast<iGRow>().Where(r => row.Equals1(r)).Sum(r => r.GetSetQty());
+                    var totalQty = iGrid1.Rows.Cast<iGRow>().Where(r => row.Equals1(r)).Sum(r => r.GetSetQty());
 
-                    var qty1 = sameRows;
                     foreach (var r in iGrid1.Rows.Cast<iGRow>().Where(r => row.Equals1(r)))
                     {
-                        r.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff6}"].Value = qty1;
+                        r.Cells[$"{(char)0xfffa}{(char)0xfff9}{(char)0xfff6}"].Value = totalQty;
                     }
                 }
             }
@@ -246,42 +245,42 @@ namespace MegaPart
                     return 0;
             }
 
-            int rac = 0;
+            int count = 0;
             // 같은 자재기호 형태를 모두 바꾼다.
             var groupRowList = cell.Row.Cells[$"{(char)0xfffa}{(char)0xfff9}"].Text.Split(',').Select(int.Parse).ToList();
-            foreach (var rowid in groupRowList)
+            foreach (var rowIndex in groupRowList)
             {
                 // 주문수량
                 if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xfff8}"))
                 {
-                    cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfff8}"].Value = cell.Value;
+                    cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xfff8}"].Value = cell.Value;
                     if (reset)
                     {
-                        cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Value;
+                        cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xfffc}{(char)0xfff8}"].Value = cell.Value;
                     }
-                    ++rac;
+                    ++count;
                 }
                 else if (cell.ColKey.Equals($"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"))
                 {
-                    cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"].Value = cell.Value;
+                    cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffb}"].Value = cell.Value;
                     if (reset)
                     {
-                        cell.Grid.Rows[rowid].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Value;
+                        cell.Grid.Rows[rowIndex].Cells[$"{(char)0xfffa}{(char)0xffff}{(char)0xfffc}"].Value = cell.Value;
                     }
-                    ++rac;
+                    ++count;
                 }
                 else
                 {
-                    cell.Grid.Rows[rowid].Cells[cell.ColIndex].Value = cell.Value;
+                    cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].Value = cell.Value;
                     if (reset)
                     {
-                        cell.Grid.Rows[rowid].Cells[cell.ColIndex].AuxValue = cell.Value;
+                        cell.Grid.Rows[rowIndex].Cells[cell.ColIndex].AuxValue = cell.Value;
                     }
-                    ++rac;
+                    ++count;
                 }
             }
 
-            return rac;
+            return count;
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -446,7 +445,7 @@ namespace MegaPart
             }
         }
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void SetColumns1(this iGrid iGrid1)
+        public static void PinKeyColumns(this iGrid iGrid1)
         {
             // Every column is made movable first. Then only the six key columns below are pinned,
             // in positions 0 to 5.

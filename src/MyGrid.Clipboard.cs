@@ -344,7 +344,7 @@ namespace MegaPart
                                     {
                                         // Bool cells are written as True or False so that pasting
                                         // back gives a value that parses, not a display text.
-                                        sb.Append((bool)(iGCell.Value as bool? ?? false) ? "True" : "False");
+                                        sb.Append((iGCell.Value as bool? ?? false) ? "True" : "False");
                                     }
                                     else
                                     {
@@ -565,8 +565,6 @@ namespace MegaPart
                 return 0;
             }
 
-            var cols = rows.Select(r => r.Split('\t')).ToArray();
-
             // クリップボードの内容を取得し、２次元配列を作成
             string[,] clipboardTable = GetTableFromClipboard();
 
@@ -675,9 +673,9 @@ namespace MegaPart
                                     // 2x3 block pasted into a 5-row range, rows 0..4 take block
                                     // rows 0,1,0,1,0, so a larger selection repeats the copied
                                     // data.
-                                    int tmp1 = (rowIndex - rowIndexMin) % rowCount;
-                                    int tmp2 = (colIndex - colIndexMin) % colCount;
-                                    int iRetVal = SetValue(iGCell, clipboardTable[tmp1, tmp2]);
+                                    int tableRow = (rowIndex - rowIndexMin) % rowCount;
+                                    int tableCol = (colIndex - colIndexMin) % colCount;
+                                    int iRetVal = SetValue(iGCell, clipboardTable[tableRow, tableCol]);
 
                                     // カウントを増やす
                                     // -1 = 非認用セル（桁溢れ）
@@ -802,8 +800,6 @@ namespace MegaPart
             {
                 return 0;
             }
-
-            var fields = lines.Select(l => l.Split('\t')).ToArray();
 
             // ２次元配列としてクリップボードの内容を取得
             string[,] table = GetTableFromClipboard();

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Data;
 using System.Collections.Generic;
 using TenTec.Windows.iGridLib;
-using ExternalDateTimePicker = MegaPart.Grid.DateCellEditor;
+using MegaPart.Grid;
 using System.Drawing;
 using Environment = System.Environment;
 
@@ -39,12 +39,12 @@ namespace MegaPart
             // Components sharing one Path each get the same comma-joined list of prototypes, e.g.
             // three instances of one file give "A,B,C". Groups are never empty, so Aggregate has
             // at least one item.
-            var comps3 = comps.GroupBy<MyComp, string>(p => p.Path).ToList();
+            var groups = comps.GroupBy(p => p.Path).ToList();
 
-            for (int i = 0; i < comps3.Count(); i++)
+            for (int i = 0; i < groups.Count; i++)
             {
-                string clons = comps3[i].Select(p => p.Prototype).Aggregate((a, b) => a + "," + b);
-                foreach (var item in comps3[i])
+                string clons = groups[i].Select(p => p.Prototype).Aggregate((a, b) => a + "," + b);
+                foreach (var item in groups[i])
                 {
                     item.Clons = clons;
                 }
@@ -184,7 +184,7 @@ namespace MegaPart
                     // Shifts the BOM-structure value down by 51969 so it indexes the six images
                     // added to the drop-down list, in the order they were added; a value outside
                     // that range gives an index with no image.
-                    row.Cells["BOMStructure"].ImageIndex = (int)MyCad.GetBOMStructure(row.Cells["BOMStructure"].Text) - 51969;
+                    row.Cells["BOMStructure"].ImageIndex = MyCad.GetBOMStructure(row.Cells["BOMStructure"].Text) - Inventor.BOMStructureEnum.kDefaultBOMStructure;
 
                     string uses = row.Cells["UseStatus"].Text.ToLower();
 
@@ -233,12 +233,9 @@ namespace MegaPart
                     var comp = row.Cells[MC.Component].Value as MyComp;
                     if (comp != null && comp.Part != null && !comp.Part.IsVirtual && comp.Part.Document is Inventor.AssemblyDocument)
                     {
-                        var cell1 = row.Cells["Kit"];
-                        var cell2 = row.Cells["Description"];
-
                         // For non-virtual assembly components, Kit and Description are both
                         // blanked, so assemblies show neither value.
-                        cell1.Value = cell2.Value = string.Empty;
+                        row.Cells["Kit"].Value = row.Cells["Description"].Value = string.Empty;
                     }
 
                     // comp is dereferenced without the null check used just above, so every row
@@ -259,7 +256,7 @@ namespace MegaPart
                     {
                         col.CellStyle.FormatProvider = culture.DateTimeFormat;
                         col.CellStyle.FormatString = "{0:" + culture.DateTimeFormat.ShortDatePattern + "}";
-                        var ed = new ExternalDateTimePicker();
+                        var ed = new DateCellEditor();
                         (ed.EditControl as DateTimePicker).MinDate = DateTimePicker.MinimumDateTime;
                         col.CellStyle.CustomEditor = ed;
                     }
@@ -285,13 +282,13 @@ namespace MegaPart
             // active file.
             if (MyAddin.Application.ActiveDocument == null) { return ""; }
 
-            var path0 = MyAddin.Application.ActiveDocument.FullFileName;
+            var activePath = MyAddin.Application.ActiveDocument.FullFileName;
 
             foreach (iGRow row in iGrid1.Rows)
             {
-                var path2 = row.Cells["Path"].Text;
+                var rowPath = row.Cells["Path"].Text;
 
-                if (MyUtil.Equals1(path0, path2))
+                if (MyUtil.Equals1(activePath, rowPath))
                 {
                     return GetFilePath1(row);
                 }
@@ -301,17 +298,17 @@ namespace MegaPart
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GetTargetFile1(this iGrid iGrid1)
+        public static string GetTargetComment(this iGrid iGrid1)
         {
             if (MyAddin.Application.ActiveDocument == null) { return ""; }
 
-            var path0 = MyAddin.Application.ActiveDocument.FullFileName;
+            var activePath = MyAddin.Application.ActiveDocument.FullFileName;
 
             foreach (iGRow row in iGrid1.Rows)
             {
-                var path2 = row.Cells["Path"].Text;
+                var rowPath = row.Cells["Path"].Text;
 
-                if (MyUtil.Equals1(path0, path2))
+                if (MyUtil.Equals1(activePath, rowPath))
                 {
                     // Same lookup as GetTargetFile, but returns the row's Comment text instead of
                     // a file path.
@@ -357,17 +354,17 @@ namespace MegaPart
             distinctPaths.Sort();
             var firstPath = distinctPaths[0];
             var lastPath = distinctPaths[distinctPaths.Count - 1];
-            var first1 = firstPath.Split(Path.DirectorySeparatorChar);
-            var last1 = lastPath.Split(Path.DirectorySeparatorChar);
+            var firstParts = firstPath.Split(Path.DirectorySeparatorChar);
+            var lastParts = lastPath.Split(Path.DirectorySeparatorChar);
 
-            int common1 = 0;
-            while (common1 < first1.Length && common1 < last1.Length && first1[common1].Equals(last1[common1], StringComparison.OrdinalIgnoreCase))
+            int common = 0;
+            while (common < firstParts.Length && common < lastParts.Length && firstParts[common].Equals(lastParts[common], StringComparison.OrdinalIgnoreCase))
             {
-                ++common1;
+                ++common;
             }
 
             // For example, C:\A\B and C:\A\C share the segments "C:" and "A", giving C:\A.
-            string r = string.Join(Path.DirectorySeparatorChar.ToString(), first1.Take(common1));
+            string r = string.Join(Path.DirectorySeparatorChar.ToString(), firstParts.Take(common));
 
             if (r.EndsWith(Path.VolumeSeparatorChar.ToString()))
             {
@@ -391,7 +388,7 @@ namespace MegaPart
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static string GetNewFileName1(this iGRow row, string folder)
+        public static string GetNewFileName(this iGRow row, string folder)
         {
             // Joins the folder, Number and UseStatus with no separator or extension between the
             // last two.

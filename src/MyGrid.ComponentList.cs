@@ -7,7 +7,7 @@ using System.Linq;
 using System.Runtime.CompilerServices;
 using System.Windows.Forms;
 using TenTec.Windows.iGridLib;
-using MyEdit = MegaPart.Grid.DateCellEditor;
+using MegaPart.Grid;
 using AssemblyDocument = Inventor.AssemblyDocument;
 using Color = System.Drawing.Color;
 using MegaPart.Properties;
@@ -67,7 +67,7 @@ namespace MegaPart
                 iGrid1.Cols[ZipString.Get(0x1112)].Visible = false;
                 iGrid1.Cols[MC.Component].Visible = false;
                 iGrid1.Cols[ZipString.Get(0x1280)].Visible = false;
-                SetColumns1(iGrid1);
+                PinKeyColumns(iGrid1);
 
                 var attributes = MyAttr.Attributes;
                 for (var i = 0; i < attributes.Count; i++)
@@ -147,7 +147,7 @@ namespace MegaPart
                     // The image index subtracts the same offset used for the row cells below, so
                     // list images and cell images stay aligned. The images were added in enum
                     // order.
-                    item.ImageIndex = (int)it - 51969;
+                    item.ImageIndex = it - BOMStructureEnum.kDefaultBOMStructure;
                     // The last enum value, the highest since GetValues sorts by value, is never
                     // added to the list.
                     if (list.Items.Count < enums.Length - 1)
@@ -179,7 +179,7 @@ namespace MegaPart
                     }
                     // This column stays editable on every row, even when the row is read-only.
                     row.Cells[ZipString.Get(0x1184)].Style.ReadOnly = iGBool.False;
-                    row.Cells[ZipString.Get(0x1148)].ImageIndex = (int)MyCad.GetBOMStructure(row.Cells[ZipString.Get(0x611a)].Text) - 51969;
+                    row.Cells[ZipString.Get(0x1148)].ImageIndex = MyCad.GetBOMStructure(row.Cells[ZipString.Get(0x611a)].Text) - BOMStructureEnum.kDefaultBOMStructure;
                     var s = row.Cells[ZipString.Get(0x3a12)].Text.ToLower();
                     
                     // The branches are exclusive and checked in order. A true flag wins over the
@@ -237,13 +237,13 @@ namespace MegaPart
                             {
                                 // Each part gets its own list, built from that part's materials,
                                 // so rows can offer different choices.
-                                var grid1 = new iGDropDownList();
+                                var materials = new iGDropDownList();
                                 foreach (string it in comp.Part.Materials)
                                 {
-                                    grid1.Items.Add(new iGDropDownListItem(it, it));
+                                    materials.Items.Add(new iGDropDownListItem(it, it));
                                 }
 
-                                row.Cells[ZipString.Get(0x5206)].DropDownControl = grid1;
+                                row.Cells[ZipString.Get(0x5206)].DropDownControl = materials;
                             }
                         }
                     }
@@ -258,14 +258,14 @@ namespace MegaPart
                         // The pattern comes from the current culture, so date text follows the
                         // user's regional settings.
                         col.CellStyle.FormatString = ZipString.Get(0x62a4) + cultureInfo.DateTimeFormat.ShortDatePattern + ZipString.Get(0x62ae);
-                        var age = new MyEdit();
-                        if (age.EditControl is DateTimePicker combo)
+                        var editor = new DateCellEditor();
+                        if (editor.EditControl is DateTimePicker picker)
                         {
                             // 1753-01-01 is the earliest date a DateTimePicker accepts.
-                            combo.MinDate = new DateTime(1753, 01, 01);
+                            picker.MinDate = new DateTime(1753, 01, 01);
                         }
                         // Each date column gets its own editor instance.
-                        col.CellStyle.CustomEditor = age;
+                        col.CellStyle.CustomEditor = editor;
                     }
                 }
 
