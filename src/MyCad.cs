@@ -804,7 +804,6 @@ namespace MegaPart
                 return list;
             }
 
-            string names = "";
             foreach (Inventor.PropertySet ps in pss)
             {
                 if (ps.Name == Names.ViewPropertySetName ||
@@ -833,8 +832,6 @@ namespace MegaPart
                         }
 
                         list.Add(att);
-
-                        names = names + property.Name + ", ";
                     }
                 }
             }
@@ -857,8 +854,6 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetAttribute(Inventor.Document doc, string name)
         {
-            List<MyAttr> list = new List<MyAttr>();
-
             foreach (Inventor.PropertySet ps in doc.PropertySets)
             {
                 if (ps.Name == Names.ViewPropertySetName ||
@@ -887,8 +882,6 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string SetAttribute(Inventor.Document doc, string name, string text)
         {
-            List<MyAttr> list = new List<MyAttr>();
-
             foreach (Inventor.PropertySet ps in doc.PropertySets)
             {
                 if (ps.Name == Names.ViewPropertySetName ||
@@ -1020,9 +1013,7 @@ namespace MegaPart
         {
             try
             {
-                var doc1 = doc;
-
-                doc1.PropertySets[Names.PartNumberPropertySetName]["PartNumber"].Value = text;
+                doc.PropertySets[Names.PartNumberPropertySetName]["PartNumber"].Value = text;
 
                 return text;
             }
@@ -1038,8 +1029,7 @@ namespace MegaPart
             try
             {
                 var p = vcom.PropertySets[Names.PartNumberPropertySetName]["PartNumber"];
-                string obj = p.Value.ToString();
-                return obj;
+                return p.Value.ToString();
             }
             catch
             {
@@ -1317,11 +1307,11 @@ namespace MegaPart
 
                                     vdef.Material = cc;
 
-                                    var c1 = row.Cells["AProp"]; ;
+                                    var c1 = row.Cells["AProp"];
                                     var c2 = row.Cells["Material"];
                                     // The AProp cell and the material cell both show the applied
                                     // material name.
-                                    object cvalue = c2.Value = c1.Value = cc.Name;
+                                    c2.Value = c1.Value = cc.Name;
 
                                     return cc;
                                 }
@@ -1359,9 +1349,9 @@ namespace MegaPart
                     }
                     doc.ComponentDefinition.Material = c;
 
-                    var c1 = row.Cells["AProp"]; ;
+                    var c1 = row.Cells["AProp"];
                     var c2 = row.Cells["Material"];
-                    object cvalue = c2.Value = c1.Value = c.Name;
+                    c2.Value = c1.Value = c.Name;
 
                     return c;
                 }
@@ -2274,7 +2264,7 @@ namespace MegaPart
                 {
                     options["DwgVersion"] = MyAddin.Folder + "\\acad.exe - Shortcut.lnk";
 
-                    int ind = System.Linq.Enumerable.ToList(doc.Sheets.Cast<Inventor.Sheet>()).IndexOf(doc1) + 1;
+                    int ind = doc.Sheets.Cast<Inventor.Sheet>().ToList().IndexOf(doc1) + 1;
 
                     options["FirstSheet"] = ind;
                     options["LastSheet"] = ind;
@@ -2325,7 +2315,7 @@ namespace MegaPart
                     options["PublishColorPalette"] = 0;
                     options["DesignViewRepresentations"] = 0;
                     options["PublishMode"] = Inventor.DWFPublishModeEnum.kCustomDWFPublish;
-                    int ind = System.Linq.Enumerable.ToList(doc.Sheets.Cast<Inventor.Sheet>()).IndexOf(sheet) + 1;
+                    int ind = doc.Sheets.Cast<Inventor.Sheet>().ToList().IndexOf(sheet) + 1;
                     options["FirstSheet"] = ind;
                     options["LastSheet"] = ind;
 
@@ -2395,7 +2385,7 @@ namespace MegaPart
                     }
 
                     options["RangeType"] = Inventor.PrintRangeEnum.kPrintSheetRange;
-                    int ind = System.Linq.Enumerable.ToList(doc.Sheets.Cast<Inventor.Sheet>()).IndexOf(sheet) + 1;
+                    int ind = doc.Sheets.Cast<Inventor.Sheet>().ToList().IndexOf(sheet) + 1;
                     options["FirstSheet"] = ind;
                     options["LastSheet"] = ind;
 
@@ -2435,8 +2425,6 @@ namespace MegaPart
             // Images are rendered from the single-sheet PDFs. The image gets the PDF's name with
             // the chosen extension and is placed in the output folder.
             List<string> paths2 = MyCad.ExportToPdf(doc, sheets, o);
-
-            var format = o.Format;
 
             string exe = Path.Combine(MyAddin.Folder, @"ImageMagick\", @"magick.exe");
 
