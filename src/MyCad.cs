@@ -1258,12 +1258,12 @@ namespace MegaPart
                 return null;
             }
 
-            string max = row.Cells["Model"].Text;
+            string filePath = row.Cells["Model"].Text;
 
-            if (max.Contains("|"))
+            if (filePath.Contains("|"))
             {
-                max = max.Substring(0, max.IndexOf("|"));
-                var doc = MyCad.GetDocument(max) as Inventor.AssemblyDocument;
+                filePath = filePath.Substring(0, filePath.IndexOf("|"));
+                var doc = MyCad.GetDocument(filePath) as Inventor.AssemblyDocument;
 
                 if (doc != null)
                 {
@@ -1326,7 +1326,7 @@ namespace MegaPart
             }
             else
             {
-                var doc = MyCad.GetDocument(max) as Inventor.PartDocument;
+                var doc = MyCad.GetDocument(filePath) as Inventor.PartDocument;
 
                 if (doc != null)
                 {
@@ -1772,11 +1772,11 @@ namespace MegaPart
 
             // The application's prompt, silent, screen, interaction and recent-file settings are
             // saved here and restored in finally, even when the rename throws.
-            bool mode1 = MyAddin.Application.SaveOptions.PromptSaveForMigration;
-            bool mode2 = MyAddin.Application.SilentOperation;
-            bool mode3 = MyAddin.Application.ScreenUpdating;
-            bool mode4 = MyAddin.Application.UserInterfaceManager.UserInteractionDisabled;
-            bool mode5 = MyAddin.Application.MRUEnabled;
+            bool promptSaveForMigration = MyAddin.Application.SaveOptions.PromptSaveForMigration;
+            bool silentOperation = MyAddin.Application.SilentOperation;
+            bool screenUpdating = MyAddin.Application.ScreenUpdating;
+            bool userInteractionDisabled = MyAddin.Application.UserInterfaceManager.UserInteractionDisabled;
+            bool mruEnabled = MyAddin.Application.MRUEnabled;
 
             MyAddin.Application.SaveOptions.PromptSaveForMigration = false;
             MyAddin.Application.SilentOperation = true;
@@ -1840,11 +1840,11 @@ namespace MegaPart
             }
             finally
             {
-                MyAddin.Application.SaveOptions.PromptSaveForMigration = mode1;
-                MyAddin.Application.SilentOperation = mode2;
-                MyAddin.Application.ScreenUpdating = mode3;
-                MyAddin.Application.UserInterfaceManager.UserInteractionDisabled = mode4;
-                MyAddin.Application.MRUEnabled = mode5;
+                MyAddin.Application.SaveOptions.PromptSaveForMigration = promptSaveForMigration;
+                MyAddin.Application.SilentOperation = silentOperation;
+                MyAddin.Application.ScreenUpdating = screenUpdating;
+                MyAddin.Application.UserInterfaceManager.UserInteractionDisabled = userInteractionDisabled;
+                MyAddin.Application.MRUEnabled = mruEnabled;
             }
         }
 
@@ -2063,9 +2063,9 @@ namespace MegaPart
                 {
                     for (int i = doc2.ComponentDefinition.Occurrences.Count; i > 0; i--)
                     {
-                        var doc3 = doc2.ComponentDefinition.Occurrences[i];
+                        var occur = doc2.ComponentDefinition.Occurrences[i];
 
-                        var doc4 = doc3.Definition.Document as Inventor.Document;
+                        var doc4 = occur.Definition.Document as Inventor.Document;
 
                         var fullFileName = doc4.FullFileName;
 
@@ -2077,19 +2077,19 @@ namespace MegaPart
                             continue;
                         }
 
-                        if (doc3.Visible == false ||
-                            doc3.Excluded ||
-                            doc3.Suppressed ||
-                            doc3.Definition is Inventor.VirtualComponentDefinition ||
-                            doc3.ReferencedDocumentDescriptor == null ||
-                            doc3.ReferencedDocumentDescriptor.ReferenceMissing)
+                        if (occur.Visible == false ||
+                            occur.Excluded ||
+                            occur.Suppressed ||
+                            occur.Definition is Inventor.VirtualComponentDefinition ||
+                            occur.ReferencedDocumentDescriptor == null ||
+                            occur.ReferencedDocumentDescriptor.ReferenceMissing)
                         {
                             continue;
                         }
 
                         list.Add(fullFileName);
 
-                        stack.Push(doc3.Definition.Document);
+                        stack.Push(occur.Definition.Document);
                     }
                 }
             }
@@ -2131,8 +2131,8 @@ namespace MegaPart
 
                     options["CustomPublishOptions"] = oPublishDwfOptions;
 
-                    string folderPath = $@"{o.Folder}\{Path.GetFileNameWithoutExtension(doc.FullFileName)}-{sheet.Name.Replace(":", "-")}.dwf";
-                    oDataMedium.FileName = folderPath;
+                    string fileName = $@"{o.Folder}\{Path.GetFileNameWithoutExtension(doc.FullFileName)}-{sheet.Name.Replace(":", "-")}.dwf";
+                    oDataMedium.FileName = fileName;
 
 
                     options["Background"] = 0;
@@ -2258,19 +2258,19 @@ namespace MegaPart
 
             List<string> files = new List<string>();
 
-            foreach (var doc1 in sheets)
+            foreach (var sheet in sheets)
             {
                 if (addIn1.HasSaveCopyAsOptions[doc, oContext, options])
                 {
                     options["DwgVersion"] = MyAddin.Folder + "\\acad.exe - Shortcut.lnk";
 
-                    int ind = doc.Sheets.Cast<Inventor.Sheet>().ToList().IndexOf(doc1) + 1;
+                    int ind = doc.Sheets.Cast<Inventor.Sheet>().ToList().IndexOf(sheet) + 1;
 
                     options["FirstSheet"] = ind;
                     options["LastSheet"] = ind;
 
                     string fileName = Path.Combine(o.Folder, Path.GetFileNameWithoutExtension(doc.FullFileName));
-                    fileName = fileName + "-" + doc1.Name.Replace(":", "-") + ".dxf";
+                    fileName = fileName + "-" + sheet.Name.Replace(":", "-") + ".dxf";
 
                     oDataMedium.FileName = fileName;
 
