@@ -25,7 +25,7 @@ namespace MegaPart
         /// True only when the node is tagged with a MyComp whose Path and BOM both match this one;
         /// a null node, or a node whose Tag is something else, gives false without touching MyUtil.
         /// </summary>
-        public bool Equals1(System.Windows.Forms.TreeNode node) => node != null ? node.Tag is MyComp tag && MyUtil.Equals1((object)this.Path, (object)tag.Path) && MyUtil.Equals1((object)this.BOM, (object)tag.BOM) : false;
+        public bool Equals1(System.Windows.Forms.TreeNode node) => node != null ? node.Tag is MyComp tag && MyUtil.Equals1(this.Path, tag.Path) && MyUtil.Equals1(this.BOM, tag.BOM) : false;
 
         [ReadOnly(true)]
         public int Index
@@ -95,7 +95,7 @@ namespace MegaPart
                     this.treeNode = new System.Windows.Forms.TreeNode();
                     // Tagging the node with this component is what lets Equals1 find the component
                     // again from any tree node.
-                    this.treeNode.Tag = (object)this;
+                    this.treeNode.Tag = this;
                     this.treeNode.Name = this.Path;
                     this.treeNode.Text = this.Name;
                 }
@@ -179,11 +179,9 @@ namespace MegaPart
 
         public MyComp(Document doc)
         {
-            int subQty;
             // Every quantity starts at 1, so a fresh component counts once until a caller sets
             // otherwise.
-            this.SUB_QTY = subQty = this.QTY = 1;
-            this.SET_QTY = subQty;
+            this.SET_QTY = this.SUB_QTY = this.QTY = 1;
             // Part must be set before Name1 and Path1, because both are read from it.
             this.Part = new MyPart(doc);
             // Name1 starts as the part name with its last extension removed; for example
@@ -195,9 +193,7 @@ namespace MegaPart
 
         public MyComp(Inventor.VirtualComponentDefinition vcom, string name)
         {
-            int subQty;
-            this.SUB_QTY = subQty = this.QTY = 1;
-            this.SET_QTY = subQty;
+            this.SET_QTY = this.SUB_QTY = this.QTY = 1;
             this.Part = new MyPart(vcom, name);
             this.Name1 = System.IO.Path.GetFileNameWithoutExtension(this.Name);
             this.Path1 = this.Path;
