@@ -112,7 +112,7 @@ namespace MegaPart
     public static void RenameVirtualParts(this iGrid iGrid1)
     {
       // Tracks renamed targets so two rows with the same target rename only once.
-      HashSet<string> hashSet = new HashSet<string>();
+      HashSet<string> renamed = new HashSet<string>();
       foreach (iGRow row in iGrid1.Rows)
       {
         if (!row.Visible || (!(row.Cells[MC.F_TO_PROCESS].Value as bool?).GetValueOrDefault()))
@@ -134,7 +134,7 @@ namespace MegaPart
           continue;
         }
         destFile = destFile + MC.Bslash1 + row.Cells[MC.F_DEST_FILE_NAME].Text;
-        if (MyUtil.Equals1(filePath, destFile) || hashSet.Contains(destFile))
+        if (MyUtil.Equals1(filePath, destFile) || renamed.Contains(destFile))
         {
           continue;
         }
@@ -145,7 +145,7 @@ namespace MegaPart
         {
           if (MyCad.RenameVirtualPart(filePath, destFile) != null)
           {
-            hashSet.Add(destFile);
+            renamed.Add(destFile);
           }
         }
         catch (Exception ex)
@@ -183,7 +183,7 @@ namespace MegaPart
     public static List<string> GetExistingFiles(this iGrid iGrid1)
     {
       // Case-insensitive set so the same target differing only in case is reported once.
-      HashSet<string> hashSet_ = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
+      HashSet<string> existing = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
 
       foreach (iGRow row in iGrid1.Rows)
       {
@@ -199,10 +199,10 @@ namespace MegaPart
         }
         if (File.Exists(destFile))
         {
-          hashSet_.Add(destFile);
+          existing.Add(destFile);
         }
       }
-      return hashSet_.ToList();
+      return existing.ToList();
     }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -228,12 +228,12 @@ namespace MegaPart
             AssemblyDocument assembly;
             if ((assembly = (MyCad.OpenDocument(destFile, false) as AssemblyDocument)) != null)
             {
-              string text4 = row.Cells[MC.F_DEST_FILE_NAME].Text;
+              string name = row.Cells[MC.F_DEST_FILE_NAME].Text;
 
-              foreach (object obj in assembly.ComponentDefinition.Occurrences)
+              foreach (ComponentOccurrence occurrence in assembly.ComponentDefinition.Occurrences)
               {
                 VirtualComponentDefinition virtualComponentDefinition;
-                if ((virtualComponentDefinition = (((ComponentOccurrence)obj).Definition as VirtualComponentDefinition)) != null && MyUtil.Equals1(virtualComponentDefinition.DisplayName, text4))
+                if ((virtualComponentDefinition = (occurrence.Definition as VirtualComponentDefinition)) != null && MyUtil.Equals1(virtualComponentDefinition.DisplayName, name))
                 {
                   PropertySet propertySet = virtualComponentDefinition.PropertySets[MC.de_DE__0];
                   // Property id 5 in the property set keyed by de_DE__0 receives the destination
@@ -290,9 +290,9 @@ namespace MegaPart
         {
           continue;
         }
-        string path_ = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
-        path_ = path_ + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
-        dictionary[filePath] = path_;
+        string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+        destFile = destFile + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+        dictionary[filePath] = destFile;
       }
       string targetFile = GetTargetFile(iGrid1);
       if (!File.Exists(targetFile))
@@ -308,27 +308,27 @@ namespace MegaPart
       queue.Enqueue(assemblyDocument);
       while (queue.Count > 0)
       {
-        AssemblyDocument assemblyDocument2 = queue.Dequeue();
+        AssemblyDocument assembly = queue.Dequeue();
         // Occurrences are copied into a list first because Replace changes the collection being
         // enumerated.
         List<ComponentOccurrence> list = new List<ComponentOccurrence>();
-        foreach (ComponentOccurrence componentOccurrence in assemblyDocument2.ComponentDefinition.Occurrences)
+        foreach (ComponentOccurrence componentOccurrence in assembly.ComponentDefinition.Occurrences)
         {
           list.Add(componentOccurrence);
         }
-        foreach (ComponentOccurrence componentOccurrence2 in list)
+        foreach (ComponentOccurrence occurrence in list)
         {
           // Excluded, suppressed or unresolved occurrences are neither replaced nor searched for
           // subassemblies.
-          if (!componentOccurrence2.Excluded && !componentOccurrence2.Suppressed && componentOccurrence2.ReferencedDocumentDescriptor != null && !componentOccurrence2.ReferencedDocumentDescriptor.ReferenceMissing)
+          if (!occurrence.Excluded && !occurrence.Suppressed && occurrence.ReferencedDocumentDescriptor != null && !occurrence.ReferencedDocumentDescriptor.ReferenceMissing)
           {
-            string fullFileName = componentOccurrence2.ReferencedFileDescriptor.FullFileName;
+            string fullFileName = occurrence.ReferencedFileDescriptor.FullFileName;
             // The dictionary key is the source path exactly as written in the grid, so a reference
             // whose path differs only in case is not matched. An occurrence that keeps its path or
             // whose copy is missing is not replaced, but a subassembly is still searched below.
             if (dictionary.TryGetValue(fullFileName, out var fileName) && !MyUtil.Equals1(fullFileName, fileName) && File.Exists(fileName))
             {
-              OnProcessFinished(new MyEventArgs("Ersetze Komponente " + componentOccurrence2.Name));
+              OnProcessFinished(new MyEventArgs("Ersetze Komponente " + occurrence.Name));
             
               try
               {
@@ -336,29 +336,29 @@ namespace MegaPart
                 // Content Center members are replaced with false, so only this occurrence is
                 // swapped; every other part is replaced with true, which swaps all occurrences of
                 // the same file.
-                if ((partDocument = (componentOccurrence2.Definition.Document as PartDocument)) != null && partDocument.ComponentDefinition.IsContentMember)
+                if ((partDocument = (occurrence.Definition.Document as PartDocument)) != null && partDocument.ComponentDefinition.IsContentMember)
                 {
-                  componentOccurrence2.Replace(fileName, false);
+                  occurrence.Replace(fileName, false);
                 }
                 else
                 {
-                  componentOccurrence2.Replace(fileName, true);
+                  occurrence.Replace(fileName, true);
                 }
               }
               catch (Exception e1)
               {
-                MessageBox.Show(componentOccurrence2.Name + MC.Cr + e1.Message);
+                MessageBox.Show(occurrence.Name + MC.Cr + e1.Message);
               }
             }
               
             // Subassemblies are queued after the replace check, so a replaced assembly is searched
             // through its new definition; the queue makes the walk breadth-first.
-            if (componentOccurrence2.DefinitionDocumentType == DocumentTypeEnum.kAssemblyDocumentObject)
+            if (occurrence.DefinitionDocumentType == DocumentTypeEnum.kAssemblyDocumentObject)
             {
-              AssemblyDocument assemblyDocument3;
-              if ((assemblyDocument3 = (componentOccurrence2.Definition.Document as AssemblyDocument)) != null)
+              AssemblyDocument subassembly;
+              if ((subassembly = (occurrence.Definition.Document as AssemblyDocument)) != null)
               {
-                queue.Enqueue(assemblyDocument3);
+                queue.Enqueue(subassembly);
               }
             }
           }
@@ -378,11 +378,11 @@ namespace MegaPart
       {
         if (!IsSkip(row))
         {
-          string text = row.Cells[MC.F_FILE_PATH].Text;
-          if (!text.Contains(MC.Pilcrow))
+          string filePath = row.Cells[MC.F_FILE_PATH].Text;
+          if (!filePath.Contains(MC.Pilcrow))
           {
-            string str = row.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
-            dictionary[text] = str;
+            string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+            dictionary[filePath] = destFile;
           }
         }
       }
@@ -440,13 +440,11 @@ namespace MegaPart
                 item.ParentOccurrence.Edit();
               }
 
-              string name = item.Name;
-
               string newName = dictionary[oldName];
               if (!MyUtil.Equals1(oldName, newName))
               {
-                PartDocument item2;
-                if ((item2 = (item.Definition.Document as PartDocument)) != null && item2.ComponentDefinition.IsContentMember)
+                PartDocument part;
+                if ((part = (item.Definition.Document as PartDocument)) != null && part.ComponentDefinition.IsContentMember)
                 {
                   item.Replace(newName, false);
                 }
@@ -537,9 +535,9 @@ namespace MegaPart
         {
           continue;
         }
-        string path_ = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
-        path_ = path_ + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
-        dictionary[filePath] = path_;
+        string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+        destFile = destFile + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+        dictionary[filePath] = destFile;
 
       }
 
@@ -557,8 +555,8 @@ namespace MegaPart
 
         OnProcessFinished(new MyEventArgs("replace " + Path.GetFileName(filePath)));
 
-        Document document_ = MyCad.OpenDocument(filePath, false);
-        if (document_ == null)
+        Document drawing = MyCad.OpenDocument(filePath, false);
+        if (drawing == null)
         {
           continue;
         }
@@ -571,8 +569,8 @@ namespace MegaPart
         try
         {
           // A failed SaveAs marks the row and skips it, so no stale file at destFile is changed.
-          document_.SaveAs(destFile, true);
-          document_.Close(false);
+          drawing.SaveAs(destFile, true);
+          drawing.Close(false);
         }
         catch (Exception ex)
         {
@@ -580,12 +578,12 @@ namespace MegaPart
           row.CellStyle.BackColor = Color.Yellow;
           continue;
         }
-        Document document__ = MyCad.OpenDocument(destFile, false);
-        if (document__ == null)
+        Document copy = MyCad.OpenDocument(destFile, false);
+        if (copy == null)
         {
           continue;
         }
-        foreach (FileDescriptor fd in document__.File.ReferencedFileDescriptors)
+        foreach (FileDescriptor fd in copy.File.ReferencedFileDescriptors)
         {
           string fullFileName = fd.FullFileName;
           if (!dictionary.ContainsKey(fullFileName))
@@ -606,9 +604,9 @@ namespace MegaPart
 
         }
 
-        document__.Update2(true);
-        document__.Save2(true, Type.Missing);
-        document__.Close(false);
+        copy.Update2(true);
+        copy.Save2(true, Type.Missing);
+        copy.Close(false);
 
       }
     }
