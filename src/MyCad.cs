@@ -999,8 +999,7 @@ namespace MegaPart
         {
             try
             {
-                object obj = doc.PropertySets[Names.PartNumberPropertySetName]["PartNumber"].Value;
-                return obj?.ToString();
+                return doc.PropertySets[Names.PartNumberPropertySetName]["PartNumber"].Value?.ToString();
             }
             catch
             {
