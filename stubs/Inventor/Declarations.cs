@@ -351,7 +351,7 @@ namespace Inventor
 
     public enum BOMStructureEnum
     {
-        // MyGrid.4.cs takes (int)value - 51969 as the image index of each structure, in this order.
+        // MyGrid takes (int)value - 51969 as the image index of each structure, in this order.
         kDefaultBOMStructure = 51969,
         kNormalBOMStructure = 51970,
         kPhantomBOMStructure = 51971,
