@@ -599,9 +599,9 @@ namespace MegaPart
 
                 if (type == typeof(int))
                 {
-                    if (int.TryParse(cell.Text, out int iii))
+                    if (int.TryParse(cell.Text, out int number))
                     {
-                        cell.Value = cell.AuxValue = property.Value = iii;
+                        cell.Value = cell.AuxValue = property.Value = number;
                     }
                     else
                     {
@@ -612,9 +612,9 @@ namespace MegaPart
                 {
                     // A whole number is tried first, so "5" is stored as an integer even in a
                     // double column.
-                    if (int.TryParse(cell.Text, out int iii))
+                    if (int.TryParse(cell.Text, out int number))
                     {
-                        cell.Value = cell.AuxValue = property.Value = iii;
+                        cell.Value = cell.AuxValue = property.Value = number;
                     }
                     else if (double.TryParse(cell.Text, out double res))
                     {
@@ -646,9 +646,9 @@ namespace MegaPart
                     {
                         var b = exc.Message;
 
-                        if (int.TryParse(cell.Text, out int iii))
+                        if (int.TryParse(cell.Text, out int number))
                         {
-                            cell.Value = cell.AuxValue = property.Value = iii;
+                            cell.Value = cell.AuxValue = property.Value = number;
                         }
                         else if (double.TryParse(cell.Text, out double res))
                         {
