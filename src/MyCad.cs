@@ -585,9 +585,8 @@ namespace MegaPart
                 {
                     property = propSet[ck];
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
-                    var a = exc.Message;
                 }
 
                 // The property can still be missing when creation above threw or the name was
@@ -642,10 +641,8 @@ namespace MegaPart
                             cell.Value = cell.AuxValue = property.Value = 0.0M;
                         }
                     }
-                    catch (Exception exc)
+                    catch (Exception)
                     {
-                        var b = exc.Message;
-
                         if (int.TryParse(cell.Text, out int number))
                         {
                             cell.Value = cell.AuxValue = property.Value = number;

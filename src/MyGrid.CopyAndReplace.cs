@@ -572,9 +572,8 @@ namespace MegaPart
           drawing.SaveAs(destFile, true);
           drawing.Close(false);
         }
-        catch (Exception ex)
+        catch (Exception)
         {
-          string message = ex.Message;
           row.CellStyle.BackColor = Color.Yellow;
           continue;
         }
