@@ -585,9 +585,8 @@ namespace MegaPart
                 {
                     property = propSet[ck];
                 }
-                catch (Exception exc)
+                catch (Exception)
                 {
-                    var a = exc.Message;
                 }
 
                 // The property can still be missing when creation above threw or the name was
@@ -599,9 +598,9 @@ namespace MegaPart
 
                 if (type == typeof(int))
                 {
-                    if (int.TryParse(cell.Text, out int iii))
+                    if (int.TryParse(cell.Text, out int number))
                     {
-                        cell.Value = cell.AuxValue = property.Value = iii;
+                        cell.Value = cell.AuxValue = property.Value = number;
                     }
                     else
                     {
@@ -612,9 +611,9 @@ namespace MegaPart
                 {
                     // A whole number is tried first, so "5" is stored as an integer even in a
                     // double column.
-                    if (int.TryParse(cell.Text, out int iii))
+                    if (int.TryParse(cell.Text, out int number))
                     {
-                        cell.Value = cell.AuxValue = property.Value = iii;
+                        cell.Value = cell.AuxValue = property.Value = number;
                     }
                     else if (double.TryParse(cell.Text, out double res))
                     {
@@ -642,13 +641,11 @@ namespace MegaPart
                             cell.Value = cell.AuxValue = property.Value = 0.0M;
                         }
                     }
-                    catch (Exception exc)
+                    catch (Exception)
                     {
-                        var b = exc.Message;
-
-                        if (int.TryParse(cell.Text, out int iii))
+                        if (int.TryParse(cell.Text, out int number))
                         {
-                            cell.Value = cell.AuxValue = property.Value = iii;
+                            cell.Value = cell.AuxValue = property.Value = number;
                         }
                         else if (double.TryParse(cell.Text, out double res))
                         {
@@ -804,7 +801,6 @@ namespace MegaPart
                 return list;
             }
 
-            string names = "";
             foreach (Inventor.PropertySet ps in pss)
             {
                 if (ps.Name == Names.ViewPropertySetName ||
@@ -833,8 +829,6 @@ namespace MegaPart
                         }
 
                         list.Add(att);
-
-                        names = names + property.Name + ", ";
                     }
                 }
             }
@@ -857,8 +851,6 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string GetAttribute(Inventor.Document doc, string name)
         {
-            List<MyAttr> list = new List<MyAttr>();
-
             foreach (Inventor.PropertySet ps in doc.PropertySets)
             {
                 if (ps.Name == Names.ViewPropertySetName ||
@@ -887,8 +879,6 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static string SetAttribute(Inventor.Document doc, string name, string text)
         {
-            List<MyAttr> list = new List<MyAttr>();
-
             foreach (Inventor.PropertySet ps in doc.PropertySets)
             {
                 if (ps.Name == Names.ViewPropertySetName ||
@@ -1006,8 +996,7 @@ namespace MegaPart
         {
             try
             {
-                object obj = doc.PropertySets[Names.PartNumberPropertySetName]["PartNumber"].Value;
-                return obj?.ToString();
+                return doc.PropertySets[Names.PartNumberPropertySetName]["PartNumber"].Value?.ToString();
             }
             catch
             {
@@ -1020,9 +1009,7 @@ namespace MegaPart
         {
             try
             {
-                var doc1 = doc;
-
-                doc1.PropertySets[Names.PartNumberPropertySetName]["PartNumber"].Value = text;
+                doc.PropertySets[Names.PartNumberPropertySetName]["PartNumber"].Value = text;
 
                 return text;
             }
@@ -1038,8 +1025,7 @@ namespace MegaPart
             try
             {
                 var p = vcom.PropertySets[Names.PartNumberPropertySetName]["PartNumber"];
-                string obj = p.Value.ToString();
-                return obj;
+                return p.Value.ToString();
             }
             catch
             {
@@ -1268,12 +1254,12 @@ namespace MegaPart
                 return null;
             }
 
-            string max = row.Cells["Model"].Text;
+            string filePath = row.Cells["Model"].Text;
 
-            if (max.Contains("|"))
+            if (filePath.Contains("|"))
             {
-                max = max.Substring(0, max.IndexOf("|"));
-                var doc = MyCad.GetDocument(max) as Inventor.AssemblyDocument;
+                filePath = filePath.Substring(0, filePath.IndexOf("|"));
+                var doc = MyCad.GetDocument(filePath) as Inventor.AssemblyDocument;
 
                 if (doc != null)
                 {
@@ -1317,11 +1303,11 @@ namespace MegaPart
 
                                     vdef.Material = cc;
 
-                                    var c1 = row.Cells["AProp"]; ;
+                                    var c1 = row.Cells["AProp"];
                                     var c2 = row.Cells["Material"];
                                     // The AProp cell and the material cell both show the applied
                                     // material name.
-                                    object cvalue = c2.Value = c1.Value = cc.Name;
+                                    c2.Value = c1.Value = cc.Name;
 
                                     return cc;
                                 }
@@ -1336,7 +1322,7 @@ namespace MegaPart
             }
             else
             {
-                var doc = MyCad.GetDocument(max) as Inventor.PartDocument;
+                var doc = MyCad.GetDocument(filePath) as Inventor.PartDocument;
 
                 if (doc != null)
                 {
@@ -1359,9 +1345,9 @@ namespace MegaPart
                     }
                     doc.ComponentDefinition.Material = c;
 
-                    var c1 = row.Cells["AProp"]; ;
+                    var c1 = row.Cells["AProp"];
                     var c2 = row.Cells["Material"];
-                    object cvalue = c2.Value = c1.Value = c.Name;
+                    c2.Value = c1.Value = c.Name;
 
                     return c;
                 }
@@ -1782,11 +1768,11 @@ namespace MegaPart
 
             // The application's prompt, silent, screen, interaction and recent-file settings are
             // saved here and restored in finally, even when the rename throws.
-            bool mode1 = MyAddin.Application.SaveOptions.PromptSaveForMigration;
-            bool mode2 = MyAddin.Application.SilentOperation;
-            bool mode3 = MyAddin.Application.ScreenUpdating;
-            bool mode4 = MyAddin.Application.UserInterfaceManager.UserInteractionDisabled;
-            bool mode5 = MyAddin.Application.MRUEnabled;
+            bool promptSaveForMigration = MyAddin.Application.SaveOptions.PromptSaveForMigration;
+            bool silentOperation = MyAddin.Application.SilentOperation;
+            bool screenUpdating = MyAddin.Application.ScreenUpdating;
+            bool userInteractionDisabled = MyAddin.Application.UserInterfaceManager.UserInteractionDisabled;
+            bool mruEnabled = MyAddin.Application.MRUEnabled;
 
             MyAddin.Application.SaveOptions.PromptSaveForMigration = false;
             MyAddin.Application.SilentOperation = true;
@@ -1850,11 +1836,11 @@ namespace MegaPart
             }
             finally
             {
-                MyAddin.Application.SaveOptions.PromptSaveForMigration = mode1;
-                MyAddin.Application.SilentOperation = mode2;
-                MyAddin.Application.ScreenUpdating = mode3;
-                MyAddin.Application.UserInterfaceManager.UserInteractionDisabled = mode4;
-                MyAddin.Application.MRUEnabled = mode5;
+                MyAddin.Application.SaveOptions.PromptSaveForMigration = promptSaveForMigration;
+                MyAddin.Application.SilentOperation = silentOperation;
+                MyAddin.Application.ScreenUpdating = screenUpdating;
+                MyAddin.Application.UserInterfaceManager.UserInteractionDisabled = userInteractionDisabled;
+                MyAddin.Application.MRUEnabled = mruEnabled;
             }
         }
 
@@ -2073,9 +2059,9 @@ namespace MegaPart
                 {
                     for (int i = doc2.ComponentDefinition.Occurrences.Count; i > 0; i--)
                     {
-                        var doc3 = doc2.ComponentDefinition.Occurrences[i];
+                        var occur = doc2.ComponentDefinition.Occurrences[i];
 
-                        var doc4 = doc3.Definition.Document as Inventor.Document;
+                        var doc4 = occur.Definition.Document as Inventor.Document;
 
                         var fullFileName = doc4.FullFileName;
 
@@ -2087,19 +2073,19 @@ namespace MegaPart
                             continue;
                         }
 
-                        if (doc3.Visible == false ||
-                            doc3.Excluded ||
-                            doc3.Suppressed ||
-                            doc3.Definition is Inventor.VirtualComponentDefinition ||
-                            doc3.ReferencedDocumentDescriptor == null ||
-                            doc3.ReferencedDocumentDescriptor.ReferenceMissing)
+                        if (occur.Visible == false ||
+                            occur.Excluded ||
+                            occur.Suppressed ||
+                            occur.Definition is Inventor.VirtualComponentDefinition ||
+                            occur.ReferencedDocumentDescriptor == null ||
+                            occur.ReferencedDocumentDescriptor.ReferenceMissing)
                         {
                             continue;
                         }
 
                         list.Add(fullFileName);
 
-                        stack.Push(doc3.Definition.Document);
+                        stack.Push(occur.Definition.Document);
                     }
                 }
             }
@@ -2141,8 +2127,8 @@ namespace MegaPart
 
                     options["CustomPublishOptions"] = oPublishDwfOptions;
 
-                    string folderPath = $@"{o.Folder}\{Path.GetFileNameWithoutExtension(doc.FullFileName)}-{sheet.Name.Replace(":", "-")}.dwf";
-                    oDataMedium.FileName = folderPath;
+                    string fileName = $@"{o.Folder}\{Path.GetFileNameWithoutExtension(doc.FullFileName)}-{sheet.Name.Replace(":", "-")}.dwf";
+                    oDataMedium.FileName = fileName;
 
 
                     options["Background"] = 0;
@@ -2268,19 +2254,19 @@ namespace MegaPart
 
             List<string> files = new List<string>();
 
-            foreach (var doc1 in sheets)
+            foreach (var sheet in sheets)
             {
                 if (addIn1.HasSaveCopyAsOptions[doc, oContext, options])
                 {
                     options["DwgVersion"] = MyAddin.Folder + "\\acad.exe - Shortcut.lnk";
 
-                    int ind = System.Linq.Enumerable.ToList(doc.Sheets.Cast<Inventor.Sheet>()).IndexOf(doc1) + 1;
+                    int ind = doc.Sheets.Cast<Inventor.Sheet>().ToList().IndexOf(sheet) + 1;
 
                     options["FirstSheet"] = ind;
                     options["LastSheet"] = ind;
 
                     string fileName = Path.Combine(o.Folder, Path.GetFileNameWithoutExtension(doc.FullFileName));
-                    fileName = fileName + "-" + doc1.Name.Replace(":", "-") + ".dxf";
+                    fileName = fileName + "-" + sheet.Name.Replace(":", "-") + ".dxf";
 
                     oDataMedium.FileName = fileName;
 
@@ -2325,7 +2311,7 @@ namespace MegaPart
                     options["PublishColorPalette"] = 0;
                     options["DesignViewRepresentations"] = 0;
                     options["PublishMode"] = Inventor.DWFPublishModeEnum.kCustomDWFPublish;
-                    int ind = System.Linq.Enumerable.ToList(doc.Sheets.Cast<Inventor.Sheet>()).IndexOf(sheet) + 1;
+                    int ind = doc.Sheets.Cast<Inventor.Sheet>().ToList().IndexOf(sheet) + 1;
                     options["FirstSheet"] = ind;
                     options["LastSheet"] = ind;
 
@@ -2395,7 +2381,7 @@ namespace MegaPart
                     }
 
                     options["RangeType"] = Inventor.PrintRangeEnum.kPrintSheetRange;
-                    int ind = System.Linq.Enumerable.ToList(doc.Sheets.Cast<Inventor.Sheet>()).IndexOf(sheet) + 1;
+                    int ind = doc.Sheets.Cast<Inventor.Sheet>().ToList().IndexOf(sheet) + 1;
                     options["FirstSheet"] = ind;
                     options["LastSheet"] = ind;
 
@@ -2435,8 +2421,6 @@ namespace MegaPart
             // Images are rendered from the single-sheet PDFs. The image gets the PDF's name with
             // the chosen extension and is placed in the output folder.
             List<string> paths2 = MyCad.ExportToPdf(doc, sheets, o);
-
-            var format = o.Format;
 
             string exe = Path.Combine(MyAddin.Folder, @"ImageMagick\", @"magick.exe");
 
