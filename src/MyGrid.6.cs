@@ -1,5 +1,4 @@
 using Inventor;
-using iMyLibrary;
 using System;
 using System.Collections.Generic;
 using System.Drawing;
