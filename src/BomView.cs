@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Runtime.CompilerServices;
-using yQwCLd8yaJGe3O0Pw4;
 
 namespace MegaPart
 {
@@ -72,15 +71,15 @@ namespace MegaPart
             SuspendLayout();
             treeView1.Dock = DockStyle.Fill;
             treeView1.Location = new Point(0, 0);
-            treeView1.Name = VlsBir4l5cmZfpIRaw.G3CQ30GEbN(4014);
+            treeView1.Name = HiddenStrings.Get(4014);
             treeView1.Size = new Size(395, 510);
             treeView1.TabIndex = 0;
             AutoScaleDimensions = new SizeF(7f, 12f);
             AutoScaleMode = AutoScaleMode.Font;
             base.ClientSize = new Size(395, 510);
             Controls.Add(treeView1);
-            Name = VlsBir4l5cmZfpIRaw.G3CQ30GEbN(4036);
-            base.Text = VlsBir4l5cmZfpIRaw.G3CQ30GEbN(4036);
+            Name = HiddenStrings.Get(4036);
+            base.Text = HiddenStrings.Get(4036);
             ResumeLayout(false);
         }
     }

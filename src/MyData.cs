@@ -15,7 +15,7 @@ namespace MegaPart
         [MethodImpl(MethodImplOptions.NoInlining)]
         public MyData()
         {
-            tCHrctrW1FOZLxMFMaF.AAogXurK71m2xGOJRxe.FicArgNzCegXs();
+            HiddenStrings.Initialize();
             IsValid = false;
             IsTrial = false;
             IsExpired = false;
@@ -321,8 +321,8 @@ public string Status1
 [MethodImpl(MethodImplOptions.NoInlining)]
 get
 {
-if (IsValid) return yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22408) + Status;
-return yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22432) + Status;
+if (IsValid) return HiddenStrings.Get(22408) + Status;
+return HiddenStrings.Get(22432) + Status;
 }
 }
 
@@ -331,7 +331,7 @@ public string Token
 [MethodImpl(MethodImplOptions.NoInlining)]
 get
 {
-    return ComputerName + yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(17090) + MacAddress;
+    return ComputerName + HiddenStrings.Get(17090) + MacAddress;
 }
 
     [MethodImpl(MethodImplOptions.NoInlining)]
@@ -354,7 +354,7 @@ ComputerName = value.Trim();
 [MethodImpl(MethodImplOptions.NoInlining)]
         public string ToString1()
 {
-    return string.Format(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22456), this.TotalSeats, this.UsedSeats, this.ExpiryTime.ToShortDateString(), this.DaysLeft);
+    return string.Format(HiddenStrings.Get(22456), this.TotalSeats, this.UsedSeats, this.ExpiryTime.ToShortDateString(), this.DaysLeft);
 }
 
 [MethodImpl(MethodImplOptions.NoInlining)]
@@ -387,7 +387,7 @@ this.CurrentTime = DateTime.Now;
 catch (Exception e)
 {
 this.CurrentTime = DateTime.Now;
-MyLog.Error(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22578), e);
+MyLog.Error(HiddenStrings.Get(22578), e);
 }
 return this.CurrentTime;
 }
@@ -397,14 +397,14 @@ public void UpdateCount(RichTextBox richTextBox1)
 {
 richTextBox1.Clear();
 richTextBox1.SelectionColor = this.IsValid ? Color.Blue : Color.Crimson;
-richTextBox1.AppendText(this.Status1 + yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22742));
+richTextBox1.AppendText(this.Status1 + HiddenStrings.Get(22742));
 richTextBox1.SelectionFont = new Font(richTextBox1.Font, FontStyle.Bold);
 richTextBox1.SelectionColor = Color.Black;
-richTextBox1.AppendText(string.Format(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22750), this.TotalSeats));
+richTextBox1.AppendText(string.Format(HiddenStrings.Get(22750), this.TotalSeats));
 richTextBox1.SelectionColor = this.UsedSeats >= this.TotalSeats ? Color.Crimson : Color.Blue;
-richTextBox1.AppendText(string.Format(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22792), this.UsedSeats));
+richTextBox1.AppendText(string.Format(HiddenStrings.Get(22792), this.UsedSeats));
 richTextBox1.SelectionColor = this.ExpiryTime.Date >= DateTime.Now.Date ? Color.Blue : Color.Crimson;
-richTextBox1.AppendText(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22832) + this.ExpiryTime.ToString(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(476)) + yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(20338));
+richTextBox1.AppendText(HiddenStrings.Get(22832) + this.ExpiryTime.ToString(HiddenStrings.Get(476)) + HiddenStrings.Get(20338));
 richTextBox1.SelectionColor = Color.Black;
 }
 
@@ -413,7 +413,7 @@ richTextBox1.SelectionColor = Color.Black;
         {
             string tpath = Assembly.GetExecutingAssembly().Location;
             tpath = Path.GetDirectoryName(tpath);
-            tpath += yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22864);
+            tpath += HiddenStrings.Get(22864);
             try
             {
                 Directory.CreateDirectory(tpath);
@@ -422,7 +422,7 @@ richTextBox1.SelectionColor = Color.Black;
             {
                 return "";
             }
-            return tpath + yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22886);
+            return tpath + HiddenStrings.Get(22886);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
@@ -441,7 +441,7 @@ return rt;
 }
 catch (Exception e)
 {
-MyLog.Error(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22916), e);
+MyLog.Error(HiddenStrings.Get(22916), e);
 return "";
 }
 }
@@ -459,7 +459,7 @@ return MyUtil.Deserialize<MyData>(ser);
 }
 catch (Exception e)
 {
-MyLog.Error(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22946), e);
+MyLog.Error(HiddenStrings.Get(22946), e);
 return null;
 }
 }
@@ -474,7 +474,7 @@ return GetDataFilePath();
 }
 catch (Exception e)
 {
-MyLog.Error(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(22976), e);
+MyLog.Error(HiddenStrings.Get(22976), e);
 return "";
 }
 }
@@ -488,7 +488,7 @@ return "";
 }
 catch (Exception e)
 {
-MyLog.Error(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(23016), e);
+MyLog.Error(HiddenStrings.Get(23016), e);
 return null;
 }
 }
@@ -499,7 +499,7 @@ public async Task UpdateFromLemon(System.Net.Http.HttpResponseMessage res)
 if (res == null || !res.IsSuccessStatusCode)
 {
 this.IsValid = false;
-this.Status = res != null ? string.Format(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(47940), res.StatusCode) : yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(47858);
+this.Status = res != null ? string.Format(HiddenStrings.Get(47940), res.StatusCode) : HiddenStrings.Get(47858);
 return;
 }
 
@@ -507,7 +507,7 @@ var text = await res.Content.ReadAsStringAsync();
 if (string.IsNullOrWhiteSpace(text))
 {
 this.IsValid = false;
-this.Status = yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48002);
+this.Status = HiddenStrings.Get(48002);
 return;
 }
 
@@ -517,27 +517,27 @@ this.SetCurrentTime(res);
 using (var doc = JsonDocument.Parse(text))
 {
 var root = doc.RootElement;
-if (root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48202), out var esp) && esp.ValueKind == JsonValueKind.String)
+if (root.TryGetProperty(HiddenStrings.Get(48202), out var esp) && esp.ValueKind == JsonValueKind.String)
 {
 var ms = esp.GetString();
-this.Status = ms.Contains(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48352)) ? yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48382) : ms;
+this.Status = ms.Contains(HiddenStrings.Get(48352)) ? HiddenStrings.Get(48382) : ms;
 this.IsValid = false;
 return;
 }
 
-var activated = root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48428), out var va) && va.ValueKind == JsonValueKind.True;
-var valid = root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48450), out var t) && t.ValueKind == JsonValueKind.True;
+var activated = root.TryGetProperty(HiddenStrings.Get(48428), out var va) && va.ValueKind == JsonValueKind.True;
+var valid = root.TryGetProperty(HiddenStrings.Get(48450), out var t) && t.ValueKind == JsonValueKind.True;
 this.IsValid = activated | valid;
 
-if (root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48464), out var icn)
+if (root.TryGetProperty(HiddenStrings.Get(48464), out var icn)
 && icn.ValueKind == JsonValueKind.Object)
 {
-    if (icn.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48490), out var sj))
+    if (icn.TryGetProperty(HiddenStrings.Get(48490), out var sj))
     {
         this.LicenseID = sj.ValueKind == JsonValueKind.Number ? sj.GetInt32().ToString() : sj.GetString();
     }
 
-    if (icn.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48498), out var lu) && lu.ValueKind == JsonValueKind.String && DateTime.TryParse(lu.GetString(), out var lr))
+    if (icn.TryGetProperty(HiddenStrings.Get(48498), out var lu) && lu.ValueKind == JsonValueKind.String && DateTime.TryParse(lu.GetString(), out var lr))
     {
         this.CreateTime = lr.ToLocalTime();
     }
@@ -546,7 +546,7 @@ if (root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48464),
         this.CreateTime = DateTime.MinValue;
     }
 
-    if (icn.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48522), out var ds) && ds.ValueKind == JsonValueKind.String && DateTime.TryParse(ds.GetString(), out var dp))
+    if (icn.TryGetProperty(HiddenStrings.Get(48522), out var ds) && ds.ValueKind == JsonValueKind.String && DateTime.TryParse(ds.GetString(), out var dp))
     {
         this.ExpiryTime = dp.ToLocalTime();
     }
@@ -555,43 +555,43 @@ if (root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48464),
         this.ExpiryTime = DateTime.MaxValue;
     }
 
-    if (icn.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48546), out var sc))
+    if (icn.TryGetProperty(HiddenStrings.Get(48546), out var sc))
     {
         this.TotalSeats = sc.GetInt32();
     }
 
-    if (icn.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48582), out var rt4))
+    if (icn.TryGetProperty(HiddenStrings.Get(48582), out var rt4))
     {
         this.UsedSeats = rt4.GetInt32();
     }
 
     if (activated)
     {
-        this.Status = yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48618) + this.MacAddress + yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(15470);
+        this.Status = HiddenStrings.Get(48618) + this.MacAddress + HiddenStrings.Get(15470);
     }
     else
     {
-        if (icn.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48680), out var sy))
+        if (icn.TryGetProperty(HiddenStrings.Get(48680), out var sy))
         {
             var bhx = sy.GetString();
-            this.Status = bhx == yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48696) ? yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48732) : yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48712) + bhx;
+            this.Status = bhx == HiddenStrings.Get(48696) ? HiddenStrings.Get(48732) : HiddenStrings.Get(48712) + bhx;
         }
     }
 }
 
-if (root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48772), out var stM) && stM.ValueKind == JsonValueKind.Object)
+if (root.TryGetProperty(HiddenStrings.Get(48772), out var stM) && stM.ValueKind == JsonValueKind.Object)
 {
-    if (stM.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48490), out var sm))
+    if (stM.TryGetProperty(HiddenStrings.Get(48490), out var sm))
     {
         this.InstanceKey = sm.GetString();
     }
 
-    if (stM.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48792), out var sp))
+    if (stM.TryGetProperty(HiddenStrings.Get(48792), out var sp))
     {
         this.Token = sp.GetString();
     }
 
-    if (stM.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48498), out var ft) && ft.ValueKind == JsonValueKind.String && DateTime.TryParse(ft.GetString(), out var ff))
+    if (stM.TryGetProperty(HiddenStrings.Get(48498), out var ft) && ft.ValueKind == JsonValueKind.String && DateTime.TryParse(ft.GetString(), out var ff))
     {
         this.ActiveTime = ff.ToLocalTime();
     }
@@ -605,12 +605,12 @@ if (root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48772),
 catch (JsonException)
 {
 this.IsValid = false;
-this.Status = yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48822);
+this.Status = HiddenStrings.Get(48822);
 }
 catch (Exception e)
 {
 this.IsValid = false;
-this.Status = yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48890) + e.Message;
+this.Status = HiddenStrings.Get(48890) + e.Message;
 }
 }
 
@@ -621,8 +621,8 @@ if (res == null || !res.IsSuccessStatusCode)
 {
 this.IsValid = false;
 this.Status = res != null
-? string.Format(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(47940), res.StatusCode)
-: yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(47858);
+? string.Format(HiddenStrings.Get(47940), res.StatusCode)
+: HiddenStrings.Get(47858);
 return;
 }
 
@@ -630,7 +630,7 @@ var text = await res.Content.ReadAsStringAsync();
 if (string.IsNullOrWhiteSpace(text))
 {
 this.IsValid = false;
-this.Status = yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48002);
+this.Status = HiddenStrings.Get(48002);
 return;
 }
 
@@ -639,29 +639,29 @@ try
 using (var doc = JsonDocument.Parse(text))
 {
 var root = doc.RootElement;
-if (root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48104), out var erp) && erp.GetBoolean())
+if (root.TryGetProperty(HiddenStrings.Get(48104), out var erp) && erp.GetBoolean())
 {
 this.IsValid = false;
-this.Status = yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48130);
+this.Status = HiddenStrings.Get(48130);
 this.MacAddress = ""; this.ComputerName = "";
 this.InstanceKey = "";
 }
 else
 {
-if (root.TryGetProperty(yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48202), out var st))
+if (root.TryGetProperty(HiddenStrings.Get(48202), out var st))
 {
 this.Status = st.GetString();
 }
 else
 {
-this.Status = yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48216);
+this.Status = HiddenStrings.Get(48216);
 }
 }
 }
 }
 catch (Exception e)
 {
-this.Status = yQwCLd8yaJGe3O0Pw4.VlsBir4l5cmZfpIRaw.G3CQ30GEbN(48278) + e.Message;
+this.Status = HiddenStrings.Get(48278) + e.Message;
 }
 }
 }
