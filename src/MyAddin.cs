@@ -5,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using Inventor;
-using PProperties = MegaPart.Form6;
 namespace MegaPart
 {
     [Guid("AB4831C7-880C-4D6F-B37E-98E0F75B7B6A")]
@@ -142,7 +141,7 @@ namespace MegaPart
         }
         private void ShowProperties(NameValueMap context)
         {
-            PProperties f1 = PProperties.GetInstance();
+            Form6 f1 = Form6.GetInstance();
             f1.Visible = false;
             f1.Show(new MyWindow(Application.MainFrameHWND));
         }
