@@ -114,36 +114,36 @@ namespace MegaPart
         public const string ApplicationId = "YOUR_APPLICATION_ID";
         private void ShowForm1(NameValueMap context)
         {
-            Form1 f1 = Form1.GetInstance();
+            Form1 form = Form1.GetInstance();
             // Hiding the form first lets Show be called again on the single instance to re-parent
             // it to the main window.
-            f1.Visible = false;
+            form.Visible = false;
             // MyWindow wraps the main frame handle so the tool window stays above the main window.
-            f1.Show(new MyWindow(Application.MainFrameHWND));
+            form.Show(new MyWindow(Application.MainFrameHWND));
         }
         private void ShowForm2(NameValueMap context)
         {
-            Form2 f1 = Form2.GetInstance();
-            f1.Visible = false;
-            f1.Show(new MyWindow(Application.MainFrameHWND));
+            Form2 form = Form2.GetInstance();
+            form.Visible = false;
+            form.Show(new MyWindow(Application.MainFrameHWND));
         }
         private void ShowForm3(NameValueMap context)
         {
-            Form3 f1 = Form3.GetInstance();
-            f1.Visible = false;
-            f1.Show(new MyWindow(Application.MainFrameHWND));
+            Form3 form = Form3.GetInstance();
+            form.Visible = false;
+            form.Show(new MyWindow(Application.MainFrameHWND));
         }
         private void ShowForm4(NameValueMap context)
         {
-            Form4 f1 = Form4.GetInstance();
-            f1.Visible = false;
-            f1.Show(new MyWindow(Application.MainFrameHWND));
+            Form4 form = Form4.GetInstance();
+            form.Visible = false;
+            form.Show(new MyWindow(Application.MainFrameHWND));
         }
         private void ShowProperties(NameValueMap context)
         {
-            Form6 f1 = Form6.GetInstance();
-            f1.Visible = false;
-            f1.Show(new MyWindow(Application.MainFrameHWND));
+            Form6 form = Form6.GetInstance();
+            form.Visible = false;
+            form.Show(new MyWindow(Application.MainFrameHWND));
         }
         private void AddRibbonPanel()
         {
