@@ -26,8 +26,7 @@ namespace MegaPart
             get
             {
                 string path = Assembly.GetExecutingAssembly().Location;
-                string assem = Path.GetDirectoryName(path);
-                return assem;
+                return Path.GetDirectoryName(path);
             }
         }
         public static string Local
