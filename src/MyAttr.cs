@@ -15,10 +15,10 @@ namespace MegaPart
         /// Two-character column key prefixes, one per property set; MyCad.SetAttributes picks the
         /// set by prefix and takes the property name from the rest of the key.
         /// </summary>
-        public static readonly string Prefix1 = "V_";
-        public static readonly string Prefix2 = "S_";
-        public static readonly string Prefix3 = "D_";
-        public static readonly string Prefix4 = "U_";
+        public static readonly string VisManPrefix = "V_";
+        public static readonly string ViewPrefix = "S_";
+        public static readonly string PartNumberPrefix = "D_";
+        public static readonly string ProjectPrefix = "U_";
 
         /// <summary>
         /// The attribute list kept under MyAddin.Local; Form2's grid shows the attributes marked
@@ -50,10 +50,10 @@ namespace MegaPart
         {
             get
             {
-                if (Category == Names.VisManPropertySetName) return Prefix1 + Name;
-                if (Category == Names.ViewPropertySetName) return Prefix2 + Name;
-                if (Category == Names.PartNumberPropertySetName) return Prefix3 + Name;
-                return Prefix4 + Name;
+                if (Category == Names.VisManPropertySetName) return VisManPrefix + Name;
+                if (Category == Names.ViewPropertySetName) return ViewPrefix + Name;
+                if (Category == Names.PartNumberPropertySetName) return PartNumberPrefix + Name;
+                return ProjectPrefix + Name;
             }
         }
 

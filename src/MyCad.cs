@@ -542,19 +542,19 @@ namespace MegaPart
             foreach (iGCell cell in row.Cells)
             {
                 Inventor.PropertySet propSet = null;
-                if (cell.ColKey.StartsWith(MyAttr.Prefix1))
+                if (cell.ColKey.StartsWith(MyAttr.VisManPrefix))
                 {
                     propSet = pss[Names.VisManPropertySetName];
                 }
-                if (cell.ColKey.StartsWith(MyAttr.Prefix2))
+                if (cell.ColKey.StartsWith(MyAttr.ViewPrefix))
                 {
                     propSet = pss[Names.ViewPropertySetName];
                 }
-                if (cell.ColKey.StartsWith(MyAttr.Prefix3))
+                if (cell.ColKey.StartsWith(MyAttr.PartNumberPrefix))
                 {
                     propSet = pss[Names.PartNumberPropertySetName];
                 }
-                if (cell.ColKey.StartsWith(MyAttr.Prefix4))
+                if (cell.ColKey.StartsWith(MyAttr.ProjectPrefix))
                 {
                     propSet = pss[Names.ProjectPropertySetName];
                 }
