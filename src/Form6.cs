@@ -45,7 +45,7 @@ namespace MegaPart
         public Form6()
         {
             InitializeComponent();
-            Text = $"{MyAddin.Version} {"Редактор атрибутов"}";
+            Text = $"{MyAddin.Version} Редактор атрибутов";
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace MegaPart
                 // Row numbers are zero-padded to the width of the row count, so 120 rows give
                 // "001" to "120" and every header has the same text width.
                 int digits = rows.ToString().Length;
-                string tip = $"{"Некорректный тег или значение"}{Environment.NewLine}{MC.EXPR1}";
+                string tip = $"Некорректный тег или значение{Environment.NewLine}{MC.EXPR1}";
 
                 for (int i = 0; i < rows; i++)
                 {
@@ -207,7 +207,7 @@ namespace MegaPart
         /// </summary>
         private void MyCad_ProcessFinished(object sender, MyEventArgs e)
         {
-            toolStripStatusLabel1.Text = $"{"Поиск"}{"..."}{e.Message}";
+            toolStripStatusLabel1.Text = $"Поиск...{e.Message}";
             // Refresh forces the status strip to repaint right away, so progress text shows while
             // the search is still running.
             statusStrip1.Refresh();
@@ -243,7 +243,7 @@ namespace MegaPart
             {
                 MyCad.ProcessFinished -= MyCad_ProcessFinished;
                 // Elapsed time is shown as hours, minutes and seconds, for example 0ч 1мин 5сек.
-                toolStripStatusLabel1.Text = $"{"Поиск выполнен "}{timer.Elapsed.ToString("h'ч 'm'мин 's'сек'")}";
+                toolStripStatusLabel1.Text = $"Поиск выполнен {timer.Elapsed.ToString("h'ч 'm'мин 's'сек'")}";
             }
         }
 
@@ -288,7 +288,7 @@ namespace MegaPart
             // A tag that MyAttr flags as skipped is refused before any duplicate check.
             if (add.IsSkip)
             {
-                MessageBox.Show($"{"Запрещенный тег "}{add.Name}");
+                MessageBox.Show($"Запрещенный тег {add.Name}");
                 return;
             }
 
@@ -304,7 +304,7 @@ namespace MegaPart
 
             if (find == null)
             {
-                if (MessageBox.Show($"{"Создать атрибут"}[{add.Name}] {"с категорией"}[{add.Category}]?",
+                if (MessageBox.Show($"Создать атрибут[{add.Name}] с категорией[{add.Category}]?",
                     "", MessageBoxButtons.OKCancel) != DialogResult.OK) return;
 
                 // The new row is added before Count so it is coloured and numbered; its index is
@@ -323,7 +323,7 @@ namespace MegaPart
             }
             else
             {
-                MessageBox.Show($"{textBox1.Text}{"-это неатрибутивный параметр, его можно вставить в любое место чертежа."}");
+                MessageBox.Show($"{textBox1.Text}-это неатрибутивный параметр, его можно вставить в любое место чертежа.");
 
                 // выделяем
                 int index = binSrc.IndexOf(find);
@@ -376,10 +376,10 @@ namespace MegaPart
                 }
                 catch (Win32Exception ex)
                 {
-                    MessageBox.Show($"{"Невозможно открыть папку."}{Environment.NewLine}{ex.Message}{"."}");
+                    MessageBox.Show($"Невозможно открыть папку.{Environment.NewLine}{ex.Message}.");
                 }
             }
-            else MessageBox.Show($"{"Не существует папки "}{folder}");
+            else MessageBox.Show($"Не существует папки {folder}");
         }
 
         /// <summary>
@@ -396,14 +396,14 @@ namespace MegaPart
         /// </summary>
         private void ButClear_Click(object sender, EventArgs e)
         {
-            if (MessageBox.Show($"{"Удалить все атрибуты в файле?"}", "", MessageBoxButtons.OKCancel) != DialogResult.OK) return;
+            if (MessageBox.Show("Удалить все атрибуты в файле?", "", MessageBoxButtons.OKCancel) != DialogResult.OK) return;
 
             // очищаем
             MyCad.DelAttributes();
 
             // The attributes are deleted in the open drawing itself, so the user is told to close
             // it without saving.
-            MessageBox.Show($"{"Закройте файл без сохранения изменений!"}");
+            MessageBox.Show("Закройте файл без сохранения изменений!");
         }
 
         /// <summary>
@@ -486,7 +486,7 @@ namespace MegaPart
         {
             if (dataGridView1.SelectedCells.Count == 0)
             {
-                MessageBox.Show($"{"Требуется выделить строки"}");
+                MessageBox.Show("Требуется выделить строки");
                 return;
             }
 
@@ -541,7 +541,7 @@ namespace MegaPart
 
             MyAttr attr = dataGridView1.CurrentRow.DataBoundItem as MyAttr;
 
-            if (MessageBox.Show($"{"Удалить атрибут"}[{attr.Name1}] {"из списка?"}", "", MessageBoxButtons.OKCancel) != DialogResult.OK) return;
+            if (MessageBox.Show($"Удалить атрибут[{attr.Name1}] из списка?", "", MessageBoxButtons.OKCancel) != DialogResult.OK) return;
 
             // удаляем
             if (!((dataGridView1.DataSource as BindingSource)?.DataSource is BindingList<MyAttr> binSrc)) return;
@@ -594,7 +594,7 @@ namespace MegaPart
                     // A placeholder tooltip is shown first and then replaced by the real message,
                     // both for 2500 ms below the box.
                     tip.Show("\t\t\t\t\t\t\t", box, 0, box.Height, 2500);
-                    tip.Show($"{"Запрещенный символ. Разрешенны − "}[{str}]", box, 0, box.Height, 2500);
+                    tip.Show($"Запрещенный символ. Разрешенны − [{str}]", box, 0, box.Height, 2500);
                 }
             }
         }
