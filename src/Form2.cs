@@ -181,10 +181,10 @@ namespace MegaPart
 				// Find and Replace boxes share the width left after 711 px of other toolbar items,
 				// floored at 200. Width 990 gives 279, so 139 each; width 800 gives 89, raised to
 				// 200, so 100 each.
-				int num = this.Size.Width - 711;
-				if (num < 200) { num = 200; }
-				this.tsTxtFind.Size = new Size(num / 2, 25);
-				this.tsTxtReplace.Size = new Size(num / 2, 25);
+				int width = this.Size.Width - 711;
+				if (width < 200) { width = 200; }
+				this.tsTxtFind.Size = new Size(width / 2, 25);
+				this.tsTxtReplace.Size = new Size(width / 2, 25);
 
 				//静的フォームサイズに保管
 				TypeConverter converter = TypeDescriptor.GetConverter(typeof(Size));
@@ -208,11 +208,11 @@ namespace MegaPart
 			{
 				// Expands the level of the first collapsed row that has a tree button; with none,
 				// row 0's level is used.
-				iGRow row0 = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.TreeButton == iGTreeButtonState.Visible && x.Expanded == false).FirstOrDefault();
-				if (row0 == null) { row0 = this.iGrid1.Rows[0]; }
+				iGRow row = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.TreeButton == iGTreeButtonState.Visible && x.Expanded == false).FirstOrDefault();
+				if (row == null) { row = this.iGrid1.Rows[0]; }
 				for (int i = 0; i < this.iGrid1.Rows.Count; i++)
 				{
-					if (this.iGrid1.Rows[i].Level == row0.Level)
+					if (this.iGrid1.Rows[i].Level == row.Level)
 					{
 						this.iGrid1.Rows[i].Expanded = true;
 					}
@@ -222,22 +222,22 @@ namespace MegaPart
 			{
 				// Finds the deepest level that is still expanded. If nothing is expanded it stays
 				// -1 and every row is collapsed.
-				int num = -1;
-				foreach (iGRow box in this.iGrid1.Rows)
+				int level = -1;
+				foreach (iGRow row in this.iGrid1.Rows)
 				{
-					if ((box.Level > num) && (box.TreeButton == iGTreeButtonState.Visible) && box.Expanded)
+					if ((row.Level > level) && (row.TreeButton == iGTreeButtonState.Visible) && row.Expanded)
 					{
-						num = box.Level;
+						level = row.Level;
 					}
 
 				}
 
-				foreach (iGRow rowBox in this.iGrid1.Rows)
+				foreach (iGRow row in this.iGrid1.Rows)
 				{
 					// That level and all deeper ones are collapsed, so each click folds one level.
-					if (rowBox.Level >= num)
+					if (row.Level >= level)
 					{
-						rowBox.Expanded = false;
+						row.Expanded = false;
 					}
 				}
 			}
@@ -299,9 +299,9 @@ namespace MegaPart
 				// The check and full-path columns are not bulk-selected from their header.
 				if (this.iGrid1.Cols[b.ColIndex].Key == MC.Check) { return; }
 				if (this.iGrid1.Cols[b.ColIndex].Key == MC.FullPath) { return; }
-				foreach (iGCell cell1 in this.iGrid1.Cols[b.ColIndex].Cells)
+				foreach (iGCell cell in this.iGrid1.Cols[b.ColIndex].Cells)
 				{
-					cell1.Selected = true;
+					cell.Selected = true;
 				}
 			}
 			// Header clicks select cells instead of sorting; sorting is done by double-click or
@@ -462,31 +462,31 @@ namespace MegaPart
 
 					this.iGrid1.Header.BackColor = SystemColors.Window;
 					this.iGrid1.RowHeader.BackColor = SystemColors.Window;
-					foreach (iGRow row2 in this.iGrid1.Rows)
+					foreach (iGRow row in this.iGrid1.Rows)
 					{
 						// The list view flattens the levels; the tree takes them back from the Level
 						// column.
-						row2.Level = (int)row2.Cells[MC.Level].Value;
+						row.Level = (int)row.Cells[MC.Level].Value;
 						// Image index 1 is the assembly icon, following the order images were
 						// added to the grid's image list.
-						bool external = row2.Cells[MC.Component].ImageIndex == 1;
-						bool readOly = row2.CellStyle.ReadOnly == iGBool.True;
+						bool external = row.Cells[MC.Component].ImageIndex == 1;
+						bool readOnly = row.CellStyle.ReadOnly == iGBool.True;
 						bool isShow = external ? showExternal : showVirtual;
 						// With "Fixed only" checked, only read-only rows stay visible.
-						if (onlyTop && (!readOly))
+						if (onlyTop && (!readOnly))
 						{
 							isShow = false;
 						}
-						row2.Visible = isShow;
+						row.Visible = isShow;
 						// Tree buttons are shown only on assembly rows, and only while assemblies
 						// are shown.
 						if (showExternal)
 						{
-							row2.TreeButton = external ? iGTreeButtonState.Visible : iGTreeButtonState.Absent;
+							row.TreeButton = external ? iGTreeButtonState.Visible : iGTreeButtonState.Absent;
 						}
 						else
 						{
-							row2.TreeButton = iGTreeButtonState.Absent;
+							row.TreeButton = iGTreeButtonState.Absent;
 						}
 					}
 					return;
@@ -517,9 +517,9 @@ namespace MegaPart
 					if (list.Contains(row.Index))
 					{
 						bool external = row.Cells[MC.Component].ImageIndex == 1;
-						bool readOly = row.CellStyle.ReadOnly == iGBool.True;
+						bool readOnly = row.CellStyle.ReadOnly == iGBool.True;
 						bool isShow = external ? showExternal : showVirtual;
-						if (onlyTop && (!readOly))
+						if (onlyTop && (!readOnly))
 						{
 							isShow = false;
 						}
@@ -566,7 +566,7 @@ namespace MegaPart
 			bool saveOption = MyAddin.Application.SaveOptions.PromptSaveForMigration;
 			bool silentOption = MyAddin.Application.SilentOperation;
 			bool updateOption = MyAddin.Application.ScreenUpdating;
-			bool userInterfaceManager = MyAddin.Application.UserInterfaceManager.UserInteractionDisabled;
+			bool userInteractionDisabled = MyAddin.Application.UserInterfaceManager.UserInteractionDisabled;
 			bool mruOption = MyAddin.Application.MRUEnabled;
 			//save preferences and disable options
 			MyAddin.Application.SaveOptions.PromptSaveForMigration = false;
@@ -596,7 +596,7 @@ namespace MegaPart
 				//Restore screen updating.
 				MyAddin.Application.ScreenUpdating = updateOption;
 				//Restore user interaction.
-				MyAddin.Application.UserInterfaceManager.UserInteractionDisabled = userInterfaceManager;
+				MyAddin.Application.UserInterfaceManager.UserInteractionDisabled = userInteractionDisabled;
 				//Restore MRU entries.
 				MyAddin.Application.MRUEnabled = mruOption;
 				this.Cursor = Cursors.Default;
@@ -617,9 +617,9 @@ namespace MegaPart
 				if (list.Count > 0)
 				{
 					StringBuilder builder = new StringBuilder("以下マスター図面ファイルが見つかりません。\r\n");
-					foreach (string box3 in list)
+					foreach (string file in list)
 					{
-						builder.AppendLine(Path.GetFileName(box3));
+						builder.AppendLine(Path.GetFileName(file));
 					}
 					if (MessageBox.Show(builder.ToString(), "MegaPart確認",
 						MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
@@ -627,14 +627,14 @@ namespace MegaPart
 						return;
 					}
 				}
-				string box = MyAddin.Application.ActiveDocument.FullFileName;
+				string activeFile = MyAddin.Application.ActiveDocument.FullFileName;
 				// Row 0 provides the target path that is compared with the open assembly.
-				string box1 = MyGrid.GetFilePath1(this.iGrid1.Rows[0]);
-				string safeParentFolder = Path.GetDirectoryName(box) ?? string.Empty;
-				string coverFolder = Path.GetDirectoryName(box1) ?? string.Empty;
+				string targetFile = MyGrid.GetFilePath1(this.iGrid1.Rows[0]);
+				string activeFolder = Path.GetDirectoryName(activeFile) ?? string.Empty;
+				string targetFolder = Path.GetDirectoryName(targetFile) ?? string.Empty;
 				// Same parent folder for source and target means files in that folder will be
 				// overwritten.
-				if (MyUtil.Equals1(safeParentFolder, coverFolder))
+				if (MyUtil.Equals1(activeFolder, targetFolder))
 				{
 					if (MessageBox.Show("選択したフォルダ内のファイルを上書きしようとしています。"
 						, "MegaPart確認"
@@ -644,7 +644,7 @@ namespace MegaPart
 					}
 				}
 
-				if (MyUtil.Equals1(box, box1))
+				if (MyUtil.Equals1(activeFile, targetFile))
 				{
 					if (MessageBox.Show("このフォルダはアセンブリを開いているフォルダですが、よろしいですか。"
 						, "MegaPart確認"
@@ -663,11 +663,11 @@ namespace MegaPart
 
 				//ドキュメント認証を保存
 				Inventor.Application app = MyAddin.Application;
-				bool storedValue1 = app.SaveOptions.PromptSaveForMigration;
-				bool storedValue2 = app.SilentOperation;
-				bool storedValue3 = app.ScreenUpdating;
-				bool storedValue4 = app.UserInterfaceManager.UserInteractionDisabled;
-				bool storedValue5 = app.MRUEnabled;
+				bool promptSaveForMigration = app.SaveOptions.PromptSaveForMigration;
+				bool silentOperation = app.SilentOperation;
+				bool screenUpdating = app.ScreenUpdating;
+				bool userInteractionDisabled = app.UserInterfaceManager.UserInteractionDisabled;
+				bool mruEnabled = app.MRUEnabled;
 				app.SaveOptions.PromptSaveForMigration = false;
 				app.SilentOperation = true;
 				app.ScreenUpdating = false;
@@ -699,11 +699,11 @@ namespace MegaPart
 				finally
 				{
 					//ドキュメント認証の回復
-					app.SaveOptions.PromptSaveForMigration = storedValue1;
-					app.SilentOperation = storedValue2;
-					app.ScreenUpdating = storedValue3;
-					app.UserInterfaceManager.UserInteractionDisabled = storedValue4;
-					app.MRUEnabled = storedValue5;
+					app.SaveOptions.PromptSaveForMigration = promptSaveForMigration;
+					app.SilentOperation = silentOperation;
+					app.ScreenUpdating = screenUpdating;
+					app.UserInterfaceManager.UserInteractionDisabled = userInteractionDisabled;
+					app.MRUEnabled = mruEnabled;
 					//イベントハンドラの削除／
 					MyGrid.ProcessFinished -= myEvent_WriteEvent;
 					this.btnOpenFolder.Enabled = true;
@@ -779,7 +779,7 @@ namespace MegaPart
 
 		private void chkConst_CheckedChanged(object a, EventArgs b)
 		{
-			CheckBox isSingle = a as CheckBox;
+			CheckBox checkBox = a as CheckBox;
 			this.iGrid1.BeginUpdate();
 			try
 			{
@@ -789,7 +789,7 @@ namespace MegaPart
 					{
 						// Only const rows follow the checkbox; other check marks are left as they
 						// are.
-						row.Cells[MC.Check].Value = isSingle.Checked;
+						row.Cells[MC.Check].Value = checkBox.Checked;
 					}
 				}
 				MyGrid.SetCellColor2(this.iGrid1);
@@ -836,14 +836,14 @@ namespace MegaPart
 				this.iGrid1.BeginUpdate();
 				try
 				{
-					foreach (iGRow box in this.iGrid1.Rows)
+					foreach (iGRow row in this.iGrid1.Rows)
 					{
 						// Read-only rows are fixed parts and keep their target folder.
-						if (box.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
+						if (row.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
 						{
-							string dirPath = box.Cells[MC.Path].Text;
+							string dirPath = row.Cells[MC.Path].Text;
 							dirPath = Path.GetDirectoryName(dirPath);									//保存先
-							box.Cells[MC.ChngDirPath].Value = MyUtil.RenameFolder(dirPath, parentFolder, newValue);	//置換後
+							row.Cells[MC.ChngDirPath].Value = MyUtil.RenameFolder(dirPath, parentFolder, newValue);	//置換後
 						}
 					}
 				}
@@ -860,11 +860,11 @@ namespace MegaPart
 				this.iGrid1.BeginUpdate();
 				try
 				{
-					foreach (iGRow row0 in this.iGrid1.Rows)
+					foreach (iGRow row in this.iGrid1.Rows)
 					{
-						if (row0.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
+						if (row.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
 						{
-							row0.Cells[MC.ChngDirPath].Value = newValue;
+							row.Cells[MC.ChngDirPath].Value = newValue;
 						}
 					}
 				}
@@ -943,9 +943,9 @@ namespace MegaPart
 					//選択した行のインデックスを連結
 					string text = list[j].Select(x => x.Index.ToString()).Aggregate((x, y) => x + ":" + y);//"00:01:02"
 					//まとめて登録(同じノードの行)
-					foreach (iGRow box in list[j])
+					foreach (iGRow row in list[j])
 					{
-						box.Cells[MC.RowRelationshipIndex].Value = text;
+						row.Cells[MC.RowRelationshipIndex].Value = text;
 					}
 				}
 			}
@@ -1011,16 +1011,16 @@ namespace MegaPart
 				return;
 			}
 			// Matching is case-insensitive because both pattern and cell text are upper-cased.
-			string t = findText.ToUpper();
+			string pattern = findText.ToUpper();
 			//for mechanism exclusively *xxx*
-			if (findText.StartsWith("*")) { t = t.Substring(1); }
-			if (t.Length == 0)
+			if (findText.StartsWith("*")) { pattern = pattern.Substring(1); }
+			if (pattern.Length == 0)
 			{
 				MessageBox.Show("検索内容を記入してください。", "MegaPart情報", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
-			if (findText.EndsWith("*")) { t = t.Substring(0, t.Length - 1); }
-			if (t.Length == 0)
+			if (findText.EndsWith("*")) { pattern = pattern.Substring(0, pattern.Length - 1); }
+			if (pattern.Length == 0)
 			{
 				MessageBox.Show("検索内容を記入してください。", "MegaPart情報", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
@@ -1050,20 +1050,20 @@ namespace MegaPart
 					}
 				}
 				//选择框的查找字符串
-				foreach (iGCell cell1 in this.iGrid1.SelectedCells.Cast<iGCell>().ToList())
+				foreach (iGCell cell in this.iGrid1.SelectedCells.Cast<iGCell>().ToList())
 				{
-					string text1 = cell1.Text.ToUpper();
+					string text = cell.Text.ToUpper();
 					if (findText.StartsWith("*") && (!findText.EndsWith("*")))
 					{
-						cell1.Selected = text1.EndsWith(t);
+						cell.Selected = text.EndsWith(pattern);
 					}
 					else if ((!findText.StartsWith("*")) && findText.EndsWith("*"))
 					{
-						cell1.Selected = text1.StartsWith(t);
+						cell.Selected = text.StartsWith(pattern);
 					}
 					else
 					{
-						cell1.Selected = text1.Contains(t);
+						cell.Selected = text.Contains(pattern);
 					}
 				}
 				if (this.iGrid1.SelectedCells.Count > 0)
@@ -1126,14 +1126,14 @@ namespace MegaPart
 				if (value.Length == 0)
 				{
 					//モジュールの名前で形状を確認する
-					Form formName = this.iGrid1.FindForm();
-					string formNameText = formName != null ? formName.Name : string.Empty;
+					Form form = this.iGrid1.FindForm();
+					string formName = form != null ? form.Name : string.Empty;
 					//置換後の名前を書き込む
-					if (formNameText.EndsWith("Excel1"))
+					if (formName.EndsWith("Excel1"))
 					{
 						MyGrid.Synchronize1(this.iGrid1.CurCell, false);
 					}
-					else if (formNameText.EndsWith("Excel2"))
+					else if (formName.EndsWith("Excel2"))
 					{
 						MyGrid.Synchronize2(this.iGrid1.CurCell);
 					}
@@ -1234,10 +1234,10 @@ namespace MegaPart
 		private void ClearTextBoxHandler(object sender, EventArgs e)
 		{
 			//TextBoxをクリアし、テキストの色をWindowTextにする
-			if (sender is ToolStripTextBox sender1)
+			if (sender is ToolStripTextBox textBox)
 			{
-				sender1.Text = "";
-				sender1.ForeColor = SystemColors.WindowText;
+				textBox.Text = "";
+				textBox.ForeColor = SystemColors.WindowText;
 			}
 		}
 
@@ -1334,15 +1334,15 @@ namespace MegaPart
 			this.iGrid1.CurCell = this.iGrid1.Rows[this.iGrid1.CurRow.Index].Cells[MC.Component];
 			this.iGrid1.CurCell.Selected = true;
 
-			Form7 mainForm = Form7.GetInstance();
-			mainForm.textBox1.Text = mainForm.textBox2.Text = this.iGrid1.CurCell.Text;
-			mainForm.textBox1.Tag = this.iGrid1.CurRow.Cells[MC.Path].Text;
-			if (mainForm.ShowDialog() != DialogResult.OK)
+			Form7 dialog = Form7.GetInstance();
+			dialog.textBox1.Text = dialog.textBox2.Text = this.iGrid1.CurCell.Text;
+			dialog.textBox1.Tag = this.iGrid1.CurRow.Cells[MC.Path].Text;
+			if (dialog.ShowDialog() != DialogResult.OK)
 			{
 				return;
 			}
 			// An unchanged name stops the operation before any file is touched.
-			if (MyUtil.Equals1(mainForm.textBox1.Text, mainForm.textBox2.Text))
+			if (MyUtil.Equals1(dialog.textBox1.Text, dialog.textBox2.Text))
 			{
 				MessageBox.Show("前後のファイル名が同じ、操作を中断します", "MegaPart確認", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 				return;
@@ -1350,7 +1350,7 @@ namespace MegaPart
 
 			Stopwatch watch = Stopwatch.StartNew();
 			this.Cursor = Cursors.WaitCursor;
-			this.statusLabel.Text = "置換開始" + mainForm.textBox1.Text + "⇒" + mainForm.textBox2.Text;
+			this.statusLabel.Text = "置換開始" + dialog.textBox1.Text + "⇒" + dialog.textBox2.Text;
 			statusStrip1.Update();
 			var path = this.iGrid1.CurRow.Cells[MC.Path].Text;
 			string newFileFullPath;
@@ -1358,13 +1358,13 @@ namespace MegaPart
 			{
 				// A virtual part's path is the assembly path, MC.Pilcrow and the part name; the
 				// trimmed new name takes the place of the part name.
-				newFileFullPath = path.Substring(0, path.IndexOf(MC.Pilcrow) + 1) + mainForm.textBox2.Text.Trim();
+				newFileFullPath = path.Substring(0, path.IndexOf(MC.Pilcrow) + 1) + dialog.textBox2.Text.Trim();
 			}
 			else
 			{
 				newFileFullPath = Path.Combine(
 					Path.GetDirectoryName(path) ?? string.Empty,
-					mainForm.textBox2.Text.Trim() + Path.GetExtension(path));
+					dialog.textBox2.Text.Trim() + Path.GetExtension(path));
 			}
 
 			try
@@ -1395,15 +1395,15 @@ namespace MegaPart
 			}
 
 			//テキストファイル削除（オプション）
-			if (mainForm.checkBox1.Checked)
+			if (dialog.checkBox1.Checked)
 			{
 				// Removes the old file and its .txt and .csv companions of the same name; delete
 				// failures are ignored so one locked file does not stop the rest.
-				foreach (string path1 in new string[] { path, Path.ChangeExtension(path, ".txt"), Path.ChangeExtension(path, ".csv") })
+				foreach (string file in new string[] { path, Path.ChangeExtension(path, ".txt"), Path.ChangeExtension(path, ".csv") })
 				{
-					if (File.Exists(path1))
+					if (File.Exists(file))
 					{
-						try { File.Delete(path1); } catch { }
+						try { File.Delete(file); } catch { }
 					}
 				}
 			}
