@@ -141,7 +141,7 @@ namespace MegaPart
 			// carries the not-found or error message, which is appended later by the caller.
 			string GetMacAddressInfo()
 			{
-				string text7 = "";
+				string message = "";
 				try
 				{
 					List<string> macAddresses = MyUtil.GetMacAddresses();
@@ -154,9 +154,9 @@ namespace MegaPart
 					}
 					else
 					{
-						text7 += "Không tìm thấy địa chỉ MAC phù hợp.";
+						message += "Không tìm thấy địa chỉ MAC phù hợp.";
 					}
-					return text7;
+					return message;
 				}
 				catch
 				{
@@ -173,34 +173,33 @@ namespace MegaPart
 			sb.AppendLine(string.Format("CLR Version        : {0}", Environment.Version));
 			// The domain's target framework name can be empty for a component hosted in another
 			// process, so a generic label is used instead.
-			string text = AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName;
-			if (string.IsNullOrEmpty(text))
+			string targetFramework = AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName;
+			if (string.IsNullOrEmpty(targetFramework))
 			{
-				text = ".NET Framework";
+				targetFramework = ".NET Framework";
 			}
-			sb.AppendLine("Target Framework    : " + text);
-			string text2 = AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName;
-			if (string.IsNullOrEmpty(text2))
+			sb.AppendLine("Target Framework    : " + targetFramework);
+			string assemblyTargetFramework = AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName;
+			if (string.IsNullOrEmpty(assemblyTargetFramework))
 			{
 				// This line first falls back to the TargetFramework attribute compiled into this
 				// assembly, then to a generic label.
 				TargetFrameworkAttribute targetFrameworkAttribute = Assembly.GetExecutingAssembly().GetCustomAttributes(typeof(TargetFrameworkAttribute), false).FirstOrDefault() as TargetFrameworkAttribute;
 				if (targetFrameworkAttribute != null)
 				{
-					text2 = targetFrameworkAttribute.FrameworkName;
+					assemblyTargetFramework = targetFrameworkAttribute.FrameworkName;
 				}
 			}
-			if (string.IsNullOrEmpty(text2))
+			if (string.IsNullOrEmpty(assemblyTargetFramework))
 			{
-				text2 = ".NET Framework";
+				assemblyTargetFramework = ".NET Framework";
 			}
-			sb.AppendLine("Assembly TargetFw   : " + text2);
-			bool flag = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
-			sb.AppendLine("Administrator       : " + (flag ? "Có" : "Không"));
+			sb.AppendLine("Assembly TargetFw   : " + assemblyTargetFramework);
+			bool isAdministrator = new WindowsPrincipal(WindowsIdentity.GetCurrent()).IsInRole(WindowsBuiltInRole.Administrator);
+			sb.AppendLine("Administrator       : " + (isAdministrator ? "Có" : "Không"));
 			sb.AppendLine();
 			sb.AppendLine("=== Thông tin phần cứng ===");
-			string text3 = await Task.Run(() => GetCpuInfo());
-			sb.AppendLine(text3);
+			sb.AppendLine(await Task.Run(() => GetCpuInfo()));
 			sb.AppendLine();
 			sb.AppendLine("=== Thông tin bộ nhớ ===");
 			// The WMI memory and disk queries run on the UI thread and are not wrapped in try, so
@@ -212,38 +211,37 @@ namespace MegaPart
 					while (enumerator.MoveNext())
 					{
 						ManagementBaseObject memory = enumerator.Current;
-						double num = Convert.ToDouble(memory["Capacity"]) / 1024.0 / 1024.0;
+						double capacity = Convert.ToDouble(memory["Capacity"]) / 1024.0 / 1024.0;
 						// Speed and clock are in MHz, voltage in millivolts.
-						double num2 = Convert.ToDouble(memory["Speed"]);
-						double num3 = Convert.ToDouble(memory["ConfiguredClockSpeed"]);
-						double num4 = Convert.ToDouble(memory["ConfiguredVoltage"]);
-						sb.AppendLine(string.Format("Dung lượng : {0:F2} MB - Tốc độ : {1:F2}", num, num2));
-						sb.AppendLine(string.Format("Xung nhịp cấu hình : {0:F2} - Điện áp cấu hình : {1:F2}", num3, num4));
+						double speed = Convert.ToDouble(memory["Speed"]);
+						double clockSpeed = Convert.ToDouble(memory["ConfiguredClockSpeed"]);
+						double voltage = Convert.ToDouble(memory["ConfiguredVoltage"]);
+						sb.AppendLine(string.Format("Dung lượng : {0:F2} MB - Tốc độ : {1:F2}", capacity, speed));
+						sb.AppendLine(string.Format("Xung nhịp cấu hình : {0:F2} - Điện áp cấu hình : {1:F2}", clockSpeed, voltage));
 					}
 				}
 			}
 			using (ManagementObjectSearcher searcher2 = new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive"))
 			{
 				// Disks are numbered from 1 in the order WMI returns them.
-				int num5 = 0;
+				int diskNumber = 0;
 				using (ManagementObjectCollection.ManagementObjectEnumerator enumerator = searcher2.Get().GetEnumerator())
 				{
 					while (enumerator.MoveNext())
 					{
 						ManagementBaseObject disk = enumerator.Current;
-						num5++;
+						diskNumber++;
 						// Bytes are divided by 1024 three times. For example, 512110190592 bytes
 						// is shown as 476.94 GB.
-						double num6 = Convert.ToDouble(disk["Size"]) / 1024.0 / 1024.0 / 1024.0;
-						string text4 = disk["Model"]?.ToString() ?? "";
-						sb.AppendLine(string.Format("Đĩa {0} : {1:F2} GB ({2})", num5, num6, text4));
+						double size = Convert.ToDouble(disk["Size"]) / 1024.0 / 1024.0 / 1024.0;
+						string model = disk["Model"]?.ToString() ?? "";
+						sb.AppendLine(string.Format("Đĩa {0} : {1:F2} GB ({2})", diskNumber, size, model));
 					}
 				}
 			}
 			sb.AppendLine();
 			sb.AppendLine("=== Thông tin mạng ===");
-			string text5 = await Task.Run(() => GetNetworkInfo());
-			sb.AppendLine(text5);
+			sb.AppendLine(await Task.Run(() => GetNetworkInfo()));
 			sb.AppendLine("=== Thông tin ngôn ngữ và khu vực ===");
 			sb.AppendLine("Ngôn ngữ giao diện : " + CultureInfo.CurrentUICulture.NativeName + " (" + CultureInfo.CurrentUICulture.Name + ")");
 			sb.AppendLine("Định dạng vùng     : " + CultureInfo.CurrentCulture.NativeName + " (" + CultureInfo.CurrentCulture.Name + ")");
@@ -253,20 +251,19 @@ namespace MegaPart
 			sb.AppendLine("Định dạng ngày     : " + CultureInfo.CurrentCulture.DateTimeFormat.ShortDatePattern);
 			sb.AppendLine("Ngày hiện tại      : " + DateTime.Now.ToShortDateString());
 			sb.AppendLine();
-			DateTime now = DateTime.Now;
-			sb.AppendLine(string.Format("Giờ địa phương     : {0}", now));
+			sb.AppendLine(string.Format("Giờ địa phương     : {0}", DateTime.Now));
 			sb.AppendLine(string.Format("Giờ UTC            : {0}", DateTime.UtcNow));
 			sb.AppendLine();
 			MyTool.GetMonitorInfo(sb);
 			sb.AppendLine("=== Thông tin AutoCAD ===");
 			sb.AppendLine("Phiên bản       : " + MyAddin.Application.SoftwareVersion.DisplayVersion);
 			sb.AppendLine("Chế độ          : " + (Environment.Is64BitProcess ? "64-bit" : "32-bit"));
-			string text6 = AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName;
-			if (string.IsNullOrEmpty(text6))
+			string hostFramework = AppDomain.CurrentDomain.SetupInformation.TargetFrameworkName;
+			if (string.IsNullOrEmpty(hostFramework))
 			{
-				text6 = $".NET Framework {Environment.Version}";
+				hostFramework = $".NET Framework {Environment.Version}";
 			}
-			sb.AppendLine("Target Framework: " + text6);
+			sb.AppendLine("Target Framework: " + hostFramework);
 			sb.AppendLine("Đường dẫn      : " + MyAddin.Application.InstallPath);
 			sb.AppendLine();
 			sb.AppendLine("=== Thông tin addin ===");
@@ -274,16 +271,15 @@ namespace MegaPart
 			sb.AppendLine("File dll        : " + Assembly.GetExecutingAssembly().Location);
 			// The install check is only a path prefix test against C:\ProgramData. The comparison
 			// is case-sensitive.
-			bool flag2 = MyAddin.Folder.StartsWith("C:\\ProgramData");
-			sb.AppendLine("Has install     : " + (flag2 ? "Yes" : "No"));
+			bool hasInstall = MyAddin.Folder.StartsWith("C:\\ProgramData");
+			sb.AppendLine("Has install     : " + (hasInstall ? "Yes" : "No"));
 			sb.AppendLine();
 			sb.AppendLine("=== Thông tin máy ===");
 			sb.AppendLine("Tên máy         : " + Environment.MachineName);
 			sb.AppendLine("Tên người dùng  : " + Environment.UserName);
 			// Returns an empty string when addresses were found, so a blank line follows the
 			// address list.
-			string text8 = await Task.Run(() => GetMacAddressInfo());
-			sb.AppendLine(text8);
+			sb.AppendLine(await Task.Run(() => GetMacAddressInfo()));
 			sb.AppendLine();
 			sb.AppendLine("=== Thông tin đăng ký ===");
 			sb.AppendLine("Serial Number       : " + textBox2.Text);
@@ -697,16 +693,16 @@ namespace MegaPart
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void OpenLatestPdf_Click(object A_0, EventArgs A_1)
 		{
-			string text = MyAddin.Folder + "\\Output";
+			string folder = MyAddin.Folder + "\\Output";
 			string searchPattern = "*.pdf";
 			try
 			{
-				if (!Directory.Exists(text))
+				if (!Directory.Exists(folder))
 				{
 					MessageBox.Show("Thư mục \"Output\" chưa tồn tại.", "Lỗi", MessageBoxButtons.OK, MessageBoxIcon.Hand);
 					return;
 				}
-				DirectoryInfo directoryInfo = new DirectoryInfo(text);
+				DirectoryInfo directoryInfo = new DirectoryInfo(folder);
 				// The Extension check keeps only files whose extension is exactly .pdf in any
 				// case, and the newest by last write time is opened.
 				FileInfo fileInfo = (from f in directoryInfo.GetFiles(searchPattern)
@@ -768,12 +764,12 @@ namespace MegaPart
 		[System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
 		private void button4_Click(object A_0, EventArgs A_1)
 		{
-			string text = "info@vendor.example";
-			string text2 = Uri.EscapeDataString("Đề nghị cung cấp phần mềm MegaPart");
-			string text3 = Uri.EscapeDataString("Mục tiêu sử dụng phần mềm");
+			string address = "info@vendor.example";
+			string subject = Uri.EscapeDataString("Đề nghị cung cấp phần mềm MegaPart");
+			string body = Uri.EscapeDataString("Mục tiêu sử dụng phần mềm");
 			// Subject and body are percent-escaped so the non-ASCII text survives in the mailto
 			// link.
-			string fileName = "mailto:" + text + "?subject=" + text2 + "&body=" + text3;
+			string fileName = "mailto:" + address + "?subject=" + subject + "&body=" + body;
 			try
 			{
 				Process.Start(new ProcessStartInfo
