@@ -2,14 +2,11 @@ using System;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
-using System.Management;
 using System.Windows.Forms;
 using Inventor;
 using TenTec.Windows.iGridLib;
-using File = System.IO.File;
 using Path = System.IO.Path;
 using Directory = System.IO.Directory;
-using ListViewItem = System.Windows.Forms.ListViewItem;
 
 namespace MegaPart
 {
@@ -432,12 +429,12 @@ namespace MegaPart
 
             try
             {
-                var files_t = new List<string>();
-                var check_t = new HashSet<string>();
+                var allFiles = new List<string>();
+                var seenPaths = new HashSet<string>();
 
                 foreach (iGRow item in this.iGrid1.Rows)
                 {
-                    List<iGRow> sameRows_t = null;
+                    List<iGRow> sameRows = null;
                     var color = System.Drawing.Color.Empty;
 
                     try
@@ -456,22 +453,22 @@ namespace MegaPart
                         // The grid holds one row per sheet, so one drawing path can appear on
                         // several rows. The set makes sure each drawing is opened and exported
                         // once, on its first row.
-                        if (check_t.Contains(path))
+                        if (seenPaths.Contains(path))
                             continue;
                         else
-                            check_t.Add(path);
+                            seenPaths.Add(path);
 
-                        this.statusLabel.Text = Constant.GRID_LOADING_FILE + Path.GetFileName(path); ;
+                        this.statusLabel.Text = Constant.GRID_LOADING_FILE + Path.GetFileName(path);
                         this.statusStrip1.Update();
 
-                        sameRows_t = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.Visible).Where(a => a.Cells[Constant.GRID_PATH].Text.Equals(path)).Where(x => (bool)x.Cells[Constant.GRID_CHECKBOX].Value).ToList();
+                        sameRows = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.Visible).Where(a => a.Cells[Constant.GRID_PATH].Text.Equals(path)).Where(x => (bool)x.Cells[Constant.GRID_CHECKBOX].Value).ToList();
 
                         // No visible, checked row uses this path, so nothing is exported for it.
                         // The path is taken back out of the set, so the set only holds drawings
                         // that were actually processed.
-                        if (sameRows_t.Count == 0)
+                        if (sameRows.Count == 0)
                         {
-                            check_t.Remove(path);
+                            seenPaths.Remove(path);
                             continue;
                         }
 
@@ -479,9 +476,9 @@ namespace MegaPart
                         // LightCyan to mark the drawing in progress. Every row of the drawing gets
                         // that colour back in finally, also when the drawing cannot be opened, has
                         // no sheets or its export fails.
-                        color = sameRows_t[0].CellStyle.BackColor;
+                        color = sameRows[0].CellStyle.BackColor;
 
-                        foreach (var row in sameRows_t)
+                        foreach (var row in sameRows)
                         {
                             row.CellStyle.BackColor = System.Drawing.Color.LightCyan;
                         }
@@ -505,44 +502,44 @@ namespace MegaPart
                         else if (this.radioRangeFirst.Checked)
                             sheets = new List<Sheet> { doc.Sheets[1] };
 
-                        List<string> files_s = null;
+                        List<string> files = null;
 
                         // Every exporter receives the same sheet list and options. All image
                         // formats share one exporter, which reads the format from option.Format.
                         if (format == Constant.EXTEN_DWG)
-                            files_s = MyCad.ExportToDwg(doc, sheets, option);
+                            files = MyCad.ExportToDwg(doc, sheets, option);
 
                         if (format == Constant.EXTEN_DWF)
-                            files_s = MyCad.ExportToDwf(doc, sheets, option);
+                            files = MyCad.ExportToDwf(doc, sheets, option);
 
                         if (format == Constant.EXTEN_DXF)
-                            files_s = MyCad.ExportToDxf(doc, sheets, option);
+                            files = MyCad.ExportToDxf(doc, sheets, option);
 
                         if (format == Constant.EXTEN_PDF)
-                            files_s = MyCad.ExportToPdf(doc, sheets, option);
+                            files = MyCad.ExportToPdf(doc, sheets, option);
 
                         if (format == Constant.EXTEN_JPG)
-                            files_s = MyCad.ExportToImage(doc, sheets, option);
+                            files = MyCad.ExportToImage(doc, sheets, option);
 
                         if (format == Constant.EXTEN_PNG)
-                            files_s = MyCad.ExportToImage(doc, sheets, option);
+                            files = MyCad.ExportToImage(doc, sheets, option);
 
                         if (format == Constant.EXTEN_TIF)
-                            files_s = MyCad.ExportToImage(doc, sheets, option);
+                            files = MyCad.ExportToImage(doc, sheets, option);
 
                         if (format == Constant.EXTEN_BMP)
-                            files_s = MyCad.ExportToImage(doc, sheets, option);
+                            files = MyCad.ExportToImage(doc, sheets, option);
 
-                        files_t.AddRange(files_s);
+                        allFiles.AddRange(files);
 
                         // 병합 저장
                         if (format == Constant.EXTEN_PDF && MyUtil.Equals1(option.Merge, this.radioMergeNone.Text))
                         {
-                            MyCad.MoveToTarget(files_s, option.Folder);
+                            MyCad.MoveToTarget(files, option.Folder);
                         }
                         // Per-file merging writes one PDF per drawing, named after the drawing.
                         // For example, folder C:\out and drawing A.idw give C:\out\A.pdf.
-                        if (format == Constant.EXTEN_PDF && MyUtil.Equals1(option.Merge, this.radioMergeFile.Text) && files_s.Count > 0)
+                        if (format == Constant.EXTEN_PDF && MyUtil.Equals1(option.Merge, this.radioMergeFile.Text) && files.Count > 0)
                         {
                             string dest = Path.Combine(option.Folder, Path.GetFileName(path));
                             dest = Path.ChangeExtension(dest, ".pdf");
@@ -550,7 +547,7 @@ namespace MegaPart
                             this.statusLabel.Text = Constant.EXPORT_FILE + Path.GetFileName(dest);
                             this.statusStrip1.Update();
 
-                            MyGemBox.MergePdf(files_s, dest);
+                            MyGemBox.MergePdf(files, dest);
                         }
                     }
                     catch (Exception ex)
@@ -560,9 +557,9 @@ namespace MegaPart
                     finally
                     {
                         // 배경 색 변경
-                        if (sameRows_t != null)
+                        if (sameRows != null)
                         {
-                            foreach (var row in sameRows_t)
+                            foreach (var row in sameRows)
                             {
                                 row.CellStyle.BackColor = color;
                             }
@@ -572,7 +569,7 @@ namespace MegaPart
                 }
 
                 // 병합 저장
-                if (format == Constant.EXTEN_PDF && MyUtil.Equals1(option.Merge, this.radioMergeAll.Text) && files_t.Count > 0)
+                if (format == Constant.EXTEN_PDF && MyUtil.Equals1(option.Merge, this.radioMergeAll.Text) && allFiles.Count > 0)
                 {
                     // The merged file is named after the parent folder of the first grid row's
                     // drawing. For example, C:\proj\Sub\A.idw gives "Sub", and with folder C:\out
@@ -586,7 +583,7 @@ namespace MegaPart
                     this.statusLabel.Text = Constant.EXPORT_FILE + Path.GetFileName(dest);
                     this.statusStrip1.Update();
                     
-                    MyGemBox.MergePdf(files_t, dest);
+                    MyGemBox.MergePdf(allFiles, dest);
                 }
             }
             finally
@@ -707,14 +704,14 @@ namespace MegaPart
             if (this.iGrid1.CurRow == null)
                 return;
 
-            string directory = this.iGrid1.CurRow.Cells[Constant.GRID_PATH].Text;
+            string path = this.iGrid1.CurRow.Cells[Constant.GRID_PATH].Text;
             // OpenDrawing can return null, for example when the file is not found. In that case a
             // message shows the path.
-            Document doc = MyCad.OpenDrawing(directory, true);
+            Document doc = MyCad.OpenDrawing(path, true);
 
             if (doc == null)
             {
-                MessageBox.Show(Constant.NOT_FOUND_DRAWING + directory);
+                MessageBox.Show(Constant.NOT_FOUND_DRAWING + path);
                 return;
             }
 
@@ -740,8 +737,8 @@ namespace MegaPart
             if (this.iGrid1.CurRow == null)
                 return;
 
-            string directory = this.iGrid1.CurRow.Cells[Constant.GRID_PATH].Text;
-            MyCad.CloseDrawing(directory);
+            string path = this.iGrid1.CurRow.Cells[Constant.GRID_PATH].Text;
+            MyCad.CloseDrawing(path);
         }
     }
 }
