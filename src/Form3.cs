@@ -175,9 +175,9 @@ namespace MegaPart
                 var sheets = MyCad.CreateSheets();
 
                 // Sheets are numbered from 1 in the order they were created.
-                var kk = 0;
-                foreach (var a1 in sheets)
-                    a1.Index = ++kk;
+                var index = 0;
+                foreach (var sheet in sheets)
+                    sheet.Index = ++index;
 
                 MyGrid.ShowSheets(Grid1, sheets);
             }
@@ -215,15 +215,15 @@ namespace MegaPart
             }
 
             // Найдем более подходящий штамп
-            var ff = MySheet.Create(doc);
+            var sheet = MySheet.Create(doc);
 
             // 2020.07.11 
             var titleBlockNames = MySheet.GetTitleBlockNames(doc as Inventor.DrawingDocument);
             // A single list of the title block names from the chosen drawing is attached to every
             // row.
             var dropdown = new iGDropDownList();
-            foreach (var a1 in titleBlockNames)
-                dropdown.Items.Add(a1, a1);
+            foreach (var name in titleBlockNames)
+                dropdown.Items.Add(name, name);
 
             // Redraw is suspended while many cells change. EndUpdate sits in finally so the grid
             // never stays frozen after an exception.
@@ -235,7 +235,7 @@ namespace MegaPart
                     r.Cells["Path1"].Value = f;
                     // Every row receives the same source file and title block. The user can then
                     // change the block per row through the drop-down.
-                    r.Cells["Title1"].Value = ff.Title;
+                    r.Cells["Title1"].Value = sheet.Title;
 
                     var cell = r.Cells["Title1"];
                     cell.Style.TypeFlags = iGCellTypeFlags.NoTextEdit; // можно неизменяемое значение из списка выбора, без ручного ввода
@@ -268,7 +268,7 @@ namespace MegaPart
                 return;
             }
 
-            var ff = MySheet.Create(doc);
+            var sheet = MySheet.Create(doc);
 
             // 2020.07.11
             var borderNames = MySheet.GetBorderNames(doc as Inventor.DrawingDocument);
@@ -276,12 +276,12 @@ namespace MegaPart
             // One drop-down list is shared by all rows, so every row offers the same choices from
             // the picked drawing.
             var dropdown = new iGDropDownList();
-            foreach (var a1 in borderNames)
+            foreach (var name in borderNames)
             {
-                dropdown.Items.Add(a1, a1);
+                dropdown.Items.Add(name, name);
                 // The names are stored upper-cased so that the Contains test below, which is
                 // case-sensitive, matches the upper-cased format text.
-                borders.Add(a1.ToUpper());
+                borders.Add(name.ToUpper());
             }
 
             Grid1.BeginUpdate(); // это запрещает перерисовку (все течет)
@@ -291,40 +291,40 @@ namespace MegaPart
                 {
                     r.Cells["Path2"].Value = f;
 
-                    var s = ff.Border;
+                    var s = sheet.Border;
 
                     // Только буква
-                    var len = r.Cells["Size"].Text.Trim().ToUpper();
-                    if (len.Length == 1)
+                    var size = r.Cells["Size"].Text.Trim().ToUpper();
+                    if (size.Length == 1)
                     {
                         // For the format "4", the patterns are tried in this order: the whole word
                         // "4", then "4" followed by a digit, then "A4" at a word end, and finally
                         // equality through Equals1.
-                        var x = borders.FirstOrDefault(a1 => Regex.Match(a1, @"\b" + len + @"\b", RegexOptions.IgnoreCase).Success);
+                        var x = borders.FirstOrDefault(name => Regex.Match(name, @"\b" + size + @"\b", RegexOptions.IgnoreCase).Success);
                         if (x == null)
-                            x = borders.FirstOrDefault(a1 => Regex.Match(a1, @"\b" + len + @"\d", RegexOptions.IgnoreCase).Success);
+                            x = borders.FirstOrDefault(name => Regex.Match(name, @"\b" + size + @"\d", RegexOptions.IgnoreCase).Success);
                         if (x == null)
-                            x = borders.FirstOrDefault(a1 => Regex.Match(a1, "A" + len + @"\b", RegexOptions.IgnoreCase).Success);
+                            x = borders.FirstOrDefault(name => Regex.Match(name, "A" + size + @"\b", RegexOptions.IgnoreCase).Success);
                         if (x == null)
-                            x = borders.FirstOrDefault(a1 => MyUtil.Equals1(a1, len));
+                            x = borders.FirstOrDefault(name => MyUtil.Equals1(name, size));
 
                         if (x != null)
                             s = x;
                     }
 
                     // Формат, доп. формат
-                    if (len.Length > 1)
+                    if (size.Length > 1)
                     {
                         // For the format "A3", the patterns are tried in this order: the whole
                         // word "A3", then "A3" followed by a digit as in "A31", then "AA3" at a
                         // word end, and finally any name containing "A3".
-                        var x = borders.FirstOrDefault(a1 => Regex.Match(a1, @"\b" + len + @"\b", RegexOptions.IgnoreCase).Success);
+                        var x = borders.FirstOrDefault(name => Regex.Match(name, @"\b" + size + @"\b", RegexOptions.IgnoreCase).Success);
                         if (x == null)
-                            x = borders.FirstOrDefault(a1 => Regex.Match(a1, @"\b" + len + @"\d", RegexOptions.IgnoreCase).Success);
+                            x = borders.FirstOrDefault(name => Regex.Match(name, @"\b" + size + @"\d", RegexOptions.IgnoreCase).Success);
                         if (x == null)
-                            x = borders.FirstOrDefault(a1 => Regex.Match(a1, "A" + len + @"\b", RegexOptions.IgnoreCase).Success);
+                            x = borders.FirstOrDefault(name => Regex.Match(name, "A" + size + @"\b", RegexOptions.IgnoreCase).Success);
                         if (x == null)
-                            x = borders.FirstOrDefault(a1 => a1.ToUpper().Contains(len));
+                            x = borders.FirstOrDefault(name => name.ToUpper().Contains(size));
 
                         if (x != null)
                             s = x;
@@ -353,8 +353,8 @@ namespace MegaPart
             // Only rows marked in Checked are taken, and they are grouped by drawing path. Each
             // target drawing is then opened once, and all of its sheets are handled in one pass.
             var files = Grid1.Rows.Cast<iGRow>()
-                .Where(x0 => (bool)x0.Cells["Checked"].Value)
-                .GroupBy(x0 => x0.Cells["Path"].Text)
+                .Where(r => (bool)r.Cells["Checked"].Value)
+                .GroupBy(r => r.Cells["Path"].Text)
                 .ToList();
 
             var s = string.Format("Будет обработано файлов: {0}. Начать выполнение ?", files.Count);
@@ -377,8 +377,8 @@ namespace MegaPart
 
                 // The group key is the path of the drawing that receives the new title blocks and
                 // borders.
-                var ss = g.Key; // файл с результатом
-                var doc = MyCad.OpenDrawing(ss, false) as Inventor.DrawingDocument;
+                var path = g.Key; // файл с результатом
+                var doc = MyCad.OpenDrawing(path, false) as Inventor.DrawingDocument;
                 if (doc == null)
                 {
                     // A drawing that does not open gets its rows' colour back too.
@@ -390,7 +390,7 @@ namespace MegaPart
                 // The active sheet is remembered before any sheet is activated. The finally block
                 // restores it even when a step throws.
                 var activeSheet = doc.ActiveSheet;
-                lbStatus.Text = "Обработка: " + Path.GetFileName(ss);
+                lbStatus.Text = "Обработка: " + Path.GetFileName(path);
                 statusStrip1.Update();
 
                 try
@@ -469,15 +469,15 @@ namespace MegaPart
                                     var titleBlockDefinition = titleBlock.CopyTo(target, true);
 
                                     // Новый штамп в редактируемый лист
-                                    var ltmp = doc.Sheets[r.Cells["Name"].Text];
-                                    if (ltmp != null)
+                                    var sheet = doc.Sheets[r.Cells["Name"].Text];
+                                    if (sheet != null)
                                     {
                                         // The sheet is activated before the block is added so that
                                         // the add and the following Update act on the sheet being
                                         // edited.
-                                        ltmp.Activate();
-                                        ltmp.AddTitleBlock(titleBlockDefinition);
-                                        ltmp.Update();
+                                        sheet.Activate();
+                                        sheet.AddTitleBlock(titleBlockDefinition);
+                                        sheet.Update();
                                     }
                                 }
                             }
@@ -558,12 +558,12 @@ namespace MegaPart
                                     var borderDefinition = border.CopyTo(target, true);
 
                                     // Новая рамка в редактируемый лист
-                                    var ltmp = doc.Sheets[r.Cells["Name"].Text];
-                                    if (ltmp != null)
+                                    var sheet = doc.Sheets[r.Cells["Name"].Text];
+                                    if (sheet != null)
                                     {
-                                        ltmp.Activate();
-                                        ltmp.AddBorder(borderDefinition);
-                                        ltmp.Update();
+                                        sheet.Activate();
+                                        sheet.AddBorder(borderDefinition);
+                                        sheet.Update();
                                     }
                                 }
                             }
@@ -593,8 +593,8 @@ namespace MegaPart
                 return;
 
             var files = MyGrid.GetSelectedRows(Grid1)
-                .GroupBy(x0 => x0.Cells["Path"].Text)
-                .Select(a1 => a1.Key)
+                .GroupBy(r => r.Cells["Path"].Text)
+                .Select(g => g.Key)
                 .ToList();
 
             if (files.Count == 0)
@@ -639,8 +639,8 @@ namespace MegaPart
                 return;
 
             var files = MyGrid.GetSelectedRows(Grid1)
-                .GroupBy(x0 => x0.Cells["Path"].Text)
-                .Select(a1 => a1.Key)
+                .GroupBy(r => r.Cells["Path"].Text)
+                .Select(g => g.Key)
                 .ToList();
 
             if (files.Count == 0)
