@@ -29,7 +29,7 @@ namespace MegaPart
         public Form7()
         {
             InitializeComponent();
-            Text = MyAddin.Version + "";
+            Text = MyAddin.Version;
         }
 
         /// <summary>

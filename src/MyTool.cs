@@ -172,14 +172,13 @@ namespace MegaPart
 
             // Major 27 and later expose LoginUserId directly; older versions go through the web
             // services manager.
-            int ver = (int)MyAddin.Application.SoftwareVersion.Major;
+            int ver = MyAddin.Application.SoftwareVersion.Major;
 
             try
             {
 
                 if(ver >= 27)
                 {
-                    var app = MyAddin.Application;
                     return MyAddin.Application.LoginUserId;
                 }
                 else
