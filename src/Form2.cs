@@ -116,7 +116,7 @@ namespace MegaPart
 			}
 		}
 
-		private async void statusJp_Load(object a, EventArgs b)
+		private async void statusJp_Load(object sender, EventArgs e)
 		{
 			ToolStripMenuItem exportItem = this.tsmiRename;
 			Button openItem = this.btnExecute;
@@ -160,7 +160,7 @@ namespace MegaPart
 			this.iGrid1.HScrollBarCustomButtonClick += HScrollBarCustomButtonClick;
 		}
 
-		private void statusJp_FormClosing(object a, FormClosingEventArgs b)
+		private void statusJp_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			//静的フォームサイズ確認
 			MyGrid.SaveLayout(this.iGrid1);
@@ -174,7 +174,7 @@ namespace MegaPart
 			MyRegistry.SetValue(MY.Location, location);
 		}
 
-		private void editToolStripSubItem_DropDownOpened(object a, EventArgs b)
+		private void editToolStripSubItem_DropDownOpened(object sender, EventArgs e)
 		{
 			try
 			{
@@ -194,7 +194,7 @@ namespace MegaPart
 			catch { }
 		}
 
-		private void HScrollBarCustomButtonClick(object a, iGScrollBarCustomButtonClickEventArgs b)
+		private void HScrollBarCustomButtonClick(object sender, iGScrollBarCustomButtonClickEventArgs e)
 		{
 			//Check the grid whether has any row
 			if (this.iGrid1.Rows.Count < 2)
@@ -204,7 +204,7 @@ namespace MegaPart
 
 			this.iGrid1.BeginUpdate();
 			// Button indexes follow the order the custom buttons were added in the constructor.
-			if (b.Index == 0)
+			if (e.Index == 0)
 			{
 				// Expands the level of the first collapsed row that has a tree button; with none,
 				// row 0's level is used.
@@ -218,7 +218,7 @@ namespace MegaPart
 					}
 				}
 			}
-			else if (b.Index == 1)
+			else if (e.Index == 1)
 			{
 				// Finds the deepest level that is still expanded. If nothing is expanded it stays
 				// -1 and every row is collapsed.
@@ -241,11 +241,11 @@ namespace MegaPart
 					}
 				}
 			}
-			else if (b.Index == 2)
+			else if (e.Index == 2)
 			{
 				this.iGrid1.PerformAction(iGActions.ExpandAll);
 			}
-			else if (b.Index == 3)
+			else if (e.Index == 3)
 			{
 				this.iGrid1.PerformAction(iGActions.CollapseAll);
 				// The root row is reopened so the top component stays visible after Collapse All.
@@ -254,15 +254,15 @@ namespace MegaPart
 			this.iGrid1.EndUpdate();
 		}
 
-		private void Cell_AfterCommitEdit(object a, iGAfterCommitEditEventArgs b)
+		private void Cell_AfterCommitEdit(object sender, iGAfterCommitEditEventArgs e)
 		{
 			Stopwatch watch = new Stopwatch();
 			watch.Start();
 			//Synchronize and save content
-			MyGrid.Synchronize2(this.iGrid1.Cells[b.RowIndex, b.ColIndex]);
+			MyGrid.Synchronize2(this.iGrid1.Cells[e.RowIndex, e.ColIndex]);
 			// Edits in the check column are not written to the saved contents, so undo does not
 			// restore check marks.
-			if (this.iGrid1.Cols[b.ColIndex].Key != MC.Check)
+			if (this.iGrid1.Cols[e.ColIndex].Key != MC.Check)
 			{
 				MyGrid.SaveContents(this.iGrid1);
 			}
@@ -271,48 +271,48 @@ namespace MegaPart
 			this.statusLabel.Text = watch.Elapsed.ToString(@"hh\:mm\:ss\.fff");
 		}
 
-		private void Cell_BeforeCommitEdit(object a, iGBeforeCommitEditEventArgs b)
+		private void Cell_BeforeCommitEdit(object sender, iGBeforeCommitEditEventArgs e)
 		{
-			if (b.Exception != null)
+			if (e.Exception != null)
 			{
 				MessageBox.Show("Wrong value entered! The cell should be type of "
-					+ this.iGrid1.Cols[b.ColIndex].CellStyle.ValueType.ToString());
-				b.Result = iGEditResult.Cancel;
+					+ this.iGrid1.Cols[e.ColIndex].CellStyle.ValueType.ToString());
+				e.Result = iGEditResult.Cancel;
 				return;
 			}
 		}
 
-		private void Cell_DoubleClick(object a, iGCellDoubleClickEventArgs e)
+		private void Cell_DoubleClick(object sender, iGCellDoubleClickEventArgs e)
 		{
 			// Cancels the grid's own double-click behaviour.
 			e.DoDefault = false;
 		}
 
-		private void Col_ColHdrClick(object a, iGColHdrClickEventArgs b)
+		private void Col_ColHdrClick(object sender, iGColHdrClickEventArgs e)
 		{
-			if (b.Kind == iGColHdrKind.SortSign)
+			if (e.Kind == iGColHdrKind.SortSign)
 			{
 				this.iGrid1.PerformAction(iGActions.SelectAllCells);
 			}
-			else if (b.Kind == iGColHdrKind.Standard)
+			else if (e.Kind == iGColHdrKind.Standard)
 			{
 				// The check and full-path columns are not bulk-selected from their header.
-				if (this.iGrid1.Cols[b.ColIndex].Key == MC.Check) { return; }
-				if (this.iGrid1.Cols[b.ColIndex].Key == MC.FullPath) { return; }
-				foreach (iGCell cell in this.iGrid1.Cols[b.ColIndex].Cells)
+				if (this.iGrid1.Cols[e.ColIndex].Key == MC.Check) { return; }
+				if (this.iGrid1.Cols[e.ColIndex].Key == MC.FullPath) { return; }
+				foreach (iGCell cell in this.iGrid1.Cols[e.ColIndex].Cells)
 				{
 					cell.Selected = true;
 				}
 			}
 			// Header clicks select cells instead of sorting; sorting is done by double-click or
 			// the toolbar button.
-			b.DoDefault = false;
+			e.DoDefault = false;
 		}
 
-		private void Col_ColHdrDoubleClick(object a, iGColHdrDoubleClickEventArgs b)
+		private void Col_ColHdrDoubleClick(object sender, iGColHdrDoubleClickEventArgs e)
 		{
-			iGrid sender = a as iGrid;
-			if (sender.Cols[b.ColIndex].Key != MC.Component) { return; }
+			iGrid grid = sender as iGrid;
+			if (grid.Cols[e.ColIndex].Key != MC.Component) { return; }
 
 			// Each double-click on the component header moves the sort through descending,
 			// ascending, and load order.
@@ -329,43 +329,43 @@ namespace MegaPart
 					break;
 			}
 
-			sender.BeginUpdate();
+			grid.BeginUpdate();
 			try
 			{
-				sender.SortObject.Clear();
+				grid.SortObject.Clear();
 				if (this.tsBtnSort.CheckState == CheckState.Unchecked)
 				{
-					sender.SortObject.Add(MC.Component, iGSortOrder.Descending);
+					grid.SortObject.Add(MC.Component, iGSortOrder.Descending);
 				}
 				else if (this.tsBtnSort.CheckState == CheckState.Checked)
 				{
-					sender.SortObject.Add(MC.Component, iGSortOrder.Ascending);
+					grid.SortObject.Add(MC.Component, iGSortOrder.Ascending);
 				}
 				else if (this.tsBtnSort.CheckState == CheckState.Indeterminate)
 				{
-					sender.SortObject.Add(MC.Index, iGSortOrder.Ascending);
+					grid.SortObject.Add(MC.Index, iGSortOrder.Ascending);
 				}
-				sender.Sort();
+				grid.Sort();
 			}
 			finally
 			{
-				sender.EndUpdate();
+				grid.EndUpdate();
 			}
 		}
 
-		private void Col_CustomDrawRowHdrForeground(object a, iGCustomDrawRowHdrForegroundEventArgs b)
+		private void Col_CustomDrawRowHdrForeground(object sender, iGCustomDrawRowHdrForegroundEventArgs e)
 		{
 			//[行ヘッダ　番号表示
-			MyGrid.ShowRowNumber1(this.iGrid1, b);
+			MyGrid.ShowRowNumber1(this.iGrid1, e);
 		}
 
-		private void Col_CurRowChanged(object a, iGCurRowChangedEventArgs b)
+		private void Col_CurRowChanged(object sender, iGCurRowChangedEventArgs e)
 		{
 			MyTool.ShowThumbnail(this.iGrid1.CurRow, this.chkPicture.Checked);
 			this.Focus();
 		}
 
-		private void GridKeyDown(object a, KeyEventArgs e)
+		private void GridKeyDown(object sender, KeyEventArgs e)
 		{
 			//経過タイマー
 			Stopwatch watch = new Stopwatch();
@@ -542,14 +542,14 @@ namespace MegaPart
 
 		#region イベントハンドラ
 
-		private void myEvent_WriteEvent(object a, MyEventArgs b)
+		private void myEvent_WriteEvent(object sender, MyEventArgs e)
 		{
-			this.statusLabel.Text = b.Message;
+			this.statusLabel.Text = e.Message;
 			this.statusStrip1.Invalidate(true);
 			this.statusStrip1.Update();
 		}
 
-		private void TSLabel1_Click(object a, EventArgs b)
+		private void TSLabel1_Click(object sender, EventArgs e)
 		{
 			if (MyAddin.Application.ActiveDocument == null) { return; }
 
@@ -605,7 +605,7 @@ namespace MegaPart
 			}
 		}
 
-		private async void btnSave_Click(object a, EventArgs b)
+		private async void btnSave_Click(object sender, EventArgs e)
 		{
 			if (await MyLicense.IsValid())
 			{
@@ -718,7 +718,7 @@ namespace MegaPart
 			}
 		}
 
-		private void btnOpen1_Click(object a, EventArgs b)
+		private void btnOpen1_Click(object sender, EventArgs e)
 		{
 			//free to select
 			string folder = MyRegistry.GetValue(MY.SaveFolder);
@@ -741,7 +741,7 @@ namespace MegaPart
 			RenameMainFolder(folder);
 		}
 
-		private void btnOpen2_Click(object a, EventArgs b)
+		private void btnOpen2_Click(object sender, EventArgs e)
 		{
 			string folder = MyRegistry.GetValue(MY.SaveFolder);
 			if (Directory.Exists(folder))
@@ -762,24 +762,24 @@ namespace MegaPart
 			}
 		}
 
-		private void chkExternal_CheckedChanged(object a, EventArgs b)
+		private void chkExternal_CheckedChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
 
-		private void chkVirtual_CheckedChanged(object a, EventArgs b)
+		private void chkVirtual_CheckedChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
 
-		private void cbWriteForm_CheckedChanged(object a, EventArgs b)
+		private void cbWriteForm_CheckedChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
 
-		private void chkConst_CheckedChanged(object a, EventArgs b)
+		private void chkConst_CheckedChanged(object sender, EventArgs e)
 		{
-			CheckBox checkBox = a as CheckBox;
+			CheckBox checkBox = sender as CheckBox;
 			this.iGrid1.BeginUpdate();
 			try
 			{
@@ -800,22 +800,22 @@ namespace MegaPart
 			}
 		}
 
-		private void cbShowPicture_CheckedChanged(object a, EventArgs b)
+		private void cbShowPicture_CheckedChanged(object sender, EventArgs e)
 		{
 			MyTool.ShowThumbnail(this.iGrid1.CurRow, this.chkPicture.Checked);
 			this.Focus();
 		}
 
-		private void cbTemplate_SelectedIndexChanged(object a, EventArgs b)
+		private void cbTemplate_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
 
-		private void cbSide_SelectedIndexChanged(object a, EventArgs b)
+		private void cbSide_SelectedIndexChanged(object sender, EventArgs e)
 		{
 		}
 
-		private void cbRule_SelectedIndexChanged(object a, EventArgs b)
+		private void cbRule_SelectedIndexChanged(object sender, EventArgs e)
 		{
 		}
 
@@ -877,7 +877,7 @@ namespace MegaPart
 			}
 		}
 
-		private void cbRule_ApplySaveFolder(object a, EventArgs b)
+		private void cbRule_ApplySaveFolder(object sender, EventArgs e)
 		{
 			string folder = MyRegistry.GetValue(MY.SaveFolder);
 			// An empty or missing saved folder cannot be applied.
@@ -890,7 +890,7 @@ namespace MegaPart
 		}
 
 		//Set toggle state
-		private void cbMainFile_CheckedChanged(object a, EventArgs b)
+		private void cbMainFile_CheckedChanged(object sender, EventArgs e)
 		{
 			// Toolbar version of the same three-state sort cycle, followed by rebuilding the
 			// related-row index lists.
@@ -956,12 +956,12 @@ namespace MegaPart
 		}
 
 		//クリップボードのアクションによるPV
-		private void tsBtnCopy_Click(object a, EventArgs b)
+		private void tsBtnCopy_Click(object sender, EventArgs e)
 		{
 			MyGrid.CopyToClipboard(this.iGrid1, this.statusLabel);
 		}
 
-		private void tsBtnPaste_Click(object a, EventArgs b)
+		private void tsBtnPaste_Click(object sender, EventArgs e)
 		{
 			//グリッドの初期化
 			Stopwatch watch = new Stopwatch();
@@ -983,7 +983,7 @@ namespace MegaPart
 		}
 
 		//アンドゥ操作によるPV
-		private void tsBtnUndo_Click(object a, EventArgs b)
+		private void tsBtnUndo_Click(object sender, EventArgs e)
 		{
 			//経過タイマー
 			Stopwatch watch = new Stopwatch();
@@ -994,7 +994,7 @@ namespace MegaPart
 			this.statusLabel.Text = string.Format("戻す。Elapsed={0}", watch.Elapsed);
 		}
 
-		private void tsBtnFindNext_Click(object a, EventArgs b)
+		private void tsBtnFindNext_Click(object sender, EventArgs e)
 		{
 			// DimGray text means the box still holds its placeholder; ClearTextBoxHandler sets
 			// WindowText when the user enters the box.
@@ -1093,7 +1093,7 @@ namespace MegaPart
 			}
 		}
 
-		private void FindReplace_Click(object a, EventArgs b)
+		private void FindReplace_Click(object sender, EventArgs e)
 		{
 			if (this.tsTxtFind.ForeColor != SystemColors.WindowText)
 			{
@@ -1164,7 +1164,7 @@ namespace MegaPart
 		}
 
 		//置換
-		private void tsBtnSkip_Click(object a, EventArgs b)
+		private void tsBtnSkip_Click(object sender, EventArgs e)
 		{
 			MyGrid.MoveToNextSelectedCell(this.iGrid1);
 			// No current cell after moving means the selection is exhausted and Find must be run
@@ -1173,7 +1173,7 @@ namespace MegaPart
 		}
 
 		//リスト置き換えの実行
-		private void btnReplaceAll_Click(object a, EventArgs b)
+		private void btnReplaceAll_Click(object sender, EventArgs e)
 		{
 			if (this.tsTxtFind.ForeColor != SystemColors.WindowText)
 			{
@@ -1191,7 +1191,7 @@ namespace MegaPart
 		}
 
 		//前方に置換（加长功能）
-		private void btnPrefixAll_Click(object a, EventArgs b)
+		private void btnPrefixAll_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.SelectedCells.Count == 0)
 			{
@@ -1212,7 +1212,7 @@ namespace MegaPart
 		}
 
 		//さらに置換（加长功能）
-		private void btnSuffixAll_Click(object a, EventArgs b)
+		private void btnSuffixAll_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.SelectedCells.Count == 0)
 			{
@@ -1241,7 +1241,7 @@ namespace MegaPart
 			}
 		}
 
-		private void SelectInvalid_Click(object a, EventArgs b)
+		private void SelectInvalid_Click(object sender, EventArgs e)
 		{
 			List<iGRow> rows = MyGrid.GetSelectedRows(this.iGrid1);
 			if (rows.Count > 0)
@@ -1272,7 +1272,7 @@ namespace MegaPart
 			MyGrid.SetCellColor2(this.iGrid1);
 		}
 
-		private void tsmiSelectNone_Click(object a, EventArgs b)
+		private void tsmiSelectNone_Click(object sender, EventArgs e)
 		{
 			List<iGRow> rows = MyGrid.GetSelectedRows(this.iGrid1);
 			if (rows.Count > 0)
@@ -1294,7 +1294,7 @@ namespace MegaPart
 			MyGrid.SetCellColor2(this.iGrid1);
 		}
 
-		private void tsOneRelated_Click(object a, EventArgs b)
+		private void tsOneRelated_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null)
 			{
@@ -1320,7 +1320,7 @@ namespace MegaPart
 		}
 
 		//キャンセルする
-		private void DeOperate_Click(object a, EventArgs b)
+		private void DeOperate_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null)
 			{
@@ -1414,21 +1414,21 @@ namespace MegaPart
 		}
 
 		//ファイル操作
-		private void CongeneralizationSample_Click(object a, EventArgs b)
+		private void CongeneralizationSample_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
 			MyCad.OpenDocument(path, true);
 		}
 
-		private void CongeneralizationCp_Click(object a, EventArgs b)
+		private void CongeneralizationCp_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
 			MyCad.CloseDocument(path);
 		}
 
-		private void Singularization_Click(object a, EventArgs b)
+		private void Singularization_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
@@ -1439,7 +1439,7 @@ namespace MegaPart
 			}
 		}
 
-		private void Chandelierize_Click(object a, EventArgs b)
+		private void Chandelierize_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;

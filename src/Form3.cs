@@ -139,7 +139,7 @@ namespace MegaPart
 
         #region Buttons
 
-        private async void Button1_Click(object a, EventArgs b)
+        private async void Button1_Click(object sender, EventArgs e)
         {
             // The form's Load event runs this handler. The license check decides whether the
             // buttons that change or save files are enabled.
@@ -148,14 +148,14 @@ namespace MegaPart
             MyGrid.ShowSheets(Grid1, new List<MySheet>());
         }
 
-        private void Form3_FormClosing(object a, FormClosingEventArgs b)
+        private void Form3_FormClosing(object sender, FormClosingEventArgs e)
         {
             // The column layout is saved on every close, so the next window starts with the same
             // arrangement.
             MyGrid.SaveLayout(Grid1);
         }
 
-        private void Button2_Click(object a, EventArgs b)
+        private void Button2_Click(object sender, EventArgs e)
         {
             if (MyAddin.Application?.ActiveDocument == null)
                 return;
@@ -194,7 +194,7 @@ namespace MegaPart
             }
         }
 
-        private void Button3_Click(object a, EventArgs b)
+        private void Button3_Click(object sender, EventArgs e)
         {
             // Открываем чертеж
 
@@ -248,7 +248,7 @@ namespace MegaPart
             }
         }
 
-        private void Button7_Click(object a, EventArgs b)
+        private void Button7_Click(object sender, EventArgs e)
         {
             // Открываем чертеж
 
@@ -343,7 +343,7 @@ namespace MegaPart
             }
         }
 
-        private async void Button8_Click(object a, EventArgs b)
+        private async void Button8_Click(object sender, EventArgs e)
         {
             // Заменяем штампы и рамки
 
@@ -585,7 +585,7 @@ namespace MegaPart
             MessageBox.Show("Готово");
         }
 
-        private void Button5_Click(object a, EventArgs b)
+        private void Button5_Click(object sender, EventArgs e)
         {
             // Сохраняем чертежи
 
@@ -631,7 +631,7 @@ namespace MegaPart
             lbStatus.Text = "Время обработки: " + sw.Elapsed.ToString(@"mm\:ss");
         }
 
-        private void Button6_Click(object a, EventArgs b)
+        private void Button6_Click(object sender, EventArgs e)
         {
             // Сохраняем чертежи в другую папку
 
@@ -692,7 +692,7 @@ namespace MegaPart
             lbStatus.Text = "Время обработки: " + sw.Elapsed.ToString(@"mm\:ss");
         }
 
-        private void Button4_Click(object a, EventArgs b)
+        private void Button4_Click(object sender, EventArgs e)
         {
             // The folder is the one last used by "Save to folder", read back from the registry.
             var folder = MyRegistry.GetValue("Form3_Folder");
@@ -734,19 +734,19 @@ namespace MegaPart
 
         #region Grid
 
-        private void Grid1_AfterCommitEdit(object a, iGAfterCommitEditEventArgs b)
+        private void Grid1_AfterCommitEdit(object sender, iGAfterCommitEditEventArgs e)
         {
             // 2020.07.13 Отобразим изменения в ячейках
             MyGrid.SetCellColor3(Grid1);
         }
 
-        private void Grid1_AfterContentsSorted(object a, EventArgs b)
+        private void Grid1_AfterContentsSorted(object sender, EventArgs e)
         {
             // 2020.07.13 Отобразим изменения в ячейках
             MyGrid.SetCellColor3(Grid1);
         }
 
-        private void Grid1_KeyDown(object a, KeyEventArgs eventArgs)
+        private void Grid1_KeyDown(object sender, KeyEventArgs eventArgs)
         {
             var sw = new System.Diagnostics.Stopwatch();
             sw.Start();
@@ -800,7 +800,7 @@ namespace MegaPart
 
         #region ContextMenuStrip1
 
-        private void Grid1_DeleteRows(object a, EventArgs b)
+        private void Grid1_DeleteRows(object sender, EventArgs e)
         {
             // Подменю - Удалить строки
             var rows = MyGrid.GetSelectedRows(Grid1);
@@ -822,7 +822,7 @@ namespace MegaPart
             }
         }
 
-        private void Grid1_FillOn(object a, EventArgs b)
+        private void Grid1_FillOn(object sender, EventArgs e)
         {
             // Подменю - Отметить для обработки
             var rows = MyGrid.GetSelectedRows(Grid1);
@@ -844,7 +844,7 @@ namespace MegaPart
             MyGrid.SetCellColor3(Grid1);
         }
 
-        private void Grid1_FillOff(object a, EventArgs b)
+        private void Grid1_FillOff(object sender, EventArgs e)
         {
             // Подменю - Снять отметку
             var rows = MyGrid.GetSelectedRows(Grid1);
@@ -865,7 +865,7 @@ namespace MegaPart
             MyGrid.SetCellColor3(Grid1);
         }
 
-        private void Grid1_CellDoubleClick_Draw_Open(object a, EventArgs b)
+        private void Grid1_CellDoubleClick_Draw_Open(object sender, EventArgs e)
         {
             #region Подменю - Открыть чертеж
             // The menu acts on the current row. Without one there is no drawing path to use.
@@ -879,7 +879,7 @@ namespace MegaPart
             #endregion
         }
 
-        private void Grid1_CellDoubleClick_Draw_Close(object a, EventArgs b)
+        private void Grid1_CellDoubleClick_Draw_Close(object sender, EventArgs e)
         {
             #region Подменю - Закрыть чертеж
             if (Grid1.CurRow == null)
