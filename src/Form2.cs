@@ -107,7 +107,7 @@ namespace MegaPart
 		/// <summary>
 		/// Closes and disposes the shared window if one was ever created.
 		/// </summary>
-		public static void Close1()
+		public static void CloseInstance()
 		{
 			if (instance != null)
 			{
@@ -164,7 +164,7 @@ namespace MegaPart
 		{
 			//静的フォームサイズ確認
 			MyGrid.SaveLayout(this.iGrid1);
-			PreView.Close1();
+			PreView.CloseInstance();
 
 			MyRegistry.SetValue(MY.Side, this.cbSide.SelectedIndex);
 			MyRegistry.SetValue(MY.Rule, this.cbRule.SelectedIndex);

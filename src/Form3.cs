@@ -119,7 +119,7 @@ namespace MegaPart
         /// <summary>
         /// Закрыть и освободить экземпляр класса.
         /// </summary>
-        public static void Close1()
+        public static void CloseInstance()
         {
             // http://stackoverflow.com/questions/6038149/do-you-have-to-dispose-a-windows-form
             if (_form != null)

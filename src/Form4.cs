@@ -77,7 +77,7 @@ namespace MegaPart
         /// The instance field keeps pointing at the disposed form, and GetInstance replaces it on
         /// the next call.
         /// </summary>
-        public static void Close1()
+        public static void CloseInstance()
         {
             if (instance != null)
             {

@@ -59,7 +59,7 @@ namespace MegaPart
             return m_Form;
         }
 
-        public static void Close1()
+        public static void CloseInstance()
         {
             if (m_Form != null)
             {

@@ -63,7 +63,7 @@ namespace MegaPart
         /// <summary>
         /// Закрыть окно.
         /// </summary>
-        public static void Close1()
+        public static void CloseInstance()
         {
             if (instance_ != null)
             {

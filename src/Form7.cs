@@ -45,7 +45,7 @@ namespace MegaPart
             return instance;
         }
 
-        public static void Close1()
+        public static void CloseInstance()
         {
             if (instance != null)
             {

@@ -47,7 +47,7 @@ namespace Tests
         private List<string> Rename(string name, string newName)
         {
             grid.CurCell = Row(name).Cells[MC.Component];
-            Form7.Close1();
+            Form7.CloseInstance();
             Form7 dialog = Form7.GetInstance();
             dialog.VisibleChanged += (s, e) => dialog.textBox2.Text = newName;
             var menu = TestHost.Field<ToolStripMenuItem>(form, "tsmiRename");

@@ -117,7 +117,7 @@ namespace Tests
             Assert.Contains("00-11-22-33-44-55", copied);
             Assert.Empty(grid.SelectedRows);
             Assert.Null(grid.CurrentCell);
-            Form5.Close1();
+            Form5.CloseInstance();
         }
 
         // Nothing stored: no trial and no licence.

@@ -19,7 +19,7 @@ namespace Tests
             buttons[4].Execute(app.TransientObjects.CreateNameValueMap());
             Form6 form = Application.OpenForms.OfType<Form6>().Single();
             Assert.True(form.Visible);
-            Form6.Close1();
+            Form6.CloseInstance();
         }
     }
 }

@@ -142,7 +142,7 @@ namespace Tests
             Select(grid, rows[1]);
             TestHost.Call(form, "Grid1_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.C));
             Assert.Equal("Sheet:2", Clipboard.GetText());
-            Form3.Close1();
+            Form3.CloseInstance();
         }
 
         [Fact]
@@ -162,7 +162,7 @@ namespace Tests
             grid.CurCell.Selected = true;
             TestHost.Call(form, "Grid1_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.V));
             Assert.Equal("New Form", grid.Rows[1].Cells["Title1"].Text);
-            Form3.Close1();
+            Form3.CloseInstance();
         }
     }
 }
