@@ -127,9 +127,9 @@ namespace MegaPart
                     // The header column is sized from the first row's number only; padding makes
                     // every number the same length, so one measurement fits all. The extra 34
                     // pixels leave room for the row error icon and the current-row marker.
-                    string str = dataGridView1.Rows[0].HeaderCell.Value?.ToString() ?? "";
-                    int left = (int)g.MeasureString(str, dataGridView1.Font).Width;
-                    dataGridView1.RowHeadersWidth = left + 34;
+                    string number = dataGridView1.Rows[0].HeaderCell.Value?.ToString() ?? "";
+                    int width = (int)g.MeasureString(number, dataGridView1.Font).Width;
+                    dataGridView1.RowHeadersWidth = width + 34;
                 }
             }
             finally
@@ -482,7 +482,7 @@ namespace MegaPart
         /// <summary>
         /// Выбрать отмеченные строки.
         /// </summary>
-        private void Shows(bool show)
+        private void SetShow(bool show)
         {
             if (dataGridView1.SelectedCells.Count == 0)
             {
@@ -521,7 +521,7 @@ namespace MegaPart
         /// </summary>
         private void ButShow_Click(object sender, EventArgs e)
         {
-            Shows(true);
+            SetShow(true);
         }
 
         /// <summary>
@@ -529,7 +529,7 @@ namespace MegaPart
         /// </summary>
         private void ButNotShow_Click(object sender, EventArgs e)
         {
-            Shows(false);
+            SetShow(false);
         }
 
         /// <summary>
@@ -590,11 +590,11 @@ namespace MegaPart
                         ToolTipTitle = "Ошибка"
                     });
 
-                    string str = Regex.Replace(MC.EXPR1, @"\\", "");
+                    string allowed = Regex.Replace(MC.EXPR1, @"\\", "");
                     // A placeholder tooltip is shown first and then replaced by the real message,
                     // both for 2500 ms below the box.
                     tip.Show("\t\t\t\t\t\t\t", box, 0, box.Height, 2500);
-                    tip.Show($"Запрещенный символ. Разрешенны − [{str}]", box, 0, box.Height, 2500);
+                    tip.Show($"Запрещенный символ. Разрешенны − [{allowed}]", box, 0, box.Height, 2500);
                 }
             }
         }
