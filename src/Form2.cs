@@ -503,7 +503,7 @@ namespace MegaPart
 
 				// List view keeps only the first row of each path; later rows with the same path
 				// stay hidden, so each file is listed once.
-				HashSet<int> list = this.iGrid1.Rows
+				HashSet<int> firstRows = this.iGrid1.Rows
 					.Cast<iGRow>()
 					.GroupBy(x => x.Cells[MC.Path].Text)
 					.Select(x => x.First().Index)
@@ -514,7 +514,7 @@ namespace MegaPart
 					// drops the tree column.
 					row.Level = 0;
 					row.TreeButton = iGTreeButtonState.NotSet;
-					if (list.Contains(row.Index))
+					if (firstRows.Contains(row.Index))
 					{
 						bool external = row.Cells[MC.Component].ImageIndex == 1;
 						bool readOnly = row.CellStyle.ReadOnly == iGBool.True;
