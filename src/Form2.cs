@@ -107,7 +107,7 @@ namespace MegaPart
 		/// <summary>
 		/// Closes and disposes the shared window if one was ever created.
 		/// </summary>
-		public static void Close1()
+		public static void CloseInstance()
 		{
 			if (instance != null)
 			{
@@ -116,7 +116,7 @@ namespace MegaPart
 			}
 		}
 
-		private async void statusJp_Load(object a, EventArgs b)
+		private async void statusJp_Load(object sender, EventArgs e)
 		{
 			ToolStripMenuItem exportItem = this.tsmiRename;
 			Button openItem = this.btnExecute;
@@ -160,11 +160,11 @@ namespace MegaPart
 			this.iGrid1.HScrollBarCustomButtonClick += HScrollBarCustomButtonClick;
 		}
 
-		private void statusJp_FormClosing(object a, FormClosingEventArgs b)
+		private void statusJp_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			//静的フォームサイズ確認
 			MyGrid.SaveLayout(this.iGrid1);
-			PreView.Close1();
+			PreView.CloseInstance();
 
 			MyRegistry.SetValue(MY.Side, this.cbSide.SelectedIndex);
 			MyRegistry.SetValue(MY.Rule, this.cbRule.SelectedIndex);
@@ -174,17 +174,17 @@ namespace MegaPart
 			MyRegistry.SetValue(MY.Location, location);
 		}
 
-		private void editToolStripSubItem_DropDownOpened(object a, EventArgs b)
+		private void editToolStripSubItem_DropDownOpened(object sender, EventArgs e)
 		{
 			try
 			{
 				// Find and Replace boxes share the width left after 711 px of other toolbar items,
 				// floored at 200. Width 990 gives 279, so 139 each; width 800 gives 89, raised to
 				// 200, so 100 each.
-				int num = this.Size.Width - 711;
-				if (num < 200) { num = 200; }
-				this.tsTxtFind.Size = new Size(num / 2, 25);
-				this.tsTxtReplace.Size = new Size(num / 2, 25);
+				int width = this.Size.Width - 711;
+				if (width < 200) { width = 200; }
+				this.tsTxtFind.Size = new Size(width / 2, 25);
+				this.tsTxtReplace.Size = new Size(width / 2, 25);
 
 				//静的フォームサイズに保管
 				TypeConverter converter = TypeDescriptor.GetConverter(typeof(Size));
@@ -194,7 +194,7 @@ namespace MegaPart
 			catch { }
 		}
 
-		private void HScrollBarCustomButtonClick(object a, iGScrollBarCustomButtonClickEventArgs b)
+		private void HScrollBarCustomButtonClick(object sender, iGScrollBarCustomButtonClickEventArgs e)
 		{
 			//Check the grid whether has any row
 			if (this.iGrid1.Rows.Count < 2)
@@ -204,48 +204,48 @@ namespace MegaPart
 
 			this.iGrid1.BeginUpdate();
 			// Button indexes follow the order the custom buttons were added in the constructor.
-			if (b.Index == 0)
+			if (e.Index == 0)
 			{
 				// Expands the level of the first collapsed row that has a tree button; with none,
 				// row 0's level is used.
-				iGRow row0 = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.TreeButton == iGTreeButtonState.Visible && x.Expanded == false).FirstOrDefault();
-				if (row0 == null) { row0 = this.iGrid1.Rows[0]; }
+				iGRow row = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.TreeButton == iGTreeButtonState.Visible && x.Expanded == false).FirstOrDefault();
+				if (row == null) { row = this.iGrid1.Rows[0]; }
 				for (int i = 0; i < this.iGrid1.Rows.Count; i++)
 				{
-					if (this.iGrid1.Rows[i].Level == row0.Level)
+					if (this.iGrid1.Rows[i].Level == row.Level)
 					{
 						this.iGrid1.Rows[i].Expanded = true;
 					}
 				}
 			}
-			else if (b.Index == 1)
+			else if (e.Index == 1)
 			{
 				// Finds the deepest level that is still expanded. If nothing is expanded it stays
 				// -1 and every row is collapsed.
-				int num = -1;
-				foreach (iGRow box in this.iGrid1.Rows)
+				int level = -1;
+				foreach (iGRow row in this.iGrid1.Rows)
 				{
-					if ((box.Level > num) && (box.TreeButton == iGTreeButtonState.Visible) && box.Expanded)
+					if ((row.Level > level) && (row.TreeButton == iGTreeButtonState.Visible) && row.Expanded)
 					{
-						num = box.Level;
+						level = row.Level;
 					}
 
 				}
 
-				foreach (iGRow rowBox in this.iGrid1.Rows)
+				foreach (iGRow row in this.iGrid1.Rows)
 				{
 					// That level and all deeper ones are collapsed, so each click folds one level.
-					if (rowBox.Level >= num)
+					if (row.Level >= level)
 					{
-						rowBox.Expanded = false;
+						row.Expanded = false;
 					}
 				}
 			}
-			else if (b.Index == 2)
+			else if (e.Index == 2)
 			{
 				this.iGrid1.PerformAction(iGActions.ExpandAll);
 			}
-			else if (b.Index == 3)
+			else if (e.Index == 3)
 			{
 				this.iGrid1.PerformAction(iGActions.CollapseAll);
 				// The root row is reopened so the top component stays visible after Collapse All.
@@ -254,15 +254,15 @@ namespace MegaPart
 			this.iGrid1.EndUpdate();
 		}
 
-		private void Cell_AfterCommitEdit(object a, iGAfterCommitEditEventArgs b)
+		private void Cell_AfterCommitEdit(object sender, iGAfterCommitEditEventArgs e)
 		{
 			Stopwatch watch = new Stopwatch();
 			watch.Start();
 			//Synchronize and save content
-			MyGrid.Synchronize2(this.iGrid1.Cells[b.RowIndex, b.ColIndex]);
+			MyGrid.Synchronize2(this.iGrid1.Cells[e.RowIndex, e.ColIndex]);
 			// Edits in the check column are not written to the saved contents, so undo does not
 			// restore check marks.
-			if (this.iGrid1.Cols[b.ColIndex].Key != MC.Check)
+			if (this.iGrid1.Cols[e.ColIndex].Key != MC.Check)
 			{
 				MyGrid.SaveContents(this.iGrid1);
 			}
@@ -271,48 +271,48 @@ namespace MegaPart
 			this.statusLabel.Text = watch.Elapsed.ToString(@"hh\:mm\:ss\.fff");
 		}
 
-		private void Cell_BeforeCommitEdit(object a, iGBeforeCommitEditEventArgs b)
+		private void Cell_BeforeCommitEdit(object sender, iGBeforeCommitEditEventArgs e)
 		{
-			if (b.Exception != null)
+			if (e.Exception != null)
 			{
 				MessageBox.Show("Wrong value entered! The cell should be type of "
-					+ this.iGrid1.Cols[b.ColIndex].CellStyle.ValueType.ToString());
-				b.Result = iGEditResult.Cancel;
+					+ this.iGrid1.Cols[e.ColIndex].CellStyle.ValueType.ToString());
+				e.Result = iGEditResult.Cancel;
 				return;
 			}
 		}
 
-		private void Cell_DoubleClick(object a, iGCellDoubleClickEventArgs e)
+		private void Cell_DoubleClick(object sender, iGCellDoubleClickEventArgs e)
 		{
 			// Cancels the grid's own double-click behaviour.
 			e.DoDefault = false;
 		}
 
-		private void Col_ColHdrClick(object a, iGColHdrClickEventArgs b)
+		private void Col_ColHdrClick(object sender, iGColHdrClickEventArgs e)
 		{
-			if (b.Kind == iGColHdrKind.SortSign)
+			if (e.Kind == iGColHdrKind.SortSign)
 			{
 				this.iGrid1.PerformAction(iGActions.SelectAllCells);
 			}
-			else if (b.Kind == iGColHdrKind.Standard)
+			else if (e.Kind == iGColHdrKind.Standard)
 			{
 				// The check and full-path columns are not bulk-selected from their header.
-				if (this.iGrid1.Cols[b.ColIndex].Key == MC.Check) { return; }
-				if (this.iGrid1.Cols[b.ColIndex].Key == MC.FullPath) { return; }
-				foreach (iGCell cell1 in this.iGrid1.Cols[b.ColIndex].Cells)
+				if (this.iGrid1.Cols[e.ColIndex].Key == MC.Check) { return; }
+				if (this.iGrid1.Cols[e.ColIndex].Key == MC.FullPath) { return; }
+				foreach (iGCell cell in this.iGrid1.Cols[e.ColIndex].Cells)
 				{
-					cell1.Selected = true;
+					cell.Selected = true;
 				}
 			}
 			// Header clicks select cells instead of sorting; sorting is done by double-click or
 			// the toolbar button.
-			b.DoDefault = false;
+			e.DoDefault = false;
 		}
 
-		private void Col_ColHdrDoubleClick(object a, iGColHdrDoubleClickEventArgs b)
+		private void Col_ColHdrDoubleClick(object sender, iGColHdrDoubleClickEventArgs e)
 		{
-			iGrid sender = a as iGrid;
-			if (sender.Cols[b.ColIndex].Key != MC.Component) { return; }
+			iGrid grid = sender as iGrid;
+			if (grid.Cols[e.ColIndex].Key != MC.Component) { return; }
 
 			// Each double-click on the component header moves the sort through descending,
 			// ascending, and load order.
@@ -329,43 +329,43 @@ namespace MegaPart
 					break;
 			}
 
-			sender.BeginUpdate();
+			grid.BeginUpdate();
 			try
 			{
-				sender.SortObject.Clear();
+				grid.SortObject.Clear();
 				if (this.tsBtnSort.CheckState == CheckState.Unchecked)
 				{
-					sender.SortObject.Add(MC.Component, iGSortOrder.Descending);
+					grid.SortObject.Add(MC.Component, iGSortOrder.Descending);
 				}
 				else if (this.tsBtnSort.CheckState == CheckState.Checked)
 				{
-					sender.SortObject.Add(MC.Component, iGSortOrder.Ascending);
+					grid.SortObject.Add(MC.Component, iGSortOrder.Ascending);
 				}
 				else if (this.tsBtnSort.CheckState == CheckState.Indeterminate)
 				{
-					sender.SortObject.Add(MC.Index, iGSortOrder.Ascending);
+					grid.SortObject.Add(MC.Index, iGSortOrder.Ascending);
 				}
-				sender.Sort();
+				grid.Sort();
 			}
 			finally
 			{
-				sender.EndUpdate();
+				grid.EndUpdate();
 			}
 		}
 
-		private void Col_CustomDrawRowHdrForeground(object a, iGCustomDrawRowHdrForegroundEventArgs b)
+		private void Col_CustomDrawRowHdrForeground(object sender, iGCustomDrawRowHdrForegroundEventArgs e)
 		{
 			//[行ヘッダ　番号表示
-			MyGrid.ShowRowNumber1(this.iGrid1, b);
+			MyGrid.ShowRowNumber1(this.iGrid1, e);
 		}
 
-		private void Col_CurRowChanged(object a, iGCurRowChangedEventArgs b)
+		private void Col_CurRowChanged(object sender, iGCurRowChangedEventArgs e)
 		{
 			MyTool.ShowThumbnail(this.iGrid1.CurRow, this.chkPicture.Checked);
 			this.Focus();
 		}
 
-		private void GridKeyDown(object a, KeyEventArgs e)
+		private void GridKeyDown(object sender, KeyEventArgs e)
 		{
 			//経過タイマー
 			Stopwatch watch = new Stopwatch();
@@ -462,31 +462,31 @@ namespace MegaPart
 
 					this.iGrid1.Header.BackColor = SystemColors.Window;
 					this.iGrid1.RowHeader.BackColor = SystemColors.Window;
-					foreach (iGRow row2 in this.iGrid1.Rows)
+					foreach (iGRow row in this.iGrid1.Rows)
 					{
 						// The list view flattens the levels; the tree takes them back from the Level
 						// column.
-						row2.Level = (int)row2.Cells[MC.Level].Value;
+						row.Level = (int)row.Cells[MC.Level].Value;
 						// Image index 1 is the assembly icon, following the order images were
 						// added to the grid's image list.
-						bool external = row2.Cells[MC.Component].ImageIndex == 1;
-						bool readOly = row2.CellStyle.ReadOnly == iGBool.True;
+						bool external = row.Cells[MC.Component].ImageIndex == 1;
+						bool readOnly = row.CellStyle.ReadOnly == iGBool.True;
 						bool isShow = external ? showExternal : showVirtual;
 						// With "Fixed only" checked, only read-only rows stay visible.
-						if (onlyTop && (!readOly))
+						if (onlyTop && (!readOnly))
 						{
 							isShow = false;
 						}
-						row2.Visible = isShow;
+						row.Visible = isShow;
 						// Tree buttons are shown only on assembly rows, and only while assemblies
 						// are shown.
 						if (showExternal)
 						{
-							row2.TreeButton = external ? iGTreeButtonState.Visible : iGTreeButtonState.Absent;
+							row.TreeButton = external ? iGTreeButtonState.Visible : iGTreeButtonState.Absent;
 						}
 						else
 						{
-							row2.TreeButton = iGTreeButtonState.Absent;
+							row.TreeButton = iGTreeButtonState.Absent;
 						}
 					}
 					return;
@@ -503,7 +503,7 @@ namespace MegaPart
 
 				// List view keeps only the first row of each path; later rows with the same path
 				// stay hidden, so each file is listed once.
-				HashSet<int> list = this.iGrid1.Rows
+				HashSet<int> firstRows = this.iGrid1.Rows
 					.Cast<iGRow>()
 					.GroupBy(x => x.Cells[MC.Path].Text)
 					.Select(x => x.First().Index)
@@ -514,12 +514,12 @@ namespace MegaPart
 					// drops the tree column.
 					row.Level = 0;
 					row.TreeButton = iGTreeButtonState.NotSet;
-					if (list.Contains(row.Index))
+					if (firstRows.Contains(row.Index))
 					{
 						bool external = row.Cells[MC.Component].ImageIndex == 1;
-						bool readOly = row.CellStyle.ReadOnly == iGBool.True;
+						bool readOnly = row.CellStyle.ReadOnly == iGBool.True;
 						bool isShow = external ? showExternal : showVirtual;
-						if (onlyTop && (!readOly))
+						if (onlyTop && (!readOnly))
 						{
 							isShow = false;
 						}
@@ -542,14 +542,14 @@ namespace MegaPart
 
 		#region イベントハンドラ
 
-		private void myEvent_WriteEvent(object a, MyEventArgs b)
+		private void myEvent_WriteEvent(object sender, MyEventArgs e)
 		{
-			this.statusLabel.Text = b.Message;
+			this.statusLabel.Text = e.Message;
 			this.statusStrip1.Invalidate(true);
 			this.statusStrip1.Update();
 		}
 
-		private void TSLabel1_Click(object a, EventArgs b)
+		private void TSLabel1_Click(object sender, EventArgs e)
 		{
 			if (MyAddin.Application.ActiveDocument == null) { return; }
 
@@ -566,7 +566,7 @@ namespace MegaPart
 			bool saveOption = MyAddin.Application.SaveOptions.PromptSaveForMigration;
 			bool silentOption = MyAddin.Application.SilentOperation;
 			bool updateOption = MyAddin.Application.ScreenUpdating;
-			bool userInterfaceManager = MyAddin.Application.UserInterfaceManager.UserInteractionDisabled;
+			bool userInteractionDisabled = MyAddin.Application.UserInterfaceManager.UserInteractionDisabled;
 			bool mruOption = MyAddin.Application.MRUEnabled;
 			//save preferences and disable options
 			MyAddin.Application.SaveOptions.PromptSaveForMigration = false;
@@ -596,7 +596,7 @@ namespace MegaPart
 				//Restore screen updating.
 				MyAddin.Application.ScreenUpdating = updateOption;
 				//Restore user interaction.
-				MyAddin.Application.UserInterfaceManager.UserInteractionDisabled = userInterfaceManager;
+				MyAddin.Application.UserInterfaceManager.UserInteractionDisabled = userInteractionDisabled;
 				//Restore MRU entries.
 				MyAddin.Application.MRUEnabled = mruOption;
 				this.Cursor = Cursors.Default;
@@ -605,7 +605,7 @@ namespace MegaPart
 			}
 		}
 
-		private async void btnSave_Click(object a, EventArgs b)
+		private async void btnSave_Click(object sender, EventArgs e)
 		{
 			if (await MyLicense.IsValid())
 			{
@@ -617,9 +617,9 @@ namespace MegaPart
 				if (list.Count > 0)
 				{
 					StringBuilder builder = new StringBuilder("以下マスター図面ファイルが見つかりません。\r\n");
-					foreach (string box3 in list)
+					foreach (string file in list)
 					{
-						builder.AppendLine(Path.GetFileName(box3));
+						builder.AppendLine(Path.GetFileName(file));
 					}
 					if (MessageBox.Show(builder.ToString(), "MegaPart確認",
 						MessageBoxButtons.YesNo, MessageBoxIcon.Exclamation) != DialogResult.Yes)
@@ -627,14 +627,14 @@ namespace MegaPart
 						return;
 					}
 				}
-				string box = MyAddin.Application.ActiveDocument.FullFileName;
+				string activeFile = MyAddin.Application.ActiveDocument.FullFileName;
 				// Row 0 provides the target path that is compared with the open assembly.
-				string box1 = MyGrid.GetFilePath1(this.iGrid1.Rows[0]);
-				string safeParentFolder = Path.GetDirectoryName(box) ?? string.Empty;
-				string coverFolder = Path.GetDirectoryName(box1) ?? string.Empty;
+				string targetFile = MyGrid.GetFilePath1(this.iGrid1.Rows[0]);
+				string activeFolder = Path.GetDirectoryName(activeFile) ?? string.Empty;
+				string targetFolder = Path.GetDirectoryName(targetFile) ?? string.Empty;
 				// Same parent folder for source and target means files in that folder will be
 				// overwritten.
-				if (MyUtil.Equals1(safeParentFolder, coverFolder))
+				if (MyUtil.Equals1(activeFolder, targetFolder))
 				{
 					if (MessageBox.Show("選択したフォルダ内のファイルを上書きしようとしています。"
 						, "MegaPart確認"
@@ -644,7 +644,7 @@ namespace MegaPart
 					}
 				}
 
-				if (MyUtil.Equals1(box, box1))
+				if (MyUtil.Equals1(activeFile, targetFile))
 				{
 					if (MessageBox.Show("このフォルダはアセンブリを開いているフォルダですが、よろしいですか。"
 						, "MegaPart確認"
@@ -663,11 +663,11 @@ namespace MegaPart
 
 				//ドキュメント認証を保存
 				Inventor.Application app = MyAddin.Application;
-				bool storedValue1 = app.SaveOptions.PromptSaveForMigration;
-				bool storedValue2 = app.SilentOperation;
-				bool storedValue3 = app.ScreenUpdating;
-				bool storedValue4 = app.UserInterfaceManager.UserInteractionDisabled;
-				bool storedValue5 = app.MRUEnabled;
+				bool promptSaveForMigration = app.SaveOptions.PromptSaveForMigration;
+				bool silentOperation = app.SilentOperation;
+				bool screenUpdating = app.ScreenUpdating;
+				bool userInteractionDisabled = app.UserInterfaceManager.UserInteractionDisabled;
+				bool mruEnabled = app.MRUEnabled;
 				app.SaveOptions.PromptSaveForMigration = false;
 				app.SilentOperation = true;
 				app.ScreenUpdating = false;
@@ -699,11 +699,11 @@ namespace MegaPart
 				finally
 				{
 					//ドキュメント認証の回復
-					app.SaveOptions.PromptSaveForMigration = storedValue1;
-					app.SilentOperation = storedValue2;
-					app.ScreenUpdating = storedValue3;
-					app.UserInterfaceManager.UserInteractionDisabled = storedValue4;
-					app.MRUEnabled = storedValue5;
+					app.SaveOptions.PromptSaveForMigration = promptSaveForMigration;
+					app.SilentOperation = silentOperation;
+					app.ScreenUpdating = screenUpdating;
+					app.UserInterfaceManager.UserInteractionDisabled = userInteractionDisabled;
+					app.MRUEnabled = mruEnabled;
 					//イベントハンドラの削除／
 					MyGrid.ProcessFinished -= myEvent_WriteEvent;
 					this.btnOpenFolder.Enabled = true;
@@ -718,7 +718,7 @@ namespace MegaPart
 			}
 		}
 
-		private void btnOpen1_Click(object a, EventArgs b)
+		private void btnOpen1_Click(object sender, EventArgs e)
 		{
 			//free to select
 			string folder = MyRegistry.GetValue(MY.SaveFolder);
@@ -741,7 +741,7 @@ namespace MegaPart
 			RenameMainFolder(folder);
 		}
 
-		private void btnOpen2_Click(object a, EventArgs b)
+		private void btnOpen2_Click(object sender, EventArgs e)
 		{
 			string folder = MyRegistry.GetValue(MY.SaveFolder);
 			if (Directory.Exists(folder))
@@ -762,24 +762,24 @@ namespace MegaPart
 			}
 		}
 
-		private void chkExternal_CheckedChanged(object a, EventArgs b)
+		private void chkExternal_CheckedChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
 
-		private void chkVirtual_CheckedChanged(object a, EventArgs b)
+		private void chkVirtual_CheckedChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
 
-		private void cbWriteForm_CheckedChanged(object a, EventArgs b)
+		private void cbWriteForm_CheckedChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
 
-		private void chkConst_CheckedChanged(object a, EventArgs b)
+		private void chkConst_CheckedChanged(object sender, EventArgs e)
 		{
-			CheckBox isSingle = a as CheckBox;
+			CheckBox checkBox = sender as CheckBox;
 			this.iGrid1.BeginUpdate();
 			try
 			{
@@ -789,7 +789,7 @@ namespace MegaPart
 					{
 						// Only const rows follow the checkbox; other check marks are left as they
 						// are.
-						row.Cells[MC.Check].Value = isSingle.Checked;
+						row.Cells[MC.Check].Value = checkBox.Checked;
 					}
 				}
 				MyGrid.SetCellColor2(this.iGrid1);
@@ -800,22 +800,22 @@ namespace MegaPart
 			}
 		}
 
-		private void cbShowPicture_CheckedChanged(object a, EventArgs b)
+		private void cbShowPicture_CheckedChanged(object sender, EventArgs e)
 		{
 			MyTool.ShowThumbnail(this.iGrid1.CurRow, this.chkPicture.Checked);
 			this.Focus();
 		}
 
-		private void cbTemplate_SelectedIndexChanged(object a, EventArgs b)
+		private void cbTemplate_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
 
-		private void cbSide_SelectedIndexChanged(object a, EventArgs b)
+		private void cbSide_SelectedIndexChanged(object sender, EventArgs e)
 		{
 		}
 
-		private void cbRule_SelectedIndexChanged(object a, EventArgs b)
+		private void cbRule_SelectedIndexChanged(object sender, EventArgs e)
 		{
 		}
 
@@ -836,14 +836,14 @@ namespace MegaPart
 				this.iGrid1.BeginUpdate();
 				try
 				{
-					foreach (iGRow box in this.iGrid1.Rows)
+					foreach (iGRow row in this.iGrid1.Rows)
 					{
 						// Read-only rows are fixed parts and keep their target folder.
-						if (box.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
+						if (row.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
 						{
-							string dirPath = box.Cells[MC.Path].Text;
+							string dirPath = row.Cells[MC.Path].Text;
 							dirPath = Path.GetDirectoryName(dirPath);									//保存先
-							box.Cells[MC.ChngDirPath].Value = MyUtil.RenameFolder(dirPath, parentFolder, newValue);	//置換後
+							row.Cells[MC.ChngDirPath].Value = MyUtil.RenameFolder(dirPath, parentFolder, newValue);	//置換後
 						}
 					}
 				}
@@ -860,11 +860,11 @@ namespace MegaPart
 				this.iGrid1.BeginUpdate();
 				try
 				{
-					foreach (iGRow row0 in this.iGrid1.Rows)
+					foreach (iGRow row in this.iGrid1.Rows)
 					{
-						if (row0.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
+						if (row.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
 						{
-							row0.Cells[MC.ChngDirPath].Value = newValue;
+							row.Cells[MC.ChngDirPath].Value = newValue;
 						}
 					}
 				}
@@ -877,7 +877,7 @@ namespace MegaPart
 			}
 		}
 
-		private void cbRule_ApplySaveFolder(object a, EventArgs b)
+		private void cbRule_ApplySaveFolder(object sender, EventArgs e)
 		{
 			string folder = MyRegistry.GetValue(MY.SaveFolder);
 			// An empty or missing saved folder cannot be applied.
@@ -890,7 +890,7 @@ namespace MegaPart
 		}
 
 		//Set toggle state
-		private void cbMainFile_CheckedChanged(object a, EventArgs b)
+		private void cbMainFile_CheckedChanged(object sender, EventArgs e)
 		{
 			// Toolbar version of the same three-state sort cycle, followed by rebuilding the
 			// related-row index lists.
@@ -943,9 +943,9 @@ namespace MegaPart
 					//選択した行のインデックスを連結
 					string text = list[j].Select(x => x.Index.ToString()).Aggregate((x, y) => x + ":" + y);//"00:01:02"
 					//まとめて登録(同じノードの行)
-					foreach (iGRow box in list[j])
+					foreach (iGRow row in list[j])
 					{
-						box.Cells[MC.RowRelationshipIndex].Value = text;
+						row.Cells[MC.RowRelationshipIndex].Value = text;
 					}
 				}
 			}
@@ -956,12 +956,12 @@ namespace MegaPart
 		}
 
 		//クリップボードのアクションによるPV
-		private void tsBtnCopy_Click(object a, EventArgs b)
+		private void tsBtnCopy_Click(object sender, EventArgs e)
 		{
 			MyGrid.CopyToClipboard(this.iGrid1, this.statusLabel);
 		}
 
-		private void tsBtnPaste_Click(object a, EventArgs b)
+		private void tsBtnPaste_Click(object sender, EventArgs e)
 		{
 			//グリッドの初期化
 			Stopwatch watch = new Stopwatch();
@@ -983,7 +983,7 @@ namespace MegaPart
 		}
 
 		//アンドゥ操作によるPV
-		private void tsBtnUndo_Click(object a, EventArgs b)
+		private void tsBtnUndo_Click(object sender, EventArgs e)
 		{
 			//経過タイマー
 			Stopwatch watch = new Stopwatch();
@@ -994,7 +994,7 @@ namespace MegaPart
 			this.statusLabel.Text = string.Format("戻す。Elapsed={0}", watch.Elapsed);
 		}
 
-		private void tsBtnFindNext_Click(object a, EventArgs b)
+		private void tsBtnFindNext_Click(object sender, EventArgs e)
 		{
 			// DimGray text means the box still holds its placeholder; ClearTextBoxHandler sets
 			// WindowText when the user enters the box.
@@ -1011,16 +1011,16 @@ namespace MegaPart
 				return;
 			}
 			// Matching is case-insensitive because both pattern and cell text are upper-cased.
-			string t = findText.ToUpper();
+			string pattern = findText.ToUpper();
 			//for mechanism exclusively *xxx*
-			if (findText.StartsWith("*")) { t = t.Substring(1); }
-			if (t.Length == 0)
+			if (findText.StartsWith("*")) { pattern = pattern.Substring(1); }
+			if (pattern.Length == 0)
 			{
 				MessageBox.Show("検索内容を記入してください。", "MegaPart情報", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
 			}
-			if (findText.EndsWith("*")) { t = t.Substring(0, t.Length - 1); }
-			if (t.Length == 0)
+			if (findText.EndsWith("*")) { pattern = pattern.Substring(0, pattern.Length - 1); }
+			if (pattern.Length == 0)
 			{
 				MessageBox.Show("検索内容を記入してください。", "MegaPart情報", MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
 				return;
@@ -1050,20 +1050,20 @@ namespace MegaPart
 					}
 				}
 				//选择框的查找字符串
-				foreach (iGCell cell1 in this.iGrid1.SelectedCells.Cast<iGCell>().ToList())
+				foreach (iGCell cell in this.iGrid1.SelectedCells.Cast<iGCell>().ToList())
 				{
-					string text1 = cell1.Text.ToUpper();
+					string text = cell.Text.ToUpper();
 					if (findText.StartsWith("*") && (!findText.EndsWith("*")))
 					{
-						cell1.Selected = text1.EndsWith(t);
+						cell.Selected = text.EndsWith(pattern);
 					}
 					else if ((!findText.StartsWith("*")) && findText.EndsWith("*"))
 					{
-						cell1.Selected = text1.StartsWith(t);
+						cell.Selected = text.StartsWith(pattern);
 					}
 					else
 					{
-						cell1.Selected = text1.Contains(t);
+						cell.Selected = text.Contains(pattern);
 					}
 				}
 				if (this.iGrid1.SelectedCells.Count > 0)
@@ -1093,7 +1093,7 @@ namespace MegaPart
 			}
 		}
 
-		private void FindReplace_Click(object a, EventArgs b)
+		private void FindReplace_Click(object sender, EventArgs e)
 		{
 			if (this.tsTxtFind.ForeColor != SystemColors.WindowText)
 			{
@@ -1126,14 +1126,14 @@ namespace MegaPart
 				if (value.Length == 0)
 				{
 					//モジュールの名前で形状を確認する
-					Form formName = this.iGrid1.FindForm();
-					string formNameText = formName != null ? formName.Name : string.Empty;
+					Form form = this.iGrid1.FindForm();
+					string formName = form != null ? form.Name : string.Empty;
 					//置換後の名前を書き込む
-					if (formNameText.EndsWith("Excel1"))
+					if (formName.EndsWith("Excel1"))
 					{
 						MyGrid.Synchronize1(this.iGrid1.CurCell, false);
 					}
-					else if (formNameText.EndsWith("Excel2"))
+					else if (formName.EndsWith("Excel2"))
 					{
 						MyGrid.Synchronize2(this.iGrid1.CurCell);
 					}
@@ -1164,7 +1164,7 @@ namespace MegaPart
 		}
 
 		//置換
-		private void tsBtnSkip_Click(object a, EventArgs b)
+		private void tsBtnSkip_Click(object sender, EventArgs e)
 		{
 			MyGrid.MoveToNextSelectedCell(this.iGrid1);
 			// No current cell after moving means the selection is exhausted and Find must be run
@@ -1173,7 +1173,7 @@ namespace MegaPart
 		}
 
 		//リスト置き換えの実行
-		private void btnReplaceAll_Click(object a, EventArgs b)
+		private void btnReplaceAll_Click(object sender, EventArgs e)
 		{
 			if (this.tsTxtFind.ForeColor != SystemColors.WindowText)
 			{
@@ -1191,7 +1191,7 @@ namespace MegaPart
 		}
 
 		//前方に置換（加长功能）
-		private void btnPrefixAll_Click(object a, EventArgs b)
+		private void btnPrefixAll_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.SelectedCells.Count == 0)
 			{
@@ -1212,7 +1212,7 @@ namespace MegaPart
 		}
 
 		//さらに置換（加长功能）
-		private void btnSuffixAll_Click(object a, EventArgs b)
+		private void btnSuffixAll_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.SelectedCells.Count == 0)
 			{
@@ -1234,14 +1234,14 @@ namespace MegaPart
 		private void ClearTextBoxHandler(object sender, EventArgs e)
 		{
 			//TextBoxをクリアし、テキストの色をWindowTextにする
-			if (sender is ToolStripTextBox sender1)
+			if (sender is ToolStripTextBox textBox)
 			{
-				sender1.Text = "";
-				sender1.ForeColor = SystemColors.WindowText;
+				textBox.Text = "";
+				textBox.ForeColor = SystemColors.WindowText;
 			}
 		}
 
-		private void SelectInvalid_Click(object a, EventArgs b)
+		private void SelectInvalid_Click(object sender, EventArgs e)
 		{
 			List<iGRow> rows = MyGrid.GetSelectedRows(this.iGrid1);
 			if (rows.Count > 0)
@@ -1272,7 +1272,7 @@ namespace MegaPart
 			MyGrid.SetCellColor2(this.iGrid1);
 		}
 
-		private void tsmiSelectNone_Click(object a, EventArgs b)
+		private void tsmiSelectNone_Click(object sender, EventArgs e)
 		{
 			List<iGRow> rows = MyGrid.GetSelectedRows(this.iGrid1);
 			if (rows.Count > 0)
@@ -1294,7 +1294,7 @@ namespace MegaPart
 			MyGrid.SetCellColor2(this.iGrid1);
 		}
 
-		private void tsOneRelated_Click(object a, EventArgs b)
+		private void tsOneRelated_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null)
 			{
@@ -1320,7 +1320,7 @@ namespace MegaPart
 		}
 
 		//キャンセルする
-		private void DeOperate_Click(object a, EventArgs b)
+		private void DeOperate_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null)
 			{
@@ -1334,15 +1334,15 @@ namespace MegaPart
 			this.iGrid1.CurCell = this.iGrid1.Rows[this.iGrid1.CurRow.Index].Cells[MC.Component];
 			this.iGrid1.CurCell.Selected = true;
 
-			Form7 mainForm = Form7.GetInstance();
-			mainForm.textBox1.Text = mainForm.textBox2.Text = this.iGrid1.CurCell.Text;
-			mainForm.textBox1.Tag = this.iGrid1.CurRow.Cells[MC.Path].Text;
-			if (mainForm.ShowDialog() != DialogResult.OK)
+			Form7 dialog = Form7.GetInstance();
+			dialog.textBox1.Text = dialog.textBox2.Text = this.iGrid1.CurCell.Text;
+			dialog.textBox1.Tag = this.iGrid1.CurRow.Cells[MC.Path].Text;
+			if (dialog.ShowDialog() != DialogResult.OK)
 			{
 				return;
 			}
 			// An unchanged name stops the operation before any file is touched.
-			if (MyUtil.Equals1(mainForm.textBox1.Text, mainForm.textBox2.Text))
+			if (MyUtil.Equals1(dialog.textBox1.Text, dialog.textBox2.Text))
 			{
 				MessageBox.Show("前後のファイル名が同じ、操作を中断します", "MegaPart確認", MessageBoxButtons.OK, MessageBoxIcon.Stop);
 				return;
@@ -1350,7 +1350,7 @@ namespace MegaPart
 
 			Stopwatch watch = Stopwatch.StartNew();
 			this.Cursor = Cursors.WaitCursor;
-			this.statusLabel.Text = "置換開始" + mainForm.textBox1.Text + "⇒" + mainForm.textBox2.Text;
+			this.statusLabel.Text = "置換開始" + dialog.textBox1.Text + "⇒" + dialog.textBox2.Text;
 			statusStrip1.Update();
 			var path = this.iGrid1.CurRow.Cells[MC.Path].Text;
 			string newFileFullPath;
@@ -1358,13 +1358,13 @@ namespace MegaPart
 			{
 				// A virtual part's path is the assembly path, MC.Pilcrow and the part name; the
 				// trimmed new name takes the place of the part name.
-				newFileFullPath = path.Substring(0, path.IndexOf(MC.Pilcrow) + 1) + mainForm.textBox2.Text.Trim();
+				newFileFullPath = path.Substring(0, path.IndexOf(MC.Pilcrow) + 1) + dialog.textBox2.Text.Trim();
 			}
 			else
 			{
 				newFileFullPath = Path.Combine(
 					Path.GetDirectoryName(path) ?? string.Empty,
-					mainForm.textBox2.Text.Trim() + Path.GetExtension(path));
+					dialog.textBox2.Text.Trim() + Path.GetExtension(path));
 			}
 
 			try
@@ -1395,15 +1395,15 @@ namespace MegaPart
 			}
 
 			//テキストファイル削除（オプション）
-			if (mainForm.checkBox1.Checked)
+			if (dialog.checkBox1.Checked)
 			{
 				// Removes the old file and its .txt and .csv companions of the same name; delete
 				// failures are ignored so one locked file does not stop the rest.
-				foreach (string path1 in new string[] { path, Path.ChangeExtension(path, ".txt"), Path.ChangeExtension(path, ".csv") })
+				foreach (string file in new string[] { path, Path.ChangeExtension(path, ".txt"), Path.ChangeExtension(path, ".csv") })
 				{
-					if (File.Exists(path1))
+					if (File.Exists(file))
 					{
-						try { File.Delete(path1); } catch { }
+						try { File.Delete(file); } catch { }
 					}
 				}
 			}
@@ -1414,21 +1414,21 @@ namespace MegaPart
 		}
 
 		//ファイル操作
-		private void CongeneralizationSample_Click(object a, EventArgs b)
+		private void CongeneralizationSample_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
 			MyCad.OpenDocument(path, true);
 		}
 
-		private void CongeneralizationCp_Click(object a, EventArgs b)
+		private void CongeneralizationCp_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
 			MyCad.CloseDocument(path);
 		}
 
-		private void Singularization_Click(object a, EventArgs b)
+		private void Singularization_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
@@ -1439,7 +1439,7 @@ namespace MegaPart
 			}
 		}
 
-		private void Chandelierize_Click(object a, EventArgs b)
+		private void Chandelierize_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;

@@ -29,7 +29,7 @@ namespace MegaPart
         public Form7()
         {
             InitializeComponent();
-            Text = MyAddin.Version + "";
+            Text = MyAddin.Version;
         }
 
         /// <summary>
@@ -45,7 +45,7 @@ namespace MegaPart
             return instance;
         }
 
-        public static void Close1()
+        public static void CloseInstance()
         {
             if (instance != null)
             {
