@@ -262,7 +262,7 @@ namespace MegaPart
 			MyGrid.Synchronize2(this.iGrid1.Cells[e.RowIndex, e.ColIndex]);
 			// Edits in the check column are not written to the saved contents, so undo does not
 			// restore check marks.
-			if (this.iGrid1.Cols[e.ColIndex].Key != MC.Check)
+			if (this.iGrid1.Cols[e.ColIndex].Key != MG.Use)
 			{
 				MyGrid.SaveContents(this.iGrid1);
 			}
@@ -297,8 +297,8 @@ namespace MegaPart
 			else if (e.Kind == iGColHdrKind.Standard)
 			{
 				// The check and full-path columns are not bulk-selected from their header.
-				if (this.iGrid1.Cols[e.ColIndex].Key == MC.Check) { return; }
-				if (this.iGrid1.Cols[e.ColIndex].Key == MC.FullPath) { return; }
+				if (this.iGrid1.Cols[e.ColIndex].Key == MG.Use) { return; }
+				if (this.iGrid1.Cols[e.ColIndex].Key == MG.Path) { return; }
 				foreach (iGCell cell in this.iGrid1.Cols[e.ColIndex].Cells)
 				{
 					cell.Selected = true;
@@ -343,7 +343,7 @@ namespace MegaPart
 				}
 				else if (this.tsBtnSort.CheckState == CheckState.Indeterminate)
 				{
-					grid.SortObject.Add(MC.Index, iGSortOrder.Ascending);
+					grid.SortObject.Add(MG.Index, iGSortOrder.Ascending);
 				}
 				grid.Sort();
 			}
@@ -444,7 +444,7 @@ namespace MegaPart
 				// Rows are put back in load order first, because the tree levels only make sense
 				// in the original sequence.
 				this.iGrid1.SortObject.Clear();
-				this.iGrid1.SortObject.Add(MC.Index, iGSortOrder.Ascending);
+				this.iGrid1.SortObject.Add(MG.Index, iGSortOrder.Ascending);
 				this.iGrid1.Sort();
 
 				bool showTree = this.cbView.SelectedIndex == 0;//Tree
@@ -456,9 +456,9 @@ namespace MegaPart
 					this.iGrid1.TreeCol = this.iGrid1.Cols[MC.Component];
 					this.iGrid1.TreeLines.Visible = true;
 
-					this.iGrid1.Cols[MC.RuleColumn].Visible = true;
-					this.iGrid1.Cols[MC.Blank].Visible = true;
-					this.iGrid1.Cols[MC.RelativePath].Visible = true;
+					this.iGrid1.Cols[MG.Type1].Visible = true;
+					this.iGrid1.Cols[MC.Icon].Visible = true;
+					this.iGrid1.Cols[MC.Level].Visible = true;
 
 					this.iGrid1.Header.BackColor = SystemColors.Window;
 					this.iGrid1.RowHeader.BackColor = SystemColors.Window;
@@ -493,10 +493,10 @@ namespace MegaPart
 				}
 
 				this.iGrid1.TreeLines.Visible = false;
-				this.iGrid1.Cols[MC.RuleColumn].Visible = false;
-				this.iGrid1.Cols[MC.Blank].Visible = false;
-				this.iGrid1.Cols[MC.NameView].Visible = true;
-				this.iGrid1.Cols[MC.RelativePath].Visible = false;
+				this.iGrid1.Cols[MG.Type1].Visible = false;
+				this.iGrid1.Cols[MC.Icon].Visible = false;
+				this.iGrid1.Cols[MG.Name].Visible = true;
+				this.iGrid1.Cols[MC.Level].Visible = false;
 
 				this.iGrid1.Header.BackColor = Color.LightCyan;
 				this.iGrid1.RowHeader.BackColor = Color.LightCyan;
@@ -505,7 +505,7 @@ namespace MegaPart
 				// stay hidden, so each file is listed once.
 				HashSet<int> firstRows = this.iGrid1.Rows
 					.Cast<iGRow>()
-					.GroupBy(x => x.Cells[MC.Path].Text)
+					.GroupBy(x => x.Cells[MG.Path].Text)
 					.Select(x => x.First().Index)
 					.ToHashSet();
 				foreach (iGRow row in this.iGrid1.Rows)
@@ -789,7 +789,7 @@ namespace MegaPart
 					{
 						// Only const rows follow the checkbox; other check marks are left as they
 						// are.
-						row.Cells[MC.Check].Value = checkBox.Checked;
+						row.Cells[MG.Use].Value = checkBox.Checked;
 					}
 				}
 				MyGrid.SetCellColor2(this.iGrid1);
@@ -841,9 +841,9 @@ namespace MegaPart
 						// Read-only rows are fixed parts and keep their target folder.
 						if (row.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
 						{
-							string dirPath = row.Cells[MC.Path].Text;
+							string dirPath = row.Cells[MG.Path].Text;
 							dirPath = Path.GetDirectoryName(dirPath);									//保存先
-							row.Cells[MC.ChngDirPath].Value = MyUtil.RenameFolder(dirPath, parentFolder, newValue);	//置換後
+							row.Cells[MG.Path1].Value = MyUtil.RenameFolder(dirPath, parentFolder, newValue);	//置換後
 						}
 					}
 				}
@@ -864,7 +864,7 @@ namespace MegaPart
 					{
 						if (row.CellStyle.ReadOnly != iGBool.True)   //固定部品は出力しない
 						{
-							row.Cells[MC.ChngDirPath].Value = newValue;
+							row.Cells[MG.Path1].Value = newValue;
 						}
 					}
 				}
@@ -921,7 +921,7 @@ namespace MegaPart
 				}
 				else if (this.tsBtnSort.CheckState == CheckState.Indeterminate)
 				{
-					this.iGrid1.SortObject.Add(MC.Index, iGSortOrder.Ascending);
+					this.iGrid1.SortObject.Add(MG.Index, iGSortOrder.Ascending);
 				}
 				this.iGrid1.Sort();
 			}
@@ -936,7 +936,7 @@ namespace MegaPart
 			{
 				// Every row receives the index list of all rows sharing its path, so related rows
 				// can be found from any one of them.
-				List<IGrouping<string, iGRow>> list = this.iGrid1.Rows.Cast<iGRow>().GroupBy(x => x.Cells[MC.Path].Text).ToList();
+				List<IGrouping<string, iGRow>> list = this.iGrid1.Rows.Cast<iGRow>().GroupBy(x => x.Cells[MG.Path].Text).ToList();
 				//同じノードの行をまとめて処理
 				for (int j = 0; j < list.Count; j++)
 				{
@@ -945,7 +945,7 @@ namespace MegaPart
 					//まとめて登録(同じノードの行)
 					foreach (iGRow row in list[j])
 					{
-						row.Cells[MC.RowRelationshipIndex].Value = text;
+						row.Cells[MG.Clons].Value = text;
 					}
 				}
 			}
@@ -1253,15 +1253,15 @@ namespace MegaPart
 					{
 						// Rows flagged invalid are unchecked and all others checked; each change
 						// is synchronized before colors are refreshed.
-						if ((bool)row.Cells[MC.Invalid].Value)
+						if ((bool)row.Cells[MG.IsConst].Value)
 						{
-							row.Cells[MC.Check].Value = false;
+							row.Cells[MG.Use].Value = false;
 						}
 						else
 						{
-							row.Cells[MC.Check].Value = true;
+							row.Cells[MG.Use].Value = true;
 						}
-						MyGrid.Synchronize2(row.Cells[MC.Check]);
+						MyGrid.Synchronize2(row.Cells[MG.Use]);
 					}
 				}
 				finally
@@ -1282,8 +1282,8 @@ namespace MegaPart
 				{
 					foreach (var row in rows)
 					{
-						row.Cells[MC.Check].Value = false;
-						MyGrid.Synchronize2(row.Cells[MC.Check]);
+						row.Cells[MG.Use].Value = false;
+						MyGrid.Synchronize2(row.Cells[MG.Use]);
 					}
 				}
 				finally
@@ -1301,9 +1301,9 @@ namespace MegaPart
 				return;
 			}
 
-			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
+			string path = this.iGrid1.CurCell.Row.Cells[MG.Path].Text;
 			// Related rows are those with exactly the same path text.
-			var list = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.Cells[MC.Path].Text == path).ToList();
+			var list = this.iGrid1.Rows.Cast<iGRow>().Where(x => x.Cells[MG.Path].Text == path).ToList();
 			this.statusLabel.Text = "選択数 : " + list.Count;
 			if (list.Count == 0)
 			{
@@ -1336,7 +1336,7 @@ namespace MegaPart
 
 			Form7 dialog = Form7.GetInstance();
 			dialog.textBox1.Text = dialog.textBox2.Text = this.iGrid1.CurCell.Text;
-			dialog.textBox1.Tag = this.iGrid1.CurRow.Cells[MC.Path].Text;
+			dialog.textBox1.Tag = this.iGrid1.CurRow.Cells[MG.Path].Text;
 			if (dialog.ShowDialog() != DialogResult.OK)
 			{
 				return;
@@ -1352,7 +1352,7 @@ namespace MegaPart
 			this.Cursor = Cursors.WaitCursor;
 			this.statusLabel.Text = "置換開始" + dialog.textBox1.Text + "⇒" + dialog.textBox2.Text;
 			statusStrip1.Update();
-			var path = this.iGrid1.CurRow.Cells[MC.Path].Text;
+			var path = this.iGrid1.CurRow.Cells[MG.Path].Text;
 			string newFileFullPath;
 			if (path.Contains(MC.Pilcrow))
 			{
@@ -1375,7 +1375,7 @@ namespace MegaPart
 				this.iGrid1.CurCell.Value = newFileFullPath.Contains(MC.Pilcrow) ?
 					newFileFullPath.Substring(newFileFullPath.IndexOf(MC.Pilcrow) + 1)
 					: Path.GetFileNameWithoutExtension(newFileFullPath);
-				this.iGrid1.CurRow.Cells[MC.Path].Value = newFileFullPath;
+				this.iGrid1.CurRow.Cells[MG.Path].Value = newFileFullPath;
 
 				// A null document ends here, so sidecar deletion and the completion message are
 				// skipped.
@@ -1417,21 +1417,21 @@ namespace MegaPart
 		private void CongeneralizationSample_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
-			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
+			string path = this.iGrid1.CurCell.Row.Cells[MG.Path].Text;
 			MyCad.OpenDocument(path, true);
 		}
 
 		private void CongeneralizationCp_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
-			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
+			string path = this.iGrid1.CurCell.Row.Cells[MG.Path].Text;
 			MyCad.CloseDocument(path);
 		}
 
 		private void Singularization_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
-			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
+			string path = this.iGrid1.CurCell.Row.Cells[MG.Path].Text;
 			// The message treats a null result as a drawing without a parts list.
 			if (MyCad.OpenDrawing(path, true) == null)
 			{
@@ -1442,7 +1442,7 @@ namespace MegaPart
 		private void Chandelierize_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
-			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
+			string path = this.iGrid1.CurCell.Row.Cells[MG.Path].Text;
 			MyCad.CloseDrawing(path);
 		}
 

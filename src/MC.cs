@@ -1,6 +1,10 @@
 namespace MegaPart
 {
     /// <summary>
+    /// Shared strings: EXPR, the pattern of characters an attribute key or name may not hold, and EXPR1, the
+    /// allowed-characters text Form6 shows; the Pilcrow between a file path and an occurrence name; the
+    /// Component, Icon and Level keys of Form2's component grid; the folder separator Bslash and the
+    /// line break Cr. GEMBOX_LICENSE, GEMBOX_LICENSE1, EMPTY, EMPTY1 and Index11 have no callers.
     /// static readonly rather than const, so callers read these at run time.
     /// </summary>
     public static class MC
@@ -18,27 +22,8 @@ namespace MegaPart
         // Grid keys of Form2's component grid; each names a column MyUtil.GetDataTable creates.
         public static readonly string Icon = "Part_Number";
         public static readonly string Level = "Level";
-        public static readonly string Check = MG.Use;
-        public static readonly string F_TO_PROCESS = MG.Use;
-        public static readonly string Path = MG.Path;
-        public static readonly string FullPath = MG.Path;
-        public static readonly string F_FILE_PATH = MG.Path;
-        public static readonly string Index = MG.Index;
-        public static readonly string ChngDirPath = MG.Path1;
-        public static readonly string F_DEST_FILE_FOLDER = MG.Path1;
-        public static readonly string F_DEST_FILE_NAME = MG.Name_B;
-        public static readonly string F_FILE_ENDING_NEW = MG.Type;
-        public static readonly string F_MASTER_FILE_ENDING = MG.Type1;
-        public static readonly string RowRelationshipIndex = MG.Clons;
-        public static readonly string Invalid = MG.IsConst;
-        public static readonly string NameView = MG.Name;
-        public static readonly string RuleColumn = MG.Type1;
-        public static readonly string Blank = Icon;
-        public static readonly string RelativePath = Level;
 
         public static readonly string Bslash = System.IO.Path.DirectorySeparatorChar.ToString();
-        public static readonly string Bslash1 = Pilcrow;
         public static readonly string Cr = "\r\n";
-        public static readonly string de_DE__0 = Names.PartNumberPropertySetName;
     }
 }

@@ -26,9 +26,9 @@ namespace MegaPart
 
             // Missing texts become empty strings so Path.Combine and the concatenation below never
             // get null.
-            string directory = row.Cells[MC.F_DEST_FILE_FOLDER].Text ?? string.Empty;
-            string fileName = row.Cells[MC.F_DEST_FILE_NAME].Text ?? string.Empty;
-            string extention = row.Cells[MC.F_FILE_ENDING_NEW].Text ?? string.Empty;
+            string directory = row.Cells[MG.Path1].Text ?? string.Empty;
+            string fileName = row.Cells[MG.Name_B].Text ?? string.Empty;
+            string extention = row.Cells[MG.Type].Text ?? string.Empty;
 
             string filePath = Path.Combine(directory, fileName);
 

@@ -24,19 +24,19 @@ namespace MegaPart
         filePath = filePath.Substring(0, filePath.IndexOf(MC.Pilcrow));
         foreach (iGRow item in row.Grid.Rows )
         {
-          string filePath_ = item.Cells[MC.F_FILE_PATH].Text;
+          string filePath_ = item.Cells[MG.Path].Text;
           if (MyUtil.Equals1(filePath, filePath_))
           {
-            filePath_ = item.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash;
-            filePath_ += item.Cells[MC.F_DEST_FILE_NAME].Text;
-            filePath_ += item.Cells[MC.F_FILE_ENDING_NEW].Text;
+            filePath_ = item.Cells[MG.Path1].Text + MC.Bslash;
+            filePath_ += item.Cells[MG.Name_B].Text;
+            filePath_ += item.Cells[MG.Type].Text;
             return filePath_;
           }
         }
         // An empty string is returned when no row holds the referenced path.
         return "";
       }
-      return row.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+      return row.Cells[MG.Path1].Text + MC.Bslash + row.Cells[MG.Name_B].Text + row.Cells[MG.Type].Text;
     }
 
 
@@ -48,7 +48,7 @@ namespace MegaPart
       {
         if (! IsSkip(row))
         {
-          string filePath = row.Cells[MC.F_FILE_PATH].Text;
+          string filePath = row.Cells[MG.Path].Text;
 
           // Pilcrow rows are not copied themselves, since the row they point to carries the file.
           if (filePath.Contains(MC.Pilcrow))
@@ -56,7 +56,7 @@ namespace MegaPart
             continue;
           }
 
-          string directoryName = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+          string directoryName = row.Cells[MG.Path1].Text;
 
           if (!Directory.Exists(directoryName))
           {
@@ -114,31 +114,31 @@ namespace MegaPart
       HashSet<string> renamed = new HashSet<string>();
       foreach (iGRow row in iGrid1.Rows)
       {
-        if (!row.Visible || (!(row.Cells[MC.F_TO_PROCESS].Value as bool?).GetValueOrDefault()))
+        if (!row.Visible || (!(row.Cells[MG.Use].Value as bool?).GetValueOrDefault()))
         {
           continue;
         }
         
-        string filePath = row.Cells[MC.F_FILE_PATH].Text;
-        if (! filePath.Contains(MC.Bslash1))
+        string filePath = row.Cells[MG.Path].Text;
+        if (! filePath.Contains(MC.Pilcrow))
         {
           continue;
         }
         
-        string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+        string destFile = row.Cells[MG.Path1].Text;
         // This check tests the folder cell with File.Exists, so the row goes on only when that
         // cell names an existing file, not a folder.
         if (! File.Exists(destFile))
         {
           continue;
         }
-        destFile = destFile + MC.Bslash1 + row.Cells[MC.F_DEST_FILE_NAME].Text;
+        destFile = destFile + MC.Pilcrow + row.Cells[MG.Name_B].Text;
         if (MyUtil.Equals1(filePath, destFile) || renamed.Contains(destFile))
         {
           continue;
         }
 
-        string text = row.Cells[MC.F_DEST_FILE_NAME].Text;
+        string text = row.Cells[MG.Name_B].Text;
         OnProcessFinished(new MyEventArgs("rename " + text));
         try
         {
@@ -162,12 +162,12 @@ namespace MegaPart
       {
         // A hard cast; a null value in the process cell throws here, unlike the nullable check in
         // GetExistingFiles.
-        if (! (bool)row.Cells[MC.F_TO_PROCESS].Value)
+        if (! (bool)row.Cells[MG.Use].Value)
         {
           continue;
         }
 
-        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        string filePath = row.Cells[MG.Path].Text;
         string destFile = GetFilePath1(row);
 
         if (!MyUtil.Equals1(filePath, destFile) && File.Exists(destFile) && !result.Contains(destFile))
@@ -186,11 +186,11 @@ namespace MegaPart
 
       foreach (iGRow row in iGrid1.Rows)
       {
-        if (! (row.Cells[MC.F_TO_PROCESS].Value as bool?).GetValueOrDefault())
+        if (! (row.Cells[MG.Use].Value as bool?).GetValueOrDefault())
         {
           continue;
         }
-        string filePath = row.Cells[MC.F_FILE_PATH].Text ?? string.Empty;
+        string filePath = row.Cells[MG.Path].Text ?? string.Empty;
         string destFile = GetFilePath1(row);
         if (MyUtil.Equals1(filePath, destFile))
         {
@@ -213,11 +213,11 @@ namespace MegaPart
         {
           continue;
         }
-        OnProcessFinished(new MyEventArgs("set partnumber " + row.Cells[MC.F_DEST_FILE_NAME].Text));
+        OnProcessFinished(new MyEventArgs("set partnumber " + row.Cells[MG.Name_B].Text));
         try
         {
           
-          string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
+          string destFile = row.Cells[MG.Path1].Text;
 
           // When the folder cell names an existing file, it is opened as an assembly and the
           // virtual component whose display name matches the row gets the part number; otherwise
@@ -227,20 +227,20 @@ namespace MegaPart
             AssemblyDocument assembly;
             if ((assembly = (MyCad.OpenDocument(destFile, false) as AssemblyDocument)) != null)
             {
-              string name = row.Cells[MC.F_DEST_FILE_NAME].Text;
+              string name = row.Cells[MG.Name_B].Text;
 
               foreach (ComponentOccurrence occurrence in assembly.ComponentDefinition.Occurrences)
               {
                 VirtualComponentDefinition virtualComponentDefinition;
                 if ((virtualComponentDefinition = (occurrence.Definition as VirtualComponentDefinition)) != null && MyUtil.Equals1(virtualComponentDefinition.DisplayName, name))
                 {
-                  PropertySet propertySet = virtualComponentDefinition.PropertySets[MC.de_DE__0];
-                  // Property id 5 in the property set keyed by de_DE__0 receives the destination
+                  PropertySet propertySet = virtualComponentDefinition.PropertySets[Names.PartNumberPropertySetName];
+                  // Property id 5 in the property set keyed by PartNumberPropertySetName receives the destination
                   // file name as part number.
                   int num = 5;
                   if (propertySet.get_ItemByPropId(num) != null)
                   {
-                    propertySet.get_ItemByPropId(num).Value = row.Cells[MC.F_DEST_FILE_NAME].Text;
+                    propertySet.get_ItemByPropId(num).Value = row.Cells[MG.Name_B].Text;
                   }
                 }
               }
@@ -248,17 +248,17 @@ namespace MegaPart
           }
           else
           {
-            destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+            destFile = row.Cells[MG.Path1].Text + MC.Bslash + row.Cells[MG.Name_B].Text + row.Cells[MG.Type].Text;
             Document document;
             if ((document = MyCad.GetDocument(destFile, false)) == null)
             {
               continue;
             }
-            PropertySet propertySet = document.PropertySets[MC.de_DE__0];
+            PropertySet propertySet = document.PropertySets[Names.PartNumberPropertySetName];
             int num = 5;
             if (propertySet.get_ItemByPropId(num) != null)
             {
-              propertySet.get_ItemByPropId(num).Value = row.Cells[MC.F_DEST_FILE_NAME].Text;
+              propertySet.get_ItemByPropId(num).Value = row.Cells[MG.Name_B].Text;
             }
           }
                 
@@ -284,13 +284,13 @@ namespace MegaPart
         {
           continue;
         }
-        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        string filePath = row.Cells[MG.Path].Text;
         if (filePath.Contains(MC.Pilcrow))
         {
           continue;
         }
-        string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
-        destFile = destFile + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+        string destFile = row.Cells[MG.Path1].Text;
+        destFile = destFile + MC.Bslash + row.Cells[MG.Name_B].Text + row.Cells[MG.Type].Text;
         dictionary[filePath] = destFile;
       }
       string targetFile = GetTargetFile(iGrid1);
@@ -377,10 +377,10 @@ namespace MegaPart
       {
         if (!IsSkip(row))
         {
-          string filePath = row.Cells[MC.F_FILE_PATH].Text;
+          string filePath = row.Cells[MG.Path].Text;
           if (!filePath.Contains(MC.Pilcrow))
           {
-            string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+            string destFile = row.Cells[MG.Path1].Text + MC.Bslash + row.Cells[MG.Name_B].Text + row.Cells[MG.Type].Text;
             dictionary[filePath] = destFile;
           }
         }
@@ -529,25 +529,25 @@ namespace MegaPart
       foreach (iGRow row in iGrid1.Rows)
       {
         
-        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        string filePath = row.Cells[MG.Path].Text;
         if (filePath.Contains(MC.Pilcrow))
         {
           continue;
         }
-        string destFile = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
-        destFile = destFile + MC.Bslash + row.Cells[MC.F_DEST_FILE_NAME].Text + row.Cells[MC.F_FILE_ENDING_NEW].Text;
+        string destFile = row.Cells[MG.Path1].Text;
+        destFile = destFile + MC.Bslash + row.Cells[MG.Name_B].Text + row.Cells[MG.Type].Text;
         dictionary[filePath] = destFile;
 
       }
 
       foreach (iGRow row in iGrid1.Rows)
       {
-        string filePath = row.Cells[MC.F_FILE_PATH].Text;
+        string filePath = row.Cells[MG.Path].Text;
         // The drawing is assumed to sit next to its model with the master ending in place of the
         // model extension; the pilcrow test reads the row's own path, since this change can drop
         // a pilcrow that follows the last dot.
-        filePath = Path.ChangeExtension(filePath, row.Cells[MC.F_MASTER_FILE_ENDING].Text);
-        if (row.Cells[MC.F_FILE_PATH].Text.Contains(MC.Pilcrow))
+        filePath = Path.ChangeExtension(filePath, row.Cells[MG.Type1].Text);
+        if (row.Cells[MG.Path].Text.Contains(MC.Pilcrow))
         {
           continue;
         }
@@ -562,8 +562,8 @@ namespace MegaPart
 
         // Indexing throws for a file path not added in the first loop; only pilcrow rows are left
         // out there, and those are skipped before this point.
-        string destFile = dictionary[row.Cells[MC.F_FILE_PATH].Text];
-        destFile = Path.ChangeExtension(destFile, row.Cells[MC.F_MASTER_FILE_ENDING].Text);
+        string destFile = dictionary[row.Cells[MG.Path].Text];
+        destFile = Path.ChangeExtension(destFile, row.Cells[MG.Type1].Text);
 
         try
         {

@@ -610,13 +610,13 @@ namespace MegaPart
 
             // The row is skipped unless "Y" holds a boolean true. A null or non-boolean value
             // counts as unmarked.
-            if (!(row.Cells[MC.F_TO_PROCESS].Value is bool marked && marked)) return true;
+            if (!(row.Cells[MG.Use].Value is bool marked && marked)) return true;
 
-            string listFileFull = row.Cells[MC.F_FILE_PATH].Text;
+            string listFileFull = row.Cells[MG.Path].Text;
 
-            string listFileFolder = row.Cells[MC.F_DEST_FILE_FOLDER].Text;
-            string listFileNameLast = row.Cells[MC.F_DEST_FILE_NAME].Text;
-            string listFileExt = row.Cells[MC.F_FILE_ENDING_NEW].Text;
+            string listFileFolder = row.Cells[MG.Path1].Text;
+            string listFileNameLast = row.Cells[MG.Name_B].Text;
+            string listFileExt = row.Cells[MG.Type].Text;
 
             string fileFullName = listFileNameLast + listFileExt;
             string actualFilePath = System.IO.Path.Combine(listFileFolder, fileFullName);
@@ -671,7 +671,7 @@ namespace MegaPart
             System.Drawing.Rectangle rect = e.CustomAreaBounds;
             // The number comes from the row's index cell rather than its position. The cast throws
             // if that cell does not hold an int.
-            int nRowNo = (int)iGrid1.Rows[e.RowIndex].Cells[MC.Index].Value;
+            int nRowNo = (int)iGrid1.Rows[e.RowIndex].Cells[MG.Index].Value;
             e.Graphics.DrawString((nRowNo + 1).ToString(format1), iGrid1.Font, System.Drawing.Brushes.Blue, rect, drawFormat);
         }
 

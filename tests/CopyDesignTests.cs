@@ -62,9 +62,9 @@ namespace Tests
             Assert.Equal(new[] { 0, 1, 1, 2, 1 }, grid.Rows.Cast<iGRow>().Select(a => a.Level));
             // Both bolts of the sub-assembly share one row.
             Assert.Equal(2, Row("Bolt").Cells[MG.QTY].Value);
-            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin", Row("Pin").Cells[MC.Path].Text);
+            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin", Row("Pin").Cells[MG.Path].Text);
             // A virtual part is saved into its parent assembly's target file.
-            Assert.Equal(Path.Combine(dir, "Top.iam"), Row("Pin").Cells[MC.F_DEST_FILE_FOLDER].Text);
+            Assert.Equal(Path.Combine(dir, "Top.iam"), Row("Pin").Cells[MG.Path1].Text);
             Assert.Equal("5件", TestHost.Field<ToolStripStatusLabel>(form, "countLabel").Text);
         }
 
@@ -84,9 +84,9 @@ namespace Tests
         {
             string target = Path.Combine(dir, "out");
             Directory.CreateDirectory(target);
-            Row("Top").Cells[MC.F_DEST_FILE_NAME].Value = "Top2";
-            Row("Plate").Cells[MC.F_DEST_FILE_NAME].Value = "Plate2";
-            Row("Pin").Cells[MC.F_DEST_FILE_NAME].Value = "Pin2";
+            Row("Top").Cells[MG.Name_B].Value = "Top2";
+            Row("Plate").Cells[MG.Name_B].Value = "Plate2";
+            Row("Pin").Cells[MG.Name_B].Value = "Pin2";
             // The save folder button, once its folder dialog has answered.
             TestHost.Call(form, "RenameMainFolder", target);
 
@@ -113,9 +113,9 @@ namespace Tests
         [Fact]
         public void ExecuteReplacesInsideASubassemblyWhoseCopyIsMissing()
         {
-            Row("Top").Cells[MC.F_DEST_FILE_NAME].Value = "Top2";
-            Row("Sub").Cells[MC.F_DEST_FILE_NAME].Value = "Sub2";
-            Row("Bolt").Cells[MC.F_DEST_FILE_NAME].Value = "Bolt2";
+            Row("Top").Cells[MG.Name_B].Value = "Top2";
+            Row("Sub").Cells[MG.Name_B].Value = "Sub2";
+            Row("Bolt").Cells[MG.Name_B].Value = "Bolt2";
             MyGrid.CopyFiles(grid);
             File.Delete(Path.Combine(dir, "Sub2.iam"));
 
@@ -128,8 +128,8 @@ namespace Tests
         [Fact]
         public void ExecuteReportsAReplaceThatFails()
         {
-            Row("Top").Cells[MC.F_DEST_FILE_NAME].Value = "Top2";
-            Row("Plate").Cells[MC.F_DEST_FILE_NAME].Value = "Plate2";
+            Row("Top").Cells[MG.Name_B].Value = "Top2";
+            Row("Plate").Cells[MG.Name_B].Value = "Plate2";
             MyGrid.CopyFiles(grid);
             // A copy the host cannot read.
             File.WriteAllText(Path.Combine(dir, "Plate2.ipt"), "");
@@ -140,9 +140,9 @@ namespace Tests
         [Fact]
         public void ExecuteSkipsUncheckedAndUnchangedRows()
         {
-            Row("Plate").Cells[MC.F_DEST_FILE_NAME].Value = "Plate2";
-            Row("Bolt").Cells[MC.F_DEST_FILE_NAME].Value = "Bolt2";
-            Row("Bolt").Cells[MC.Check].Value = false;
+            Row("Plate").Cells[MG.Name_B].Value = "Plate2";
+            Row("Bolt").Cells[MG.Name_B].Value = "Bolt2";
+            Row("Bolt").Cells[MG.Use].Value = false;
 
             MyGrid.CopyFiles(grid);
 
@@ -178,7 +178,7 @@ namespace Tests
             top.ComponentDefinition.Occurrences[3].Name = "Pin";
             TestHost.Call(form, "TSLabel1_Click", null, EventArgs.Empty);
 
-            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin", Row("Pin").Cells[MC.Path].Text);
+            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin", Row("Pin").Cells[MG.Path].Text);
         }
 
         [Fact]
@@ -199,7 +199,7 @@ namespace Tests
         [Fact]
         public void ReplaceAllIsUndone()
         {
-            var cells = grid.Rows.Cast<iGRow>().Select(a => a.Cells[MC.F_DEST_FILE_NAME]).ToList();
+            var cells = grid.Rows.Cast<iGRow>().Select(a => a.Cells[MG.Name_B]).ToList();
             cells.ForEach(a => a.Selected = true);
             grid.CurCell = cells[0];
             var find = TestHost.Field<ToolStripTextBox>(form, "tsTxtFind");
@@ -217,23 +217,23 @@ namespace Tests
         [Fact]
         public void PasteFillsTheColumnTheCellsWereCopiedFrom()
         {
-            Row("Top").Cells[MC.F_DEST_FILE_NAME].Selected = true;
-            Row("Plate").Cells[MC.F_DEST_FILE_NAME].Selected = true;
+            Row("Top").Cells[MG.Name_B].Selected = true;
+            Row("Plate").Cells[MG.Name_B].Selected = true;
             TestHost.Call(form, "tsBtnCopy_Click", null, EventArgs.Empty);
 
             grid.PerformAction(iGActions.DeselectAllCells);
-            grid.CurCell = Row("Bolt").Cells[MC.F_DEST_FILE_NAME];
+            grid.CurCell = Row("Bolt").Cells[MG.Name_B];
             grid.CurCell.Selected = true;
             TestHost.Call(form, "tsBtnPaste_Click", null, EventArgs.Empty);
 
-            Assert.Equal("Top", Row("Bolt").Cells[MC.F_DEST_FILE_NAME].Text);
-            Assert.Equal("Plate", Row("Pin").Cells[MC.F_DEST_FILE_NAME].Text);
+            Assert.Equal("Top", Row("Bolt").Cells[MG.Name_B].Text);
+            Assert.Equal("Plate", Row("Pin").Cells[MG.Name_B].Text);
         }
 
         [Fact]
         public void FindNextSelectsTheMatchesAndPrefixAllAddsToThem()
         {
-            grid.CurCell = Row("Top").Cells[MC.F_DEST_FILE_NAME];
+            grid.CurCell = Row("Top").Cells[MG.Name_B];
             grid.CurCell.Selected = true;
             var find = TestHost.Field<ToolStripTextBox>(form, "tsTxtFind");
             TestHost.Call(form, "ClearTextBoxHandler", find, EventArgs.Empty);
@@ -242,7 +242,7 @@ namespace Tests
             TestHost.Field<ToolStripTextBox>(form, "tsTxtAffix").Text = "New";
             TestHost.Call(form, "btnPrefixAll_Click", null, EventArgs.Empty);
 
-            Assert.Equal(new[] { "Top", "Plate", "Sub", "NewBolt", "Pin" }, grid.Rows.Cast<iGRow>().Select(a => a.Cells[MC.F_DEST_FILE_NAME].Text));
+            Assert.Equal(new[] { "Top", "Plate", "Sub", "NewBolt", "Pin" }, grid.Rows.Cast<iGRow>().Select(a => a.Cells[MG.Name_B].Text));
         }
 
         [Fact]
@@ -274,18 +274,18 @@ namespace Tests
             TestHost.Field<ComboBox>(form, "cbView").SelectedIndex = 1;
             MyGrid.SetCellColor2(grid);
 
-            Assert.Equal(Path.Combine(dir, "Top.iam"), Row("Pin").Cells[MC.F_DEST_FILE_FOLDER].Text);
+            Assert.Equal(Path.Combine(dir, "Top.iam"), Row("Pin").Cells[MG.Path1].Text);
         }
 
         [Fact]
         public void UneditedNamesAreNotHighlightedAndUncheckingKeepsThem()
         {
-            iGCell cell = Row("Plate").Cells[MC.F_DEST_FILE_NAME];
+            iGCell cell = Row("Plate").Cells[MG.Name_B];
             Assert.Equal(SystemColors.Window, cell.BackColor);
 
-            Row("Plate").Cells[MC.Check].Value = false;
+            Row("Plate").Cells[MG.Use].Value = false;
             MyGrid.SetCellColor2(grid);
-            Row("Plate").Cells[MC.Check].Value = true;
+            Row("Plate").Cells[MG.Use].Value = true;
             MyGrid.SetCellColor2(grid);
             Assert.Equal("Plate", cell.Text);
         }
@@ -295,7 +295,7 @@ namespace Tests
         {
             Rename("Pin", "Pin2");
 
-            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin2", Row("Pin2").Cells[MC.Path].Text);
+            Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin2", Row("Pin2").Cells[MG.Path].Text);
             app.ActiveDocument.Save();
             Assert.Contains("occurrence Pin:Pin2 | virtual", Read("Top.iam"));
             Assert.Contains("prop PartNumber | Part Number | string | Pin2", Read("Top.iam"));
