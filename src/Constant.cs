@@ -2,7 +2,8 @@ namespace MegaPart
 {
     /// <summary>
     /// Grid keys, export formats, registry value names and messages of the export window. The grid
-    /// keys are MySheet property names, which MyUtil.GetDataTable1 turns into columns.
+    /// keys are MySheet property names, which MyUtil.GetDataTable1 turns into columns. EXTEN_IAM and
+    /// EXTEN_IPT are the assembly and part file types, whose rows ShowComponents2 gives their own icon.
     /// </summary>
     public static class Constant
     {
@@ -12,6 +13,8 @@ namespace MegaPart
         public static readonly string GRID_SHEET_100 = "IsFirst";
         public static readonly string GRID_SHEET_200 = "Active";
 
+        public static readonly string EXTEN_IAM = ".iam";
+        public static readonly string EXTEN_IPT = ".ipt";
         public static readonly string EXTEN_DWG = ".dwg";
         public static readonly string EXTEN_DWF = ".dwf";
         public static readonly string EXTEN_DWFX = ".dwfx";

@@ -199,12 +199,12 @@ namespace MegaPart
                         row.Cells["Name"].ImageIndex = 3;
                         row.Cells["IsMarked"].Value = false;
                     }
-                    else if (MyUtil.Equals1(uses, DbSheet.Optional))
+                    else if (MyUtil.Equals1(uses, Constant.EXTEN_IAM))
                     {
                         row.TreeButton = iGTreeButtonState.Hidden;
                         row.Cells["Name"].ImageIndex = 1;
                     }
-                    else if (MyUtil.Equals1(uses, DbSheet.DoNotPlant))
+                    else if (MyUtil.Equals1(uses, Constant.EXTEN_IPT))
                     {
                         row.TreeButton = iGTreeButtonState.Visible;
                         row.Cells["Name"].ImageIndex = 2;
