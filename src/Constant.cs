@@ -10,8 +10,8 @@ namespace MegaPart
         public static readonly string GRID_CHECKBOX = "Checked";
         public static readonly string GRID_PATH = "Path";
         public static readonly string GRID_SHEET = "Name";
-        public static readonly string GRID_SHEET_100 = "IsFirst";
-        public static readonly string GRID_SHEET_200 = "Active";
+        public static readonly string GRID_SHEET_FIRST = "IsFirst";
+        public static readonly string GRID_SHEET_ACTIVE = "Active";
 
         public static readonly string EXTEN_IAM = ".iam";
         public static readonly string EXTEN_IPT = ".ipt";
@@ -25,7 +25,7 @@ namespace MegaPart
         public static readonly string EXTEN_TIF = ".tif";
         public static readonly string EXTEN_BMP = ".bmp";
 
-        public static readonly string REGISTRY_AUTOCAD = "ExportFormat";
+        public static readonly string REGISTRY_FORMAT = "ExportFormat";
         public static readonly string REGISTRY_COLOR = "ExportColor";
         public static readonly string REGISTRY_DPI = "ExportDpi";
         public static readonly string REGISTRY_EXPORT_FOLDER = "ExportFolder";

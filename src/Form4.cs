@@ -105,7 +105,7 @@ namespace MegaPart
 
             // The format, colour and DPI settings are read from the registry as combo indexes. The
             // DPI default of 3 selects the fourth entry, 200.
-            int value = MyRegistry.GetValue(Constant.REGISTRY_AUTOCAD, 0);
+            int value = MyRegistry.GetValue(Constant.REGISTRY_FORMAT, 0);
             this.comboFormat.SelectedIndex = value;
 
             value = MyRegistry.GetValue(Constant.REGISTRY_COLOR, 0);
@@ -121,7 +121,7 @@ namespace MegaPart
 
         private void Form4_FormClosing(object sender, FormClosingEventArgs e)
         {
-            MyRegistry.SetValue(Constant.REGISTRY_AUTOCAD, this.comboFormat.SelectedIndex);
+            MyRegistry.SetValue(Constant.REGISTRY_FORMAT, this.comboFormat.SelectedIndex);
             MyRegistry.SetValue(Constant.REGISTRY_COLOR, this.comboColor.SelectedIndex);
             MyRegistry.SetValue(Constant.REGISTRY_DPI, this.comboDpi.SelectedIndex);
 
@@ -228,11 +228,11 @@ namespace MegaPart
             if (this.iGrid1.Rows.Count == 0)
                 return;
 
-            // Only rows whose GRID_SHEET_100 cell is true stay ticked. That cell must hold a bool
+            // Only rows whose GRID_SHEET_FIRST cell is true stay ticked. That cell must hold a bool
             // for the cast to work.
             foreach (iGRow item in this.iGrid1.Rows)
             {
-                if ((bool)item.Cells[Constant.GRID_SHEET_100].Value)
+                if ((bool)item.Cells[Constant.GRID_SHEET_FIRST].Value)
                     item.Cells[Constant.GRID_CHECKBOX].Value = true;
                 else
                     item.Cells[Constant.GRID_CHECKBOX].Value = false;
@@ -246,11 +246,11 @@ namespace MegaPart
             if (this.iGrid1.Rows.Count == 0)
                 return;
 
-            // Only rows whose GRID_SHEET_200 cell is true stay ticked. That cell must hold a bool
+            // Only rows whose GRID_SHEET_ACTIVE cell is true stay ticked. That cell must hold a bool
             // for the cast to work.
             foreach (iGRow item in this.iGrid1.Rows)
             {
-                if ((bool)item.Cells[Constant.GRID_SHEET_200].Value)
+                if ((bool)item.Cells[Constant.GRID_SHEET_ACTIVE].Value)
                     item.Cells[Constant.GRID_CHECKBOX].Value = true;
                 else
                     item.Cells[Constant.GRID_CHECKBOX].Value = false;
