@@ -2,16 +2,19 @@ namespace MegaPart
 {
     /// <summary>
     /// Grid keys, export formats, registry value names and messages of the export window. The grid
-    /// keys are MySheet property names, which MyUtil.GetDataTable1 turns into columns.
+    /// keys are MySheet property names, which MyUtil.GetDataTable1 turns into columns. EXTEN_IAM and
+    /// EXTEN_IPT are the assembly and part file types, whose rows ShowComponents2 gives their own icon.
     /// </summary>
     public static class Constant
     {
         public static readonly string GRID_CHECKBOX = "Checked";
         public static readonly string GRID_PATH = "Path";
         public static readonly string GRID_SHEET = "Name";
-        public static readonly string GRID_SHEET_100 = "IsFirst";
-        public static readonly string GRID_SHEET_200 = "Active";
+        public static readonly string GRID_SHEET_FIRST = "IsFirst";
+        public static readonly string GRID_SHEET_ACTIVE = "Active";
 
+        public static readonly string EXTEN_IAM = ".iam";
+        public static readonly string EXTEN_IPT = ".ipt";
         public static readonly string EXTEN_DWG = ".dwg";
         public static readonly string EXTEN_DWF = ".dwf";
         public static readonly string EXTEN_DWFX = ".dwfx";
@@ -22,7 +25,7 @@ namespace MegaPart
         public static readonly string EXTEN_TIF = ".tif";
         public static readonly string EXTEN_BMP = ".bmp";
 
-        public static readonly string REGISTRY_AUTOCAD = "ExportFormat";
+        public static readonly string REGISTRY_FORMAT = "ExportFormat";
         public static readonly string REGISTRY_COLOR = "ExportColor";
         public static readonly string REGISTRY_DPI = "ExportDpi";
         public static readonly string REGISTRY_EXPORT_FOLDER = "ExportFolder";
