@@ -143,7 +143,7 @@ namespace MegaPart
 			this.tsBtnSort.Size = new System.Drawing.Size(23, 22);
 			this.tsBtnSort.Text = "tsBtnSort";
 			this.tsBtnSort.ToolTipText = "Sort by component";
-			this.tsBtnSort.Click += new System.EventHandler(this.cbMainFile_CheckedChanged);
+			this.tsBtnSort.Click += new System.EventHandler(this.tsBtnSort_Click);
 			// 
 			// toolStripSeparator1
 			// 
@@ -230,7 +230,7 @@ namespace MegaPart
 			this.tsBtnReplace.Size = new System.Drawing.Size(23, 22);
 			this.tsBtnReplace.Text = "tsBtnReplace";
 			this.tsBtnReplace.ToolTipText = "Replace";
-			this.tsBtnReplace.Click += new System.EventHandler(this.FindReplace_Click);
+			this.tsBtnReplace.Click += new System.EventHandler(this.tsBtnReplace_Click);
 			// 
 			// tsBtnSkip
 			// 
@@ -335,8 +335,8 @@ namespace MegaPart
 			this.iGrid1.ColHdrClick += new TenTec.Windows.iGridLib.iGColHdrClickEventHandler(this.Col_ColHdrClick);
 			this.iGrid1.ColHdrDoubleClick += new TenTec.Windows.iGridLib.iGColHdrDoubleClickEventHandler(this.Col_ColHdrDoubleClick);
 			this.iGrid1.CellDoubleClick += new TenTec.Windows.iGridLib.iGCellDoubleClickEventHandler(this.Cell_DoubleClick);
-			this.iGrid1.CustomDrawRowHdrForeground += new TenTec.Windows.iGridLib.iGCustomDrawRowHdrForegroundEventHandler(this.Col_CustomDrawRowHdrForeground);
-			this.iGrid1.CurRowChanged += new TenTec.Windows.iGridLib.iGCurRowChangedEventHandler(this.Col_CurRowChanged);
+			this.iGrid1.CustomDrawRowHdrForeground += new TenTec.Windows.iGridLib.iGCustomDrawRowHdrForegroundEventHandler(this.iGrid1_CustomDrawRowHdrForeground);
+			this.iGrid1.CurRowChanged += new TenTec.Windows.iGridLib.iGCurRowChangedEventHandler(this.iGrid1_CurRowChanged);
 			this.iGrid1.KeyDown += new System.Windows.Forms.KeyEventHandler(this.GridKeyDown);
 			// 
 			// contextMenuStrip1
@@ -362,7 +362,7 @@ namespace MegaPart
 			this.tsmiSelectInvalid.Name = "tsmiSelectInvalid";
 			this.tsmiSelectInvalid.Size = new System.Drawing.Size(199, 22);
 			this.tsmiSelectInvalid.Text = "Check valid rows";
-			this.tsmiSelectInvalid.Click += new System.EventHandler(this.SelectInvalid_Click);
+			this.tsmiSelectInvalid.Click += new System.EventHandler(this.tsmiSelectInvalid_Click);
 			// 
 			// tsmiSelectNone
 			// 
@@ -381,7 +381,7 @@ namespace MegaPart
 			this.tsmiSelectRelated.Name = "tsmiSelectRelated";
 			this.tsmiSelectRelated.Size = new System.Drawing.Size(199, 22);
 			this.tsmiSelectRelated.Text = "Select related rows";
-			this.tsmiSelectRelated.Click += new System.EventHandler(this.tsOneRelated_Click);
+			this.tsmiSelectRelated.Click += new System.EventHandler(this.tsmiSelectRelated_Click);
 			// 
 			// menuSeparator2
 			// 
@@ -394,7 +394,7 @@ namespace MegaPart
 			this.tsmiRename.Name = "tsmiRename";
 			this.tsmiRename.Size = new System.Drawing.Size(199, 22);
 			this.tsmiRename.Text = "Rename component...";
-			this.tsmiRename.Click += new System.EventHandler(this.DeOperate_Click);
+			this.tsmiRename.Click += new System.EventHandler(this.tsmiRename_Click);
 			// 
 			// menuSeparator3
 			// 
@@ -406,14 +406,14 @@ namespace MegaPart
 			this.tsmiOpenDocument.Name = "tsmiOpenDocument";
 			this.tsmiOpenDocument.Size = new System.Drawing.Size(199, 22);
 			this.tsmiOpenDocument.Text = "Open document";
-			this.tsmiOpenDocument.Click += new System.EventHandler(this.CongeneralizationSample_Click);
+			this.tsmiOpenDocument.Click += new System.EventHandler(this.tsmiOpenDocument_Click);
 			// 
 			// tsmiCloseDocument
 			// 
 			this.tsmiCloseDocument.Name = "tsmiCloseDocument";
 			this.tsmiCloseDocument.Size = new System.Drawing.Size(199, 22);
 			this.tsmiCloseDocument.Text = "Close document";
-			this.tsmiCloseDocument.Click += new System.EventHandler(this.CongeneralizationCp_Click);
+			this.tsmiCloseDocument.Click += new System.EventHandler(this.tsmiCloseDocument_Click);
 			// 
 			// menuSeparator4
 			// 
@@ -425,14 +425,14 @@ namespace MegaPart
 			this.tsmiOpenDrawing.Name = "tsmiOpenDrawing";
 			this.tsmiOpenDrawing.Size = new System.Drawing.Size(199, 22);
 			this.tsmiOpenDrawing.Text = "Open drawing";
-			this.tsmiOpenDrawing.Click += new System.EventHandler(this.Singularization_Click);
+			this.tsmiOpenDrawing.Click += new System.EventHandler(this.tsmiOpenDrawing_Click);
 			// 
 			// tsmiCloseDrawing
 			// 
 			this.tsmiCloseDrawing.Name = "tsmiCloseDrawing";
 			this.tsmiCloseDrawing.Size = new System.Drawing.Size(199, 22);
 			this.tsmiCloseDrawing.Text = "Close drawing";
-			this.tsmiCloseDrawing.Click += new System.EventHandler(this.Chandelierize_Click);
+			this.tsmiCloseDrawing.Click += new System.EventHandler(this.tsmiCloseDrawing_Click);
 			// 
 			// btnSelectFolder
 			// 
@@ -443,7 +443,7 @@ namespace MegaPart
 			this.btnSelectFolder.Size = new System.Drawing.Size(30, 23);
 			this.btnSelectFolder.TabIndex = 11;
 			this.btnSelectFolder.UseVisualStyleBackColor = true;
-			this.btnSelectFolder.Click += new System.EventHandler(this.btnOpen1_Click);
+			this.btnSelectFolder.Click += new System.EventHandler(this.btnSelectFolder_Click);
 			// 
 			// btnOpenFolder
 			// 
@@ -454,7 +454,7 @@ namespace MegaPart
 			this.btnOpenFolder.Size = new System.Drawing.Size(30, 23);
 			this.btnOpenFolder.TabIndex = 10;
 			this.btnOpenFolder.UseVisualStyleBackColor = true;
-			this.btnOpenFolder.Click += new System.EventHandler(this.btnOpen2_Click);
+			this.btnOpenFolder.Click += new System.EventHandler(this.btnOpenFolder_Click);
 			// 
 			// btnExecute
 			// 
@@ -465,7 +465,7 @@ namespace MegaPart
 			this.btnExecute.TabIndex = 9;
 			this.btnExecute.Text = "Execute";
 			this.btnExecute.UseVisualStyleBackColor = true;
-			this.btnExecute.Click += new System.EventHandler(this.btnSave_Click);
+			this.btnExecute.Click += new System.EventHandler(this.btnExecute_Click);
 			// 
 			// chkPicture
 			// 
@@ -477,7 +477,7 @@ namespace MegaPart
 			this.chkPicture.TabIndex = 8;
 			this.chkPicture.Text = "Picture";
 			this.chkPicture.UseVisualStyleBackColor = true;
-			this.chkPicture.CheckedChanged += new System.EventHandler(this.cbShowPicture_CheckedChanged);
+			this.chkPicture.CheckedChanged += new System.EventHandler(this.chkPicture_CheckedChanged);
 			// 
 			// chkConst
 			// 
@@ -527,7 +527,7 @@ namespace MegaPart
 			this.chkOnlyTop.TabIndex = 4;
 			this.chkOnlyTop.Text = "Fixed only";
 			this.chkOnlyTop.UseVisualStyleBackColor = true;
-			this.chkOnlyTop.CheckedChanged += new System.EventHandler(this.cbWriteForm_CheckedChanged);
+			this.chkOnlyTop.CheckedChanged += new System.EventHandler(this.chkOnlyTop_CheckedChanged);
 			// 
 			// chkVirtual
 			// 
@@ -566,7 +566,7 @@ namespace MegaPart
 			this.cbView.Name = "cbView";
 			this.cbView.Size = new System.Drawing.Size(80, 23);
 			this.cbView.TabIndex = 1;
-			this.cbView.SelectedIndexChanged += new System.EventHandler(this.cbTemplate_SelectedIndexChanged);
+			this.cbView.SelectedIndexChanged += new System.EventHandler(this.cbView_SelectedIndexChanged);
 			// 
 			// btnLoad
 			// 
@@ -576,7 +576,7 @@ namespace MegaPart
 			this.btnLoad.TabIndex = 0;
 			this.btnLoad.Text = "Load";
 			this.btnLoad.UseVisualStyleBackColor = true;
-			this.btnLoad.Click += new System.EventHandler(this.TSLabel1_Click);
+			this.btnLoad.Click += new System.EventHandler(this.btnLoad_Click);
 			// 
 			// Form2
 			// 
@@ -591,9 +591,9 @@ namespace MegaPart
 			this.MinimumSize = new System.Drawing.Size(990, 260);
 			this.Name = "Form2";
 			this.Text = "Form2";
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.statusJp_FormClosing);
-			this.Load += new System.EventHandler(this.statusJp_Load);
-			this.SizeChanged += new System.EventHandler(this.editToolStripSubItem_DropDownOpened);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form2_FormClosing);
+			this.Load += new System.EventHandler(this.Form2_Load);
+			this.SizeChanged += new System.EventHandler(this.Form2_SizeChanged);
 			this.statusStrip1.ResumeLayout(false);
 			this.statusStrip1.PerformLayout();
 			this.toolStrip1.ResumeLayout(false);

@@ -116,7 +116,7 @@ namespace MegaPart
 			}
 		}
 
-		private async void statusJp_Load(object sender, EventArgs e)
+		private async void Form2_Load(object sender, EventArgs e)
 		{
 			ToolStripMenuItem exportItem = this.tsmiRename;
 			Button openItem = this.btnExecute;
@@ -160,7 +160,7 @@ namespace MegaPart
 			this.iGrid1.HScrollBarCustomButtonClick += HScrollBarCustomButtonClick;
 		}
 
-		private void statusJp_FormClosing(object sender, FormClosingEventArgs e)
+		private void Form2_FormClosing(object sender, FormClosingEventArgs e)
 		{
 			//静的フォームサイズ確認
 			MyGrid.SaveLayout(this.iGrid1);
@@ -174,7 +174,7 @@ namespace MegaPart
 			MyRegistry.SetValue(MY.Location, location);
 		}
 
-		private void editToolStripSubItem_DropDownOpened(object sender, EventArgs e)
+		private void Form2_SizeChanged(object sender, EventArgs e)
 		{
 			try
 			{
@@ -353,13 +353,13 @@ namespace MegaPart
 			}
 		}
 
-		private void Col_CustomDrawRowHdrForeground(object sender, iGCustomDrawRowHdrForegroundEventArgs e)
+		private void iGrid1_CustomDrawRowHdrForeground(object sender, iGCustomDrawRowHdrForegroundEventArgs e)
 		{
 			//[行ヘッダ　番号表示
 			MyGrid.ShowRowNumber1(this.iGrid1, e);
 		}
 
-		private void Col_CurRowChanged(object sender, iGCurRowChangedEventArgs e)
+		private void iGrid1_CurRowChanged(object sender, iGCurRowChangedEventArgs e)
 		{
 			MyTool.ShowThumbnail(this.iGrid1.CurRow, this.chkPicture.Checked);
 			this.Focus();
@@ -549,7 +549,7 @@ namespace MegaPart
 			this.statusStrip1.Update();
 		}
 
-		private void TSLabel1_Click(object sender, EventArgs e)
+		private void btnLoad_Click(object sender, EventArgs e)
 		{
 			if (MyAddin.Application.ActiveDocument == null) { return; }
 
@@ -605,7 +605,7 @@ namespace MegaPart
 			}
 		}
 
-		private async void btnSave_Click(object sender, EventArgs e)
+		private async void btnExecute_Click(object sender, EventArgs e)
 		{
 			if (await MyLicense.IsValid())
 			{
@@ -718,7 +718,7 @@ namespace MegaPart
 			}
 		}
 
-		private void btnOpen1_Click(object sender, EventArgs e)
+		private void btnSelectFolder_Click(object sender, EventArgs e)
 		{
 			//free to select
 			string folder = MyRegistry.GetValue(MY.SaveFolder);
@@ -741,7 +741,7 @@ namespace MegaPart
 			RenameMainFolder(folder);
 		}
 
-		private void btnOpen2_Click(object sender, EventArgs e)
+		private void btnOpenFolder_Click(object sender, EventArgs e)
 		{
 			string folder = MyRegistry.GetValue(MY.SaveFolder);
 			if (Directory.Exists(folder))
@@ -772,7 +772,7 @@ namespace MegaPart
 			SetRowVisibility();
 		}
 
-		private void cbWriteForm_CheckedChanged(object sender, EventArgs e)
+		private void chkOnlyTop_CheckedChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
@@ -800,13 +800,13 @@ namespace MegaPart
 			}
 		}
 
-		private void cbShowPicture_CheckedChanged(object sender, EventArgs e)
+		private void chkPicture_CheckedChanged(object sender, EventArgs e)
 		{
 			MyTool.ShowThumbnail(this.iGrid1.CurRow, this.chkPicture.Checked);
 			this.Focus();
 		}
 
-		private void cbTemplate_SelectedIndexChanged(object sender, EventArgs e)
+		private void cbView_SelectedIndexChanged(object sender, EventArgs e)
 		{
 			SetRowVisibility();
 		}
@@ -890,7 +890,7 @@ namespace MegaPart
 		}
 
 		//Set toggle state
-		private void cbMainFile_CheckedChanged(object sender, EventArgs e)
+		private void tsBtnSort_Click(object sender, EventArgs e)
 		{
 			// Toolbar version of the same three-state sort cycle, followed by rebuilding the
 			// related-row index lists.
@@ -1093,7 +1093,7 @@ namespace MegaPart
 			}
 		}
 
-		private void FindReplace_Click(object sender, EventArgs e)
+		private void tsBtnReplace_Click(object sender, EventArgs e)
 		{
 			if (this.tsTxtFind.ForeColor != SystemColors.WindowText)
 			{
@@ -1241,7 +1241,7 @@ namespace MegaPart
 			}
 		}
 
-		private void SelectInvalid_Click(object sender, EventArgs e)
+		private void tsmiSelectInvalid_Click(object sender, EventArgs e)
 		{
 			List<iGRow> rows = MyGrid.GetSelectedRows(this.iGrid1);
 			if (rows.Count > 0)
@@ -1294,7 +1294,7 @@ namespace MegaPart
 			MyGrid.SetCellColor2(this.iGrid1);
 		}
 
-		private void tsOneRelated_Click(object sender, EventArgs e)
+		private void tsmiSelectRelated_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null)
 			{
@@ -1320,7 +1320,7 @@ namespace MegaPart
 		}
 
 		//キャンセルする
-		private void DeOperate_Click(object sender, EventArgs e)
+		private void tsmiRename_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null)
 			{
@@ -1414,21 +1414,21 @@ namespace MegaPart
 		}
 
 		//ファイル操作
-		private void CongeneralizationSample_Click(object sender, EventArgs e)
+		private void tsmiOpenDocument_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
 			MyCad.OpenDocument(path, true);
 		}
 
-		private void CongeneralizationCp_Click(object sender, EventArgs e)
+		private void tsmiCloseDocument_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
 			MyCad.CloseDocument(path);
 		}
 
-		private void Singularization_Click(object sender, EventArgs e)
+		private void tsmiOpenDrawing_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;
@@ -1439,7 +1439,7 @@ namespace MegaPart
 			}
 		}
 
-		private void Chandelierize_Click(object sender, EventArgs e)
+		private void tsmiCloseDrawing_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.CurCell == null) { return; }
 			string path = this.iGrid1.CurCell.Row.Cells[MC.Path].Text;

@@ -109,8 +109,8 @@ namespace Tests
             form.Close();
 
             Form2 copy = new Form2();
-            TestHost.Call(copy, "statusJp_Load", null, EventArgs.Empty);
-            TestHost.Call(copy, "TSLabel1_Click", null, EventArgs.Empty);
+            TestHost.Call(copy, "Form2_Load", null, EventArgs.Empty);
+            TestHost.Call(copy, "btnLoad_Click", null, EventArgs.Empty);
             iGrid grid = TestHost.Field<iGrid>(copy, "iGrid1");
             Assert.True(grid.Cols["U_Weight"].Visible);
             Assert.True(grid.Cols["U_Designer"].Visible);
@@ -134,8 +134,8 @@ namespace Tests
             MyAttr.Save(new List<MyAttr> { new MyAttr(Names.ProjectPropertySetName, "Released") { Type = typeof(DateTime).FullName, Show = true } });
             MyAttr.Initialize();
             Form2 copy = new Form2();
-            TestHost.Call(copy, "statusJp_Load", null, EventArgs.Empty);
-            TestHost.Call(copy, "TSLabel1_Click", null, EventArgs.Empty);
+            TestHost.Call(copy, "Form2_Load", null, EventArgs.Empty);
+            TestHost.Call(copy, "btnLoad_Click", null, EventArgs.Empty);
             iGCellEditorBase editor = TestHost.Field<iGrid>(copy, "iGrid1").Cols["U_Released"].CellStyle.CustomEditor;
             // The grid hands the cell's value to the editor when the cell is edited.
             editor.Value = DateTime.MaxValue;

@@ -27,9 +27,9 @@ namespace Tests
             // Rename is behind the licence gate: a trial starts as Form1's trial button starts it.
             TestHost.StartTrial();
             grid = TestHost.Field<iGrid>(form, "iGrid1");
-            TestHost.Call(form, "statusJp_Load", null, EventArgs.Empty);
+            TestHost.Call(form, "Form2_Load", null, EventArgs.Empty);
             // The Load button.
-            TestHost.Call(form, "TSLabel1_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "btnLoad_Click", null, EventArgs.Empty);
         }
 
         private iGRow Row(string name)
@@ -176,7 +176,7 @@ namespace Tests
         {
             var top = (Inventor.AssemblyDocument)app.ActiveDocument;
             top.ComponentDefinition.Occurrences[3].Name = "Pin";
-            TestHost.Call(form, "TSLabel1_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "btnLoad_Click", null, EventArgs.Empty);
 
             Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin", Row("Pin").Cells[MC.Path].Text);
         }
@@ -251,10 +251,10 @@ namespace Tests
             grid.CurCell = Row("Plate").Cells[MC.Component];
             string drawing = Path.Combine(dir, "Plate.idw");
 
-            TestHost.Call(form, "Singularization_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsmiOpenDrawing_Click", null, EventArgs.Empty);
             Assert.Equal(drawing, app.Documents[drawing].FullFileName);
 
-            TestHost.Call(form, "Chandelierize_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsmiCloseDrawing_Click", null, EventArgs.Empty);
             Assert.Null(MyCad.GetDocument(drawing));
         }
 
