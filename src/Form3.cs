@@ -139,7 +139,7 @@ namespace MegaPart
 
         #region Buttons
 
-        private async void Button1_Click(object sender, EventArgs e)
+        private async void Form3_Load(object sender, EventArgs e)
         {
             // The form's Load event runs this handler. The license check decides whether the
             // buttons that change or save files are enabled.
@@ -155,7 +155,7 @@ namespace MegaPart
             MyGrid.SaveLayout(Grid1);
         }
 
-        private void Button2_Click(object sender, EventArgs e)
+        private void bt_Read_Click(object sender, EventArgs e)
         {
             if (MyAddin.Application?.ActiveDocument == null)
                 return;
@@ -194,7 +194,7 @@ namespace MegaPart
             }
         }
 
-        private void Button3_Click(object sender, EventArgs e)
+        private void bt_TitleBlock_Click(object sender, EventArgs e)
         {
             // Открываем чертеж
 
@@ -248,7 +248,7 @@ namespace MegaPart
             }
         }
 
-        private void Button7_Click(object sender, EventArgs e)
+        private void bt_Border_Click(object sender, EventArgs e)
         {
             // Открываем чертеж
 
@@ -343,7 +343,7 @@ namespace MegaPart
             }
         }
 
-        private async void Button8_Click(object sender, EventArgs e)
+        private async void bt_Update_Click(object sender, EventArgs e)
         {
             // Заменяем штампы и рамки
 
@@ -585,7 +585,7 @@ namespace MegaPart
             MessageBox.Show("Готово");
         }
 
-        private void Button5_Click(object sender, EventArgs e)
+        private void bt_Save_Click(object sender, EventArgs e)
         {
             // Сохраняем чертежи
 
@@ -631,7 +631,7 @@ namespace MegaPart
             lbStatus.Text = "Время обработки: " + sw.Elapsed.ToString(@"mm\:ss");
         }
 
-        private void Button6_Click(object sender, EventArgs e)
+        private void bt_Save2_Click(object sender, EventArgs e)
         {
             // Сохраняем чертежи в другую папку
 
@@ -692,7 +692,7 @@ namespace MegaPart
             lbStatus.Text = "Время обработки: " + sw.Elapsed.ToString(@"mm\:ss");
         }
 
-        private void Button4_Click(object sender, EventArgs e)
+        private void bt_OpenFolder_Click(object sender, EventArgs e)
         {
             // The folder is the one last used by "Save to folder", read back from the registry.
             var folder = MyRegistry.GetValue("Form3_Folder");
@@ -800,7 +800,7 @@ namespace MegaPart
 
         #region ContextMenuStrip1
 
-        private void Grid1_DeleteRows(object sender, EventArgs e)
+        private void miDeleteRows_Click(object sender, EventArgs e)
         {
             // Подменю - Удалить строки
             var rows = MyGrid.GetSelectedRows(Grid1);
@@ -822,7 +822,7 @@ namespace MegaPart
             }
         }
 
-        private void Grid1_FillOn(object sender, EventArgs e)
+        private void miFillOn_Click(object sender, EventArgs e)
         {
             // Подменю - Отметить для обработки
             var rows = MyGrid.GetSelectedRows(Grid1);
@@ -844,7 +844,7 @@ namespace MegaPart
             MyGrid.SetSheetCellColor(Grid1);
         }
 
-        private void Grid1_FillOff(object sender, EventArgs e)
+        private void miFillOff_Click(object sender, EventArgs e)
         {
             // Подменю - Снять отметку
             var rows = MyGrid.GetSelectedRows(Grid1);
@@ -865,7 +865,7 @@ namespace MegaPart
             MyGrid.SetSheetCellColor(Grid1);
         }
 
-        private void Grid1_CellDoubleClick_Draw_Open(object sender, EventArgs e)
+        private void miOpenDrawing_Click(object sender, EventArgs e)
         {
             #region Подменю - Открыть чертеж
             // The menu acts on the current row. Without one there is no drawing path to use.
@@ -879,7 +879,7 @@ namespace MegaPart
             #endregion
         }
 
-        private void Grid1_CellDoubleClick_Draw_Close(object sender, EventArgs e)
+        private void miCloseDrawing_Click(object sender, EventArgs e)
         {
             #region Подменю - Закрыть чертеж
             if (Grid1.CurRow == null)
@@ -1029,7 +1029,7 @@ namespace MegaPart
             this.miDeleteRows.Name = "miDeleteRows";
             this.miDeleteRows.Size = new Size(169, 22);
             this.miDeleteRows.Text = "Удалить строки";
-            this.miDeleteRows.Click += new EventHandler(this.Grid1_DeleteRows);
+            this.miDeleteRows.Click += new EventHandler(this.miDeleteRows_Click);
             // 
             // toolStripSeparator1
             // 
@@ -1041,14 +1041,14 @@ namespace MegaPart
             this.miFillOn.Name = "miFillOn";
             this.miFillOn.Size = new Size(169, 22);
             this.miFillOn.Text = "Отметить";
-            this.miFillOn.Click += new EventHandler(this.Grid1_FillOn);
+            this.miFillOn.Click += new EventHandler(this.miFillOn_Click);
             // 
             // miFillOff
             // 
             this.miFillOff.Name = "miFillOff";
             this.miFillOff.Size = new Size(169, 22);
             this.miFillOff.Text = "Снять отметку";
-            this.miFillOff.Click += new EventHandler(this.Grid1_FillOff);
+            this.miFillOff.Click += new EventHandler(this.miFillOff_Click);
             // 
             // toolStripSeparator2
             // 
@@ -1060,14 +1060,14 @@ namespace MegaPart
             this.miOpenDrawing.Name = "miOpenDrawing";
             this.miOpenDrawing.Size = new Size(169, 22);
             this.miOpenDrawing.Text = "Открыть чертеж";
-            this.miOpenDrawing.Click += new EventHandler(this.Grid1_CellDoubleClick_Draw_Open);
+            this.miOpenDrawing.Click += new EventHandler(this.miOpenDrawing_Click);
             // 
             // miCloseDrawing
             // 
             this.miCloseDrawing.Name = "miCloseDrawing";
             this.miCloseDrawing.Size = new Size(169, 22);
             this.miCloseDrawing.Text = "Закрыть чертеж";
-            this.miCloseDrawing.Click += new EventHandler(this.Grid1_CellDoubleClick_Draw_Close);
+            this.miCloseDrawing.Click += new EventHandler(this.miCloseDrawing_Click);
             // 
             // bt_OpenFolder
             // 
@@ -1078,7 +1078,7 @@ namespace MegaPart
             this.bt_OpenFolder.Size = new Size(32, 23);
             this.bt_OpenFolder.TabIndex = 13;
             this.bt_OpenFolder.UseVisualStyleBackColor = true;
-            this.bt_OpenFolder.Click += new EventHandler(this.Button4_Click);
+            this.bt_OpenFolder.Click += new EventHandler(this.bt_OpenFolder_Click);
             // 
             // bt_Save2
             // 
@@ -1088,7 +1088,7 @@ namespace MegaPart
             this.bt_Save2.TabIndex = 5;
             this.bt_Save2.Text = "Сохранить в папку...";
             this.bt_Save2.UseVisualStyleBackColor = true;
-            this.bt_Save2.Click += new EventHandler(this.Button6_Click);
+            this.bt_Save2.Click += new EventHandler(this.bt_Save2_Click);
             // 
             // bt_Save
             // 
@@ -1098,7 +1098,7 @@ namespace MegaPart
             this.bt_Save.TabIndex = 4;
             this.bt_Save.Text = "Сохранить";
             this.bt_Save.UseVisualStyleBackColor = true;
-            this.bt_Save.Click += new EventHandler(this.Button5_Click);
+            this.bt_Save.Click += new EventHandler(this.bt_Save_Click);
             // 
             // bt_Update
             // 
@@ -1109,7 +1109,7 @@ namespace MegaPart
             this.bt_Update.TabIndex = 3;
             this.bt_Update.Text = "Заменить";
             this.bt_Update.UseVisualStyleBackColor = true;
-            this.bt_Update.Click += new EventHandler(this.Button8_Click);
+            this.bt_Update.Click += new EventHandler(this.bt_Update_Click);
             // 
             // bt_Border
             // 
@@ -1119,7 +1119,7 @@ namespace MegaPart
             this.bt_Border.TabIndex = 2;
             this.bt_Border.Text = "Рамка...";
             this.bt_Border.UseVisualStyleBackColor = true;
-            this.bt_Border.Click += new EventHandler(this.Button7_Click);
+            this.bt_Border.Click += new EventHandler(this.bt_Border_Click);
             // 
             // bt_TitleBlock
             // 
@@ -1129,7 +1129,7 @@ namespace MegaPart
             this.bt_TitleBlock.TabIndex = 1;
             this.bt_TitleBlock.Text = "Штамп...";
             this.bt_TitleBlock.UseVisualStyleBackColor = true;
-            this.bt_TitleBlock.Click += new EventHandler(this.Button3_Click);
+            this.bt_TitleBlock.Click += new EventHandler(this.bt_TitleBlock_Click);
             // 
             // bt_Read
             // 
@@ -1139,7 +1139,7 @@ namespace MegaPart
             this.bt_Read.TabIndex = 0;
             this.bt_Read.Text = "Обновить";
             this.bt_Read.UseVisualStyleBackColor = true;
-            this.bt_Read.Click += new EventHandler(this.Button2_Click);
+            this.bt_Read.Click += new EventHandler(this.bt_Read_Click);
             // 
             // Form3
             // 
@@ -1153,7 +1153,7 @@ namespace MegaPart
             this.Name = "Form3";
             this.Text = "Form3";
             this.FormClosing += new FormClosingEventHandler(this.Form3_FormClosing);
-            this.Load += new EventHandler(this.Button1_Click);
+            this.Load += new EventHandler(this.Form3_Load);
             this.statusStrip1.ResumeLayout(false);
             this.statusStrip1.PerformLayout();
             this.splitContainer1.Panel1.ResumeLayout(false);

@@ -90,15 +90,15 @@ namespace Tests
             var grid = TestHost.Field<iGrid>(form, "Grid1");
             Assert.True(TestHost.Field<Button>(form, "bt_Update").Enabled);
 
-            Run(form, "Button2_Click");
+            Run(form, "bt_Read_Click");
             var rows = grid.Rows.Cast<iGRow>().ToList();
             Assert.Equal(new[] { "Frame.idw Sheet:1 Old Form Old Frame A3", "Frame.idw Sheet:2 Old Follow Old Frame A4", "Plate.idw Sheet:1 New Follow New Frame A4", "Plate.idw Sheet:2 New Form New Frame A3" },
                 rows.Select(a => a.Cells["FileName"].Text + " " + a.Cells["Name"].Text + " " + a.Cells["Title"].Text + " " + a.Cells["Border"].Text));
 
             // Every row takes the title block of Plate.idw's active sheet and the border of its own
             // sheet size; the first row then picks the other title block from the drop-down.
-            Run(form, "Button3_Click", plate);
-            Run(form, "Button7_Click", plate);
+            Run(form, "bt_TitleBlock_Click", plate);
+            Run(form, "bt_Border_Click", plate);
             Assert.Equal(new[] { "New Form", "New Follow" }, rows[0].Cells["Title1"].DropDownControl.Items.Select(a => a.Text));
             Assert.Equal(new[] { "New Follow", "New Follow", "New Follow", "New Follow" }, rows.Select(a => a.Cells["Title1"].Text));
             Assert.Equal(new[] { "NEW FRAME A3", "NEW FRAME A4", "NEW FRAME A4", "NEW FRAME A3" }, rows.Select(a => a.Cells["Border1"].Text));
@@ -106,14 +106,14 @@ namespace Tests
 
             // Plate.idw's sheets are unmarked, so the update changes Frame.idw only.
             Select(grid, rows[2], rows[3]);
-            Run(form, "Grid1_FillOff");
-            Run(form, "Button8_Click");
+            Run(form, "miFillOff_Click");
+            Run(form, "bt_Update_Click");
 
             // Copies of both drawings go into the chosen folder, which the open-folder button opens;
             // asked on closing whether to save the replaced Frame.idw, "No" leaves the originals as
             // they were.
             Select(grid, rows.ToArray());
-            Run(form, "Button6_Click", folder: copies, answer: "No");
+            Run(form, "bt_Save2_Click", folder: copies, answer: "No");
             Assert.Contains("sheet Sheet:1 | A3 | landscape | New Form | New Frame A3 | active", File.ReadAllText(Path.Combine(copies, "Frame.idw")));
             Assert.Contains("sheet Sheet:2 | A3 | landscape | New Form | New Frame A3", File.ReadAllText(Path.Combine(copies, "Plate.idw")));
             Assert.Equal(frameBytes, File.ReadAllBytes(frame));
@@ -121,9 +121,9 @@ namespace Tests
             Assert.Equal(copies, MyRegistry.GetValue("Form3_Folder"));
 
             // Replaced again, the selected drawing is saved.
-            Run(form, "Button8_Click");
+            Run(form, "bt_Update_Click");
             Select(grid, rows[0]);
-            Run(form, "Button5_Click");
+            Run(form, "bt_Save_Click");
             Assert.Equal(new[] { "title-block New Form", "title-block New Follow", "border New Frame A3", "border New Frame A4",
                 "sheet Sheet:1 | A3 | landscape | New Form | New Frame A3 | active", "sheet Sheet:2 | A4 | portrait | New Follow | New Frame A4" },
                 File.ReadAllText(frame).Split('\n').Where(a => a.StartsWith("title-block") || a.StartsWith("border") || a.StartsWith("sheet")));
@@ -132,12 +132,12 @@ namespace Tests
             // A row's drawing opens as the active document and closes; a row is deleted; a cell is
             // copied.
             grid.CurCell = rows[3].Cells["Name"];
-            Run(form, "Grid1_CellDoubleClick_Draw_Open");
+            Run(form, "miOpenDrawing_Click");
             Assert.Equal(plate, app.ActiveDocument.FullFileName);
-            Run(form, "Grid1_CellDoubleClick_Draw_Close");
+            Run(form, "miCloseDrawing_Click");
             Assert.Null(app.Docs.Find(plate));
             Select(grid, rows[3]);
-            Run(form, "Grid1_DeleteRows");
+            Run(form, "miDeleteRows_Click");
             Assert.Equal(3, grid.Rows.Count);
             Select(grid, rows[1]);
             TestHost.Call(form, "Grid1_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.C));
@@ -152,7 +152,7 @@ namespace Tests
             var form = Form3.GetInstance();
             form.Show();
             var grid = TestHost.Field<iGrid>(form, "Grid1");
-            Run(form, "Button2_Click");
+            Run(form, "bt_Read_Click");
             grid.Rows[0].Cells["Title1"].Value = "New Form";
             grid.Rows[0].Cells["Title1"].Selected = true;
             TestHost.Call(form, "Grid1_KeyDown", grid, new KeyEventArgs(Keys.Control | Keys.C));
