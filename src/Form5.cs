@@ -73,13 +73,13 @@ namespace MegaPart
         //--------------------------------------------------------------------------------
         // EVENTS
         //--------------------------------------------------------------------------------
-        private void Form1_Load(object sender, EventArgs e)
+        private void Form5_Load(object sender, EventArgs e)
         {
             // The deactivate button starts hidden on every load; nothing in this class shows it
             // again.
             btn_deactivate.Visible = false;
         }
-        private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+        private void Form5_FormClosing(object sender, FormClosingEventArgs e)
         {
             MyUtil.SaveLayout(dgv_data);
         }
@@ -342,8 +342,8 @@ namespace MegaPart
             this.Margin = new Padding(3, 4, 3, 4);
             this.Name = "Form5";
             this.Text = "Form5";
-            this.FormClosing += new FormClosingEventHandler(this.Form1_FormClosing);
-            this.Load += new EventHandler(this.Form1_Load);
+            this.FormClosing += new FormClosingEventHandler(this.Form5_FormClosing);
+            this.Load += new EventHandler(this.Form5_Load);
             this.statusStrip1.ResumeLayout(false);
             this.statusStrip1.PerformLayout();
             this.splitContainer1.Panel1.ResumeLayout(false);
