@@ -143,7 +143,7 @@ namespace MegaPart
         /// <summary>
         /// Загрузка.
         /// </summary>
-        private void ButLoad_Click(object sender, EventArgs e)
+        private void Form6_Load(object sender, EventArgs e)
         {
             // создаем
             BindingSource bindSrc = new BindingSource();
@@ -519,7 +519,7 @@ namespace MegaPart
         /// <summary>
         /// Выбрать.
         /// </summary>
-        private void ButShow_Click(object sender, EventArgs e)
+        private void MenuShow_Click(object sender, EventArgs e)
         {
             SetShow(true);
         }
@@ -527,7 +527,7 @@ namespace MegaPart
         /// <summary>
         /// Отменить.
         /// </summary>
-        private void ButNotShow_Click(object sender, EventArgs e)
+        private void MenuNotShow_Click(object sender, EventArgs e)
         {
             SetShow(false);
         }
@@ -535,7 +535,7 @@ namespace MegaPart
         /// <summary>
         /// Удалить.
         /// </summary>
-        private void ButDel_Click(object sender, EventArgs e)
+        private void MenuDel_Click(object sender, EventArgs e)
         {
             if (dataGridView1.CurrentCell == null) return;
 
@@ -714,13 +714,13 @@ namespace MegaPart
             menuShow.Name = "menuShow";
             menuShow.Size = new Size(180, 22);
             menuShow.Text = "Выбрать";
-            menuShow.Click += ButShow_Click;
+            menuShow.Click += MenuShow_Click;
 
             // menuNotShow
             menuNotShow.Name = "menuNotShow";
             menuNotShow.Size = new Size(180, 22);
             menuNotShow.Text = "Отменить";
-            menuNotShow.Click += ButNotShow_Click;
+            menuNotShow.Click += MenuNotShow_Click;
 
             // toolStripSeparator1
             toolStripSeparator1.Name = "toolStripSeparator1";
@@ -813,7 +813,7 @@ namespace MegaPart
             menuDel.Name = "menuDel";
             menuDel.Size = new Size(180, 22);
             menuDel.Text = "Удалить";
-            menuDel.Click += ButDel_Click;
+            menuDel.Click += MenuDel_Click;
 
             // Form6
             AutoScaleDimensions = new SizeF(7f, 15f);
@@ -826,7 +826,7 @@ namespace MegaPart
             Name = "Form6";
             Text = "Form6";
             FormClosing += Form6_FormClosing;
-            Load += ButLoad_Click;
+            Load += Form6_Load;
             statusStrip1.ResumeLayout(false);
             statusStrip1.PerformLayout();
             splitContainer1.Panel1.ResumeLayout(false);

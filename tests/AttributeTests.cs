@@ -79,7 +79,7 @@ namespace Tests
             grid.ClearSelection();
             grid.Rows[0].Cells[1].Selected = true;
             grid.Rows[1].Cells[1].Selected = true;
-            Click(form, "ButShow_Click");
+            Click(form, "MenuShow_Click");
             Assert.Equal(new[] { true, true, false }, found.Take(3).Select(a => a.Show));
 
             // ButSave after its file dialog, then closing (which reloads the saved list) and opening again.
@@ -183,7 +183,7 @@ namespace Tests
             Assert.Equal(2, list.Count);
             Assert.Same(list[0], grid.CurrentRow.DataBoundItem);
 
-            TestHost.Answering(DialogResult.OK, () => Click(form, "ButDel_Click"));
+            TestHost.Answering(DialogResult.OK, () => Click(form, "MenuDel_Click"));
             Assert.Equal(new[] { "Paint" }, list.Select(a => a.Name));
             form.Close();
         }
