@@ -44,7 +44,7 @@ namespace MegaPart
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static void Close1()
+        public static void CloseInstance()
         {
             if (instance != null)
             {
