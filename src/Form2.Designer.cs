@@ -212,7 +212,7 @@ namespace MegaPart
 			this.tsBtnFind.Size = new System.Drawing.Size(23, 22);
 			this.tsBtnFind.Text = "tsBtnFind";
 			this.tsBtnFind.ToolTipText = "Find";
-			this.tsBtnFind.Click += new System.EventHandler(this.tsBtnFindNext_Click);
+			this.tsBtnFind.Click += new System.EventHandler(this.tsBtnFind_Click);
 			// 
 			// tsTxtReplace
 			// 
@@ -252,7 +252,7 @@ namespace MegaPart
 			this.tsBtnReplaceAll.Size = new System.Drawing.Size(23, 22);
 			this.tsBtnReplaceAll.Text = "tsBtnReplaceAll";
 			this.tsBtnReplaceAll.ToolTipText = "Replace all";
-			this.tsBtnReplaceAll.Click += new System.EventHandler(this.btnReplaceAll_Click);
+			this.tsBtnReplaceAll.Click += new System.EventHandler(this.tsBtnReplaceAll_Click);
 			// 
 			// toolStripSeparator4
 			// 
@@ -275,7 +275,7 @@ namespace MegaPart
 			this.tsBtnPrefix.Size = new System.Drawing.Size(23, 22);
 			this.tsBtnPrefix.Text = "tsBtnPrefix";
 			this.tsBtnPrefix.ToolTipText = "Add prefix";
-			this.tsBtnPrefix.Click += new System.EventHandler(this.btnPrefixAll_Click);
+			this.tsBtnPrefix.Click += new System.EventHandler(this.tsBtnPrefix_Click);
 			// 
 			// tsBtnSuffix
 			// 
@@ -286,7 +286,7 @@ namespace MegaPart
 			this.tsBtnSuffix.Size = new System.Drawing.Size(23, 22);
 			this.tsBtnSuffix.Text = "tsBtnSuffix";
 			this.tsBtnSuffix.ToolTipText = "Add suffix";
-			this.tsBtnSuffix.Click += new System.EventHandler(this.btnSuffixAll_Click);
+			this.tsBtnSuffix.Click += new System.EventHandler(this.tsBtnSuffix_Click);
 			// 
 			// splitContainer1
 			// 

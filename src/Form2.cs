@@ -994,7 +994,7 @@ namespace MegaPart
 			this.statusLabel.Text = string.Format("戻す。Elapsed={0}", watch.Elapsed);
 		}
 
-		private void tsBtnFindNext_Click(object sender, EventArgs e)
+		private void tsBtnFind_Click(object sender, EventArgs e)
 		{
 			// DimGray text means the box still holds its placeholder; ClearTextBoxHandler sets
 			// WindowText when the user enters the box.
@@ -1173,7 +1173,7 @@ namespace MegaPart
 		}
 
 		//リスト置き換えの実行
-		private void btnReplaceAll_Click(object sender, EventArgs e)
+		private void tsBtnReplaceAll_Click(object sender, EventArgs e)
 		{
 			if (this.tsTxtFind.ForeColor != SystemColors.WindowText)
 			{
@@ -1191,7 +1191,7 @@ namespace MegaPart
 		}
 
 		//前方に置換（加长功能）
-		private void btnPrefixAll_Click(object sender, EventArgs e)
+		private void tsBtnPrefix_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.SelectedCells.Count == 0)
 			{
@@ -1212,7 +1212,7 @@ namespace MegaPart
 		}
 
 		//さらに置換（加长功能）
-		private void btnSuffixAll_Click(object sender, EventArgs e)
+		private void tsBtnSuffix_Click(object sender, EventArgs e)
 		{
 			if (this.iGrid1.SelectedCells.Count == 0)
 			{

@@ -207,7 +207,7 @@ namespace Tests
             find.Text = "o";
             TestHost.Field<ToolStripTextBox>(form, "tsTxtReplace").Text = "0";
 
-            TestHost.Call(form, "btnReplaceAll_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsBtnReplaceAll_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { "T0p", "Plate", "Sub", "B0lt", "Pin" }, cells.Select(a => a.Text));
 
             TestHost.Call(form, "tsBtnUndo_Click", null, EventArgs.Empty);
@@ -238,9 +238,9 @@ namespace Tests
             var find = TestHost.Field<ToolStripTextBox>(form, "tsTxtFind");
             TestHost.Call(form, "ClearTextBoxHandler", find, EventArgs.Empty);
             find.Text = "*t";
-            TestHost.Call(form, "tsBtnFindNext_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsBtnFind_Click", null, EventArgs.Empty);
             TestHost.Field<ToolStripTextBox>(form, "tsTxtAffix").Text = "New";
-            TestHost.Call(form, "btnPrefixAll_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsBtnPrefix_Click", null, EventArgs.Empty);
 
             Assert.Equal(new[] { "Top", "Plate", "Sub", "NewBolt", "Pin" }, grid.Rows.Cast<iGRow>().Select(a => a.Cells[MC.F_DEST_FILE_NAME].Text));
         }
