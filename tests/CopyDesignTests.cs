@@ -27,9 +27,9 @@ namespace Tests
             // Rename is behind the licence gate: a trial starts as Form1's trial button starts it.
             TestHost.StartTrial();
             grid = TestHost.Field<iGrid>(form, "iGrid1");
-            TestHost.Call(form, "statusJp_Load", null, EventArgs.Empty);
+            TestHost.Call(form, "Form2_Load", null, EventArgs.Empty);
             // The Load button.
-            TestHost.Call(form, "TSLabel1_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "btnLoad_Click", null, EventArgs.Empty);
         }
 
         private iGRow Row(string name)
@@ -176,7 +176,7 @@ namespace Tests
         {
             var top = (Inventor.AssemblyDocument)app.ActiveDocument;
             top.ComponentDefinition.Occurrences[3].Name = "Pin";
-            TestHost.Call(form, "TSLabel1_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "btnLoad_Click", null, EventArgs.Empty);
 
             Assert.Equal(Path.Combine(dir, "Top.iam") + "|Pin", Row("Pin").Cells[MG.Path].Text);
         }
@@ -207,7 +207,7 @@ namespace Tests
             find.Text = "o";
             TestHost.Field<ToolStripTextBox>(form, "tsTxtReplace").Text = "0";
 
-            TestHost.Call(form, "btnReplaceAll_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsBtnReplaceAll_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { "T0p", "Plate", "Sub", "B0lt", "Pin" }, cells.Select(a => a.Text));
 
             TestHost.Call(form, "tsBtnUndo_Click", null, EventArgs.Empty);
@@ -238,9 +238,9 @@ namespace Tests
             var find = TestHost.Field<ToolStripTextBox>(form, "tsTxtFind");
             TestHost.Call(form, "ClearTextBoxHandler", find, EventArgs.Empty);
             find.Text = "*t";
-            TestHost.Call(form, "tsBtnFindNext_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsBtnFind_Click", null, EventArgs.Empty);
             TestHost.Field<ToolStripTextBox>(form, "tsTxtAffix").Text = "New";
-            TestHost.Call(form, "btnPrefixAll_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsBtnPrefix_Click", null, EventArgs.Empty);
 
             Assert.Equal(new[] { "Top", "Plate", "Sub", "NewBolt", "Pin" }, grid.Rows.Cast<iGRow>().Select(a => a.Cells[MG.Name_B].Text));
         }
@@ -251,10 +251,10 @@ namespace Tests
             grid.CurCell = Row("Plate").Cells[MC.Component];
             string drawing = Path.Combine(dir, "Plate.idw");
 
-            TestHost.Call(form, "Singularization_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsmiOpenDrawing_Click", null, EventArgs.Empty);
             Assert.Equal(drawing, app.Documents[drawing].FullFileName);
 
-            TestHost.Call(form, "Chandelierize_Click", null, EventArgs.Empty);
+            TestHost.Call(form, "tsmiCloseDrawing_Click", null, EventArgs.Empty);
             Assert.Null(MyCad.GetDocument(drawing));
         }
 
