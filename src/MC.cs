@@ -4,7 +4,7 @@ namespace MegaPart
     /// Shared strings: EXPR, the pattern of characters an attribute key or name may not hold, and EXPR1, the
     /// allowed-characters text Form6 shows; the Pilcrow between a file path and an occurrence name; the
     /// Component, Icon and Level keys of Form2's component grid; the folder separator Bslash and the
-    /// line break Cr. GEMBOX_LICENSE, GEMBOX_LICENSE1, EMPTY, EMPTY1 and Index11 have no callers.
+    /// line break Cr.
     /// static readonly rather than const, so callers read these at run time.
     /// </summary>
     public static class MC

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace Tests
 {
-    // J7: the attribute editor (Form6) on the documents in data/attributes, through the form's own handlers.
+    // The attribute editor (Form6) on the documents in data/attributes, through the form's own handlers.
     public class AttributeTests
     {
         private static HostApplication Open(out string folder)
